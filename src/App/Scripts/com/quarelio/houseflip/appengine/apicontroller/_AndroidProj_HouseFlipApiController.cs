@@ -1,0 +1,23 @@
+using UnityEngine;
+using com.quarelio.houseflip.appengine.extensions;
+using com.quarelio.houseflip.appengine.handlers;
+using com.quarelio.houseflip.appengine.objects;
+using PlayFab;
+
+namespace com.quarelio.houseflip.appengine.apicontroller
+{
+	public class HouseFlipApiController : HouseFlipBase
+	{
+		public HouseFlipApiController ()
+		{
+		}
+		
+		private void playFabHandler()
+		{
+		}
+		
+		private void appEngineHandler()
+		{
+		}
+	}
+}

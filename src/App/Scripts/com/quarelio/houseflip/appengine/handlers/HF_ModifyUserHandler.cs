@@ -1,0 +1,13 @@
+using UnityEngine;
+using com.quarelio.houseflip.appengine.extensions;
+using com.quarelio.houseflip.appengine.objects;
+
+namespace com.quarelio.houseflip.appengine.handlers
+{
+	public class ModifyUserHandler : HouseFlipBase
+	{
+		public ModifyUserHandler ()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using com.quarelio.houseflip.appengine.extensions;
+
+namespace com.quarelio.houseflip.appengine.handlers
+{
+	public class ReturnCombinedUserInfoHandler : HouseFlipBase
+	{
+		public ReturnCombinedUserInfoHandler ()
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+internal class SingletonGlobals
+{
+	public static bool exiting = false;
+
+	public static bool pausing = false;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class EnableDisableChecker : MonoBehaviour {
+    void OnEnable () {
+    }
+	
+    void OnDisable()
+    {
+    }
+}

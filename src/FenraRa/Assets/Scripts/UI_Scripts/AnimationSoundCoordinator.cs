@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Animator))]
+public class AnimationSoundCoordinator : MonoBehaviour 
+{
+	public void PlayAnimationWithSound(int sound)
+	{
+		AudioManager.S.PlayUISound ((AudioManager.UISoundType) sound);
+	}
+}
