@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;
-using JALLERIO;
 using UnityEngine.Purchasing;
 
 public class HouseRushController : MonoBehaviour

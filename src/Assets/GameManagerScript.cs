@@ -2,7 +2,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
 
 public partial class GameManagerScript : MonoBehaviour {
 	// Transition: Exterior(eye) -> Interior(house)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using BlendType = ExtendedMaterial.BlendType;
+using ColorBlend = ExtendedMaterial.ColorBlend;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
 

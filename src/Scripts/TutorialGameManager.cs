@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Doozy.Engine.UI;
-using I2.Loc;
 #if FACEBOOK_ENABLED
 using Facebook.Unity;
 #endif

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public class GameManagerScript : MonoBehaviour{
+public partial class GameManagerScript : MonoBehaviour{
 
 	public void LoadTemplate(string path, string filename){
 		Template template = ManagerScript.S.Load(path, filename, false);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DG.Tweening;
 #if UNITY_TVOS
 using UnityEngine.Apple.ReplayKit;
 #else

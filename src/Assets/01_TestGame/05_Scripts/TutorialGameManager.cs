@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
 using UnityEngine.UI;
-using gardatixUtil;
 
 public partial class TutorialGameManager : MonoBehaviour
 {

@@ -3,6 +3,7 @@ using UnityEngine.Purchasing.Security;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
+using WyrmTale;
 
 
 public class Purchaser : MonoBehaviour, IStoreListener

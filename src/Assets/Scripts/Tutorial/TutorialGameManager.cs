@@ -1,4 +1,3 @@
-using GoogleLogService;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -2,8 +2,6 @@ using UnityEngine;
 using WyrmTale;
 using System;
 using System.Collections.Generic;
-using PlayFab.ClientModels;
-using PlayFab;
 
 public class CloudStorageDataManagerConsultation : CloudStorageDataManager
 {

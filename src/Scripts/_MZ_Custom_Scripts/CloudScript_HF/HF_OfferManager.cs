@@ -1,8 +1,6 @@
 using UnityEngine;
 using WyrmTale;
 using System.Collections.Generic;
-using PlayFab.ClientModels;
-using PlayFab;
 
 public class CloudStorageDataManagerOffer : CloudStorageDataManager
 {

@@ -3,8 +3,6 @@ using WyrmTale;
 using System;
 using System.Collections.Generic;
 
-using PlayFab.ClientModels;
-using PlayFab;
 
 public class CloudStorageDataManagerPurchaser : CloudStorageDataManager
 {

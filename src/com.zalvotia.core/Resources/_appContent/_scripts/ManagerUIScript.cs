@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityStandardAssets.ImageEffects;
-using UI_Animations;
 
 public class ManagerUIScript : MonoBehaviour{
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using com.quarelio.houseflip.appengine.apicontroller;
 using com.quarelio.houseflip.appengine.extensions;
 using com.quarelio.houseflip.appengine.handlers;
-using com.quarelio.houseflip.appengine.objects;
 
 namespace com.quarelio.houseflip.appengine
 {

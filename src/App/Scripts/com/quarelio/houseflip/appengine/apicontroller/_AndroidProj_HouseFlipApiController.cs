@@ -1,8 +1,6 @@
 using UnityEngine;
 using com.quarelio.houseflip.appengine.extensions;
 using com.quarelio.houseflip.appengine.handlers;
-using com.quarelio.houseflip.appengine.objects;
-using PlayFab;
 
 namespace com.quarelio.houseflip.appengine.apicontroller
 {

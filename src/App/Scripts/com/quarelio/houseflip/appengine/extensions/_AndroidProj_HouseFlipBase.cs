@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.quarelio.houseflip.appengine.objects;
 using com.quarelio.houseflip.appengine.restfactory;
 
 namespace com.quarelio.houseflip.appengine.extensions

@@ -1,6 +1,5 @@
 using UnityEngine;
 using com.quarelio.houseflip.appengine.extensions;
-using com.quarelio.houseflip.appengine.objects;
 
 namespace com.quarelio.houseflip.appengine.handlers
 {
