@@ -4,14 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 #if UNITY_TVOS
-using UnityEngine.Apple.ReplayKit;
 #else
-using UnityEngine.Analytics;
 #endif
 
 using UnityEngine.Networking;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 public partial class TutorialGameManager : MonoBehaviour
 {

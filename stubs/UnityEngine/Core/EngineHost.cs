@@ -45,9 +45,11 @@ namespace UnityEngine
             Time.Advance(DeltaTime);
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (!b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
+            Physics.FrameStep(Time.deltaTime);
             Call("Update");
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunInvokes();
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunCoroutines(false);
+            MediaHost.Tick(Time.deltaTime);
             Call("LateUpdate");
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunCoroutines(true);
             foreach (var d in destroyQueue.ToList())
@@ -55,10 +57,11 @@ namespace UnityEngine
         }
         public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
         public static void RunFor(float seconds) { float end = Time.time + seconds; while (Time.time < end - 1e-5f) Step(); }
-        // Runs frames until the condition holds; false if it didn't within maxFrames.
+        // Runs frames until the condition holds; false if it didn't within maxFrames. Each frame waits a
+        // millisecond of real time, so that replies of the HTTP requests in flight can arrive.
         public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
         {
-            for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Step(); }
+            for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Step(); System.Threading.Thread.Sleep(1); }
             return condition();
         }
 

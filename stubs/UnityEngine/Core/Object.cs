@@ -11,10 +11,10 @@ namespace UnityEngine
 
     public class Object
     {
-        static int nextId;
+        internal static int nextId;
         internal bool destroyed;
         internal string objName;
-        readonly int id = ++nextId;
+        internal int id = ++nextId;
         public HideFlags hideFlags;
 
         public virtual string name { get { return objName; } set { objName = value; } }
@@ -113,6 +113,7 @@ namespace UnityEngine
                 var copy = (Component)CloneMemberwise(c);
                 copy.Attach(go);
                 map[c] = copy;
+                EngineHost.ComponentAdded(copy);
             }
             foreach (Transform child in st.children.ToList())
             {
@@ -126,7 +127,7 @@ namespace UnityEngine
         {
             var m = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
             var copy = m.Invoke(o, null);
-            if (copy is Object uo) { uo.destroyed = false; }
+            if (copy is Object uo) { uo.destroyed = false; uo.id = ++Object.nextId; }
             if (copy is MonoBehaviour mb) mb.ResetRuntimeState();
             if (copy is Behaviour b) b.ResetBehaviourState();
             return copy;
@@ -141,6 +142,7 @@ namespace UnityEngine
                     object v = f.GetValue(target);
                     if (v == null) continue;
                     if (v is Object && map.TryGetValue(v, out object mapped)) f.SetValue(target, mapped);
+                    else if (v is Events.UnityEventBase ev) f.SetValue(target, ev.CloneRemapped(o => map.TryGetValue(o, out object m) ? m : o));
                     else if (v is Array arr && !arr.GetType().GetElementType().IsPrimitive)
                     {
                         var copy = (Array)arr.Clone();

@@ -13,11 +13,26 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         public int GetPersistentEventCount() { return 0; }
+
+        // A copy for Instantiate: listeners on copied objects are pointed at the copies.
+        internal UnityEventBase CloneRemapped(Func<object, object> map)
+        {
+            var copy = (UnityEventBase)MemberwiseClone();
+            var field = GetType().GetField("listeners", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
+            foreach (Delegate d in (System.Collections.IList)field.GetValue(this))
+            {
+                object target = d.Target == null ? null : map(d.Target);
+                list.Add(target == null || ReferenceEquals(target, d.Target) ? d : Delegate.CreateDelegate(d.GetType(), target, d.Method));
+            }
+            field.SetValue(copy, list);
+            return copy;
+        }
     }
 
     public class UnityEvent : UnityEventBase
     {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
@@ -26,7 +41,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
@@ -35,7 +50,7 @@ namespace UnityEngine.Events
 
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
+        List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
         public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }

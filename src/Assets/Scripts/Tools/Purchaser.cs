@@ -1,5 +1,4 @@
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

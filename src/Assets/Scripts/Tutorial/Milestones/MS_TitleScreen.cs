@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 public class MS_TitleScreen : TutorialMilestone
 {
     #region Variables

@@ -7,7 +7,6 @@ using UnityEngine.Networking;
 using UnityEngine.Purchasing;
 
 #if UNITY_IOS
-using UnityEngine.SocialPlatforms.GameCenter;
 #endif
 
 // 튜토리얼씬의 모든 게임 로직을 관리하는 클래스(스크립트)
