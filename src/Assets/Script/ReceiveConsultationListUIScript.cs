@@ -1,4 +1,3 @@
-using HouseFlip;
 using UnityEngine;
 using UnityEngine.UI;
 using System;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using HouseFlip;
 using System;
 
 public class RenovationProgressUIScript : MonoBehaviour {

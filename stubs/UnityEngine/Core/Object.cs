@@ -143,11 +143,12 @@ namespace UnityEngine
                     if (v == null) continue;
                     if (v is Object && map.TryGetValue(v, out object mapped)) f.SetValue(target, mapped);
                     else if (v is Events.UnityEventBase ev) f.SetValue(target, ev.CloneRemapped(o => map.TryGetValue(o, out object m) ? m : o));
-                    else if (v is Array arr && !arr.GetType().GetElementType().IsPrimitive)
+                    else if (v is Array arr)
                     {
                         var copy = (Array)arr.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                            if (copy.GetValue(i) is object e && map.TryGetValue(e, out object me)) copy.SetValue(me, i);
+                        if (!arr.GetType().GetElementType().IsValueType)
+                            for (int i = 0; i < copy.Length; i++)
+                                if (copy.GetValue(i) is object e && map.TryGetValue(e, out object me)) copy.SetValue(me, i);
                         f.SetValue(target, copy);
                     }
                     else if (v is IList list && v.GetType().IsGenericType && f.FieldType.IsAssignableFrom(v.GetType()))
