@@ -1,5 +1,5 @@
-// The example that does the engine's part: it builds the objects each scene holds, loads the first scene
-// and runs frames, as Unity's player would.
+// The example that does the engine's part: it starts the game's server stand-in, builds the objects each
+// scene holds, loads the first scene and runs frames, as Unity's player would.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,10 +7,10 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        EngineHost.RegisterScene("SplashScreen", () => new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>());
-        SceneManager.LoadScene("SplashScreen");
+        Game.Boot();
         EngineHost.Run(30);
         Debug.Log("[host] " + SceneManager.GetActiveScene().name + " ran " + Time.frameCount + " frames");
+        Game.Shutdown();
         return 0;
     }
 }

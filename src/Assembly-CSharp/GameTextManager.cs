@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Facebook.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using URLConfig;
 using WyrmTale;
 
 public partial class GameTextManager : MonoBehaviour
@@ -95,7 +96,7 @@ public partial class GameTextManager : MonoBehaviour
             this.baseUrl = "https://cloudscript-prod-04.example/houseflipinit";
             break;
         case GameTextManager.ServerDevProd.LOCAL:
-            this.baseUrl = "http://10.0.1.48:3000/houseflipinit";
+            this.baseUrl = HFServerClient.LocalServer + "/houseflipinit";
             break;
         }
         this.language = this.GetPreferredLanguage();
@@ -500,6 +501,7 @@ public partial class GameTextManager : MonoBehaviour
         renovation,
         sponsorship
     }
+    public enum ServerDevProd { DEVELOPMENT, PRODUCTION, PRODUCTION2, PRODUCTION3, PRODUCTION4, LOCAL }
     public static GameTextManager _instance;
     private string baseUrl;
     private Dictionary<string, string> tableGameText = new Dictionary<string, string>();
@@ -512,7 +514,7 @@ public partial class GameTextManager : MonoBehaviour
     private List<string> supportedLanguages = new List<string>();
     private Dictionary<string, string> supportedLanguagesDict = new Dictionary<string, string>();
     private Dictionary<string, string> assetBundleUrls = new Dictionary<string, string>();
-    private GameTextManager.ServerDevProd currentServerType = GameTextManager.ServerDevProd.PRODUCTION4;
+    private GameTextManager.ServerDevProd currentServerType = HFServerClient.LocalServer != null ? GameTextManager.ServerDevProd.LOCAL : GameTextManager.ServerDevProd.PRODUCTION4;
     private string language = "english";
     private string assetURL = string.Empty;
     private bool textLoaded;

@@ -25,6 +25,7 @@ public class GameUIScript : MonoBehaviour
 	private int uiFlags = 0;
 
 	public static GameUIScript S;
+	public enum GameCanvasLayer { PROFILE = FLAG_SELECTION_UI } // the UI layer over which the camera may still move
 
 	public enum UIState
 	{

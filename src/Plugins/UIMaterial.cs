@@ -115,7 +115,7 @@ public class UIMaterial : BaseMeshEffect, IMaterialModifier
 	
 	private bool IsModified()
 	{
-		return blendType != BlendType.StandardAlpha || desaturate || colorBlend != ColorBlend.None || mask || panning || warp || dissolve || hasVertexAnimation;
+		return blendType != BlendType.StandardAlpha || desaturate || colorBlend != ColorBlend.Multiply || mask || panning || warp || dissolve || hasVertexAnimation;
 	}
 
 	public Material GetMaterial(Material baseMaterial, bool inspector = false)

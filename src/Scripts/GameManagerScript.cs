@@ -249,7 +249,7 @@ public partial class GameManagerScript : MonoBehaviour
 
             if (hitObj.tag == "SpecialStructure")
             {
-                hitObj.transform.GetComponent<MagnoliaTreeCollectScript>().Collect();
+                hitObj.transform.GetComponent<MagnoliaTreeOverworldCollectScript>().Collect();
                 return;
             }
         }

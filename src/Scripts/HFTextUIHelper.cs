@@ -75,7 +75,8 @@ public class HFTextUIHelper : MonoBehaviour
 		BrownBlackText,
 		VanillaText,
 		LightYellow,
-		BrownText
+		BrownText,
+		GreenishBlue, Pink, OFFER_PRICE_YELLOW, OFFER_PRICE_RED
 
 	};
 
@@ -509,6 +510,16 @@ public class HFTextUIHelper : MonoBehaviour
 			case(ColorType.BrownText):
 			{
 				currentTextComponent.text = "<color=#8D491AFF>" + currentTextComponent.text + "</color>";
+				currentOutlineComponent.enabled = false;
+				currentShadowComponent.enabled = false;
+				currentTextOutline.enabled = false;
+			}
+			break;
+
+			case(ColorType.GreenishBlue): case(ColorType.Pink): case(ColorType.OFFER_PRICE_YELLOW): case(ColorType.OFFER_PRICE_RED):
+			{
+				string offerColor = currentColorType == ColorType.GreenishBlue ? "#3FA89BFF" : currentColorType == ColorType.Pink ? "#E8718DFF" : currentColorType == ColorType.OFFER_PRICE_YELLOW ? "#F5C242FF" : "#E7675EFF";
+				currentTextComponent.text = "<color=" + offerColor + ">" + currentTextComponent.text + "</color>";
 				currentOutlineComponent.enabled = false;
 				currentShadowComponent.enabled = false;
 				currentTextOutline.enabled = false;

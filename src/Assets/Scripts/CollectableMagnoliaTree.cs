@@ -9,6 +9,7 @@ public class MagnoliaTreeOverworldCollectScript : MonoBehaviour
     GameObject collectVFX;
 
     bool collected = true;
+    bool sweatOnly;
     int cityIndex = -1;
     void Start()
     {
@@ -62,7 +63,7 @@ public class MagnoliaTreeOverworldCollectScript : MonoBehaviour
                         uiParticleEmitter.GetComponent<SoftCurrencyCollectIconScript>().Collect(UIParticleManager.PARTICLE_TYPE.SWEAT);
                         //Update Display
                         ManagerUIScript.S.SetDisplaySweat(ManagerScript.S.Sweat, true);
-                        if (result[0].currentBalance != lastBlood)
+                        if (!sweatOnly && result[0].currentBalance != lastBlood)
                         {
                             uiParticleEmitter.GetComponent<SoftCurrencyCollectIconScript>().Collect(UIParticleManager.PARTICLE_TYPE.BLOOD);
                             ManagerUIScript.S.SetDisplayBlood(ManagerScript.S.Blood, true);
@@ -87,6 +88,13 @@ public class MagnoliaTreeOverworldCollectScript : MonoBehaviour
             collected = true;
             leafEmitter.SetActive(true);
         }
+    }
+
+    // The tutorial's collect (IG_MS_CollectTree): the same drop, shown as elbow grease only.
+    public void CollectSweatOnly()
+    {
+        sweatOnly = true;
+        Collect();
     }
 
     private void OnDisable()

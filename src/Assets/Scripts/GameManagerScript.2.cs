@@ -110,9 +110,9 @@ public partial class GameManagerScript : MonoBehaviour{
 		}
 		breakables.Clear();
 		//destroy old room center game objects
-		foreach(GameObject center in roomCenters)
+		foreach(GameObject oldCenter in roomCenters)
 		{
-			Destroy(center);
+			Destroy(oldCenter);
 		}
 		roomCenters.Clear();
 		//destroy old camera waypoints

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using URLConfig;
 
 public class SplashScreenScript : MonoBehaviour
 {

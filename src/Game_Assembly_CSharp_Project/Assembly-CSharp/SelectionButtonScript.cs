@@ -162,7 +162,7 @@ public class SelectionButtonScript : MonoBehaviour
 						{
 
 							GridSystemScript.S.AssignRoom(selectedObject, id, selectedRoom, roomID);
-                            MainUIScript.S.HideUI();
+                            MainUIScript.S.HideUI(true);
 						}
 					}
 					else if(type == CollectionToolUIScript.CollectionType.breakable)
@@ -223,7 +223,7 @@ public class SelectionButtonScript : MonoBehaviour
 
 				if(isRenovationType)
 				{
-					GameUIScript.S.MakeInitialSelection(selection, index);
+					GameUIScript.S.MakeInitialSelection(selection, index, false);
 				}
 				else if(type == CollectionToolUIScript.CollectionType.furniture)
 				{
@@ -695,7 +695,7 @@ public class SelectionButtonScript : MonoBehaviour
 
 		if(unlocked > -1)
 		{
-			GameUIScript.S.SelectionTitle(ability.AbilityName);
+			GameUIScript.S.SelectionTitle(ability.AbilityName, true);
 		}
 		else
 		{

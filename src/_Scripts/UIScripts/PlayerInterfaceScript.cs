@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using HedgehogTeam.EasyTouch;
+using InputMode = TutorialInterfaceManager.InputMode;
 
 public class PlayerInterfaceScript : MonoBehaviour {
 	private InputMode currenctInputMode = InputMode.TwoFingered;

@@ -72,6 +72,7 @@ public class LoginMenuScript : MonoBehaviour
                                 
                 GameStartButtonPressed();
                 ManagerScript.S.Starting = true;
+                if (InGameTutorialMainManager.S != null) InGameTutorialMainManager.S.CheckProgress();
 
                 if (!AdvertisementManager.S.IsInit) AdvertisementManager.S.Init();
 

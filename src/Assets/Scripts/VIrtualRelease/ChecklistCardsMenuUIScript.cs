@@ -266,7 +266,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                     ManagerScript.S.GetTechTreeIcons(requiredID, out sprite);
                     card.transform.Find("Icon").GetComponent<Image>().sprite = sprite;
                     int foundRenovation = AssignInitialCardPriority(cardPriority, saveState, found, out roomName, ref hasProblems);
-                    card.GetComponent<ChecklistCardScript>().Setup(renovations[found].Room, renovations[found].Set, renovations[found].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, checklisted: (renovations[found].Renovated && foundRenovation == -2 && problemArea.z <= 0f), priority: foundRenovation, false);
+                    card.GetComponent<ChecklistCardScript>().Setup(renovations[found].Room, renovations[found].Set, renovations[found].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, complete: (renovations[found].Renovated && foundRenovation == -2 && problemArea.z <= 0f), index: foundRenovation, false);
                     card.transform.SetParent(problemAreaContentPanel.transform, false);
 
                     if (renovations[found].Renovated)
@@ -299,7 +299,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                     ManagerScript.S.GetTechTreeIcons(requiredID, out sprite);
                     card.transform.Find("Icon").GetComponent<Image>().sprite = sprite;
                     int foundRenovation = AssignInitialCardPriority(cardPriority, saveState, found, out roomName, ref hasNeedsImprovement);
-                    card.GetComponent<ChecklistCardScript>().Setup(renovations[found].Room, renovations[found].Set, renovations[found].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, checklisted: (renovations[found].Renovated && foundRenovation == -2), priority: foundRenovation, false);
+                    card.GetComponent<ChecklistCardScript>().Setup(renovations[found].Room, renovations[found].Set, renovations[found].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, complete: (renovations[found].Renovated && foundRenovation == -2), index: foundRenovation, false);
                     card.transform.SetParent(needsImprovementContentPanel.transform, false);
 
                     if (renovations[found].Renovated)
@@ -379,7 +379,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                         }
                     }
 
-                    card.GetComponent<ChecklistCardScript>().Setup(renovations[i].Room, renovations[i].Set, renovations[i].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, checklisted: (renovations[i].Renovated && renovationStatus == -2), priority: renovationStatus, isSCL: requiredUnlockedFound.Substring(0, 3) == "SCL" || requiredUnlockedFound.Substring(0, 3) == "SCO");
+                    card.GetComponent<ChecklistCardScript>().Setup(renovations[i].Room, renovations[i].Set, renovations[i].Type, (int)saveState.HouseOwned.x, (int)saveState.HouseOwned.y, roomName, complete: (renovations[i].Renovated && renovationStatus == -2), index: renovationStatus, isStaging: requiredUnlockedFound.Substring(0, 3) == "SCL" || requiredUnlockedFound.Substring(0, 3) == "SCO");
                 }
 
                 SortChecklist(cardPriority, "Staging");
@@ -441,7 +441,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
                     Renovation renovation = saveState.Renovations[problemAreasIndex[i]];
                     ReassignCardPriority(cardPriority, foundReno, renovation.Renovated);
-                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, checklisted: (renovation.Renovated && foundReno == -2 && problemArea.z <= 0f));
+                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, complete: (renovation.Renovated && foundReno == -2 && problemArea.z <= 0f));
 
                     if (renovation.Renovated)
                     {
@@ -469,7 +469,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
                     Renovation renovation = saveState.Renovations[needsImprovementsIndex[i]];
                     ReassignCardPriority(cardPriority, foundReno, renovation.Renovated);
-                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, checklisted: (renovation.Renovated && foundReno == -2));
+                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, complete: (renovation.Renovated && foundReno == -2));
 
                     if (renovation.Renovated)
                     {
@@ -497,7 +497,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
                     Renovation renovation = saveState.Renovations[stagingIndex[i]];
                     ReassignCardPriority(cardPriority, foundReno, renovation.Renovated);
-                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, checklisted: (renovation.Renovated && foundReno == -2));
+                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, complete: (renovation.Renovated && foundReno == -2));
 
                     if (renovation.Renovated)
                     {
@@ -524,7 +524,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
                     Renovation renovation = saveState.Renovations[extraJobsIndex[i]];
                     ReassignCardPriority(cardPriority, foundReno, renovation.Renovated);
-                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, checklisted: (renovation.Renovated && foundReno == -2));
+                    child.GetComponent<ChecklistCardScript>().UpdateRenovation(foundReno, complete: (renovation.Renovated && foundReno == -2));
                     int roomTypeIndexInTemplate = template.Rooms[renovation.Room].RoomTypeIndex;
 
                     if ((roomTypeIndexInTemplate == -1 || template.RoomTypes[roomTypeIndexInTemplate].LinkedToRoom.Count == 0) && foundReno > -2)

@@ -126,7 +126,7 @@ public class OverworldManagerScript : MonoBehaviour
 		else
 		{
 			ManagerUIScript.S.HideHouseSelectionButton(true);
-            ManagerUIScript.S.HideCheckListButton(false, _checkFirstTimeRequirement: false);
+            ManagerUIScript.S.HideCheckListButton(false, force: false);
 		}
 
 		int reqHF = 0;

@@ -412,11 +412,11 @@ public class MS_Staging : TutorialMilestone
                 NewStaging.SetActive(true);
                 TutorialGameManager.S.PlayOneBlink(NewHouseStagingMaterials);
 
-                TimeHover.PlayIncreaseExpAnimation();
+                TimeHover.PlayIncreaseExpAnimation(0, true);
                 StartCoroutine(TimeHover.LateIncreaseStar());
 
                 TimeHoverRenovationHandTouchIcon.HideHandTapIcon();
-                blockPanel.Freeze(4f);//unfreeze in interior going outside
+                StartCoroutine(blockPanel.Freeze(4f));//unfreeze in interior going outside
                 break;
 
             //Jo final scene,

@@ -72,7 +72,7 @@ public class ConfirmStyleUIScript : MonoBehaviour
                                                                 GameUIScript.S.CurrentSetType,
                                                                 id,
                                                                 false,
-                                                                0, 0, 0, 0));
+                                                                0, 0, 0, 0), true);
         }
 
         if (choiceState != SelectionButtonScript.RenovationChoiceState.color)
@@ -195,7 +195,7 @@ public class ConfirmStyleUIScript : MonoBehaviour
                 Cancel();
                 GameManagerScript.S.DisableRooms(breakableRooms);
                 GameManagerScript.S.RoomToInterior();
-                StartCoroutine(GameManagerScript.S.ResetRenovationIcons());
+                StartCoroutine(GameManagerScript.S.ResetRenovationIcons(false));
             }
 
             if (choiceState == SelectionButtonScript.RenovationChoiceState.tech)
@@ -239,7 +239,7 @@ public class ConfirmStyleUIScript : MonoBehaviour
         {
             settingRenovation = false;
             GameManagerScript.S.ResetCollection(GameUIScript.S.CurrentRoom, type, GameUIScript.S.CurrentSetType);
-            StartCoroutine(GameManagerScript.S.ResetRenovationIcons());
+            StartCoroutine(GameManagerScript.S.ResetRenovationIcons(true));
             GameManagerScript.S.Cancel();
             GameUIScript.S.Cancel();
         }

@@ -63,7 +63,7 @@ public class AudioManager : MonoBehaviour {
         OFFER_DECLINED,
         TASK_CANCEL,
         TASK_CONFIRM_ALT,
-        SELECT_CITY_BUTTON
+        SELECT_CITY_BUTTON, SELECT_HOUSE
     }
 
     private void Awake () {

@@ -81,7 +81,7 @@ public class IG_MS_CollectTree : InGameTutorialMilestone
 			HandTapIndicator.HideHandTapIcon();
 			hiddenButton.HideHiddenIcon();
 			tree = GameObject.Find("Collectible_Tree(Clone)");
-			tree.transform.GetComponent<MagnoliaTreeCollectScript>().CollectSweatOnly();
+			tree.transform.GetComponent<MagnoliaTreeOverworldCollectScript>().CollectSweatOnly();
 			blockPanel.currentMilestone = this;
 			StartCoroutine(blockPanel.Freeze(3f));
 			break;

@@ -1,0 +1,27 @@
+// Starts the game as Unity's player would: the game's server stand-in on this machine, the scenes the
+// host builds, and the first scene.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Game
+{
+    public static GameServer Server;
+
+    // Starts the server stand-in and points the game at it, registers the scenes and loads SplashScreen.
+    public static void Boot(string dataPath = null)
+    {
+        if (dataPath != null) Application.persistentDataPath = dataPath;
+        Server = GameServer.Start();
+        Environment.SetEnvironmentVariable("HOUSEFLIP_SERVER", Server.Url);
+        Scenes.RegisterAll();
+        SceneManager.LoadScene("SplashScreen");
+    }
+
+    public static void Shutdown()
+    {
+        EngineHost.Reset();
+        Server?.Stop();
+        Server = null;
+    }
+}

@@ -1,0 +1,5 @@
+public enum CloudStorageRequestResult
+{
+	FacebookNotLoggedIn,
+	GameCenterNotLoggedIn
+}

@@ -1,0 +1,6 @@
+public class TutorialHandTapFlippedIcon : TutorialHandTapIcon {
+
+	protected override void PlayAnimation(HFAnimUIObjectScript anim){
+		anim.PlayHandTapFlippedAnimation();
+	}
+}

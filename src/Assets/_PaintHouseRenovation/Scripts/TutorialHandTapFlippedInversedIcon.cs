@@ -1,0 +1,6 @@
+public class TutorialHandTapFlippedInversedIcon : TutorialHandTapIcon {
+
+	protected override void PlayAnimation(HFAnimUIObjectScript anim){
+		anim.PlayHandTapFlippedInversedAnimation();
+	}
+}
