@@ -1,16 +1,19 @@
-// The scenes the host builds: each registers what the scene holds.
+// The scenes the host builds. Each scene is a method Build_<SceneName> (in host/Scenes/), which creates the
+// objects the scene holds; each method Register_<Area> registers the prefabs and bundle assets an area
+// loads (Resources.Register, AssetBundle.RegisterAsset). RegisterAll finds and registers them all.
+using System.Reflection;
 using UnityEngine;
 
 public static partial class Scenes
 {
     public static void RegisterAll()
     {
-        EngineHost.RegisterScene("SplashScreen", SplashScreen);
-    }
-
-    static void SplashScreen()
-    {
-        SceneKit.Path((Transform)null, "Main Camera").tag = "MainCamera";
-        SceneKit.At<Camera>("Main Camera");
+        foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+        {
+            if (m.Name.StartsWith("Build_"))
+                EngineHost.RegisterScene(m.Name.Substring(6), () => m.Invoke(null, null));
+            else if (m.Name.StartsWith("Register_"))
+                m.Invoke(null, null);
+        }
     }
 }
