@@ -18,6 +18,23 @@ public static class Game
         SceneManager.LoadScene("SplashScreen");
     }
 
+    // Launches the game again on this device: the engine's objects go, the server (its accounts) and the data folder stay.
+    public static void Restart()
+    {
+        EngineHost.Reset();
+        SceneManager.LoadScene("SplashScreen");
+    }
+
+    // The world map is up: the Overworld scene is loaded and OverworldManagerScript has set it up (its Start ran).
+    public static bool InOverworld
+    {
+        get
+        {
+            OverworldManagerScript overworld = OverworldManagerScript.S;
+            return SceneManager.GetActiveScene().name == "Overworld" && overworld != null && overworld.CollectionIconManager != null;
+        }
+    }
+
     public static void Shutdown()
     {
         EngineHost.Reset();

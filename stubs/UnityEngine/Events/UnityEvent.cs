@@ -18,7 +18,8 @@ namespace UnityEngine.Events
         internal UnityEventBase CloneRemapped(Func<object, object> map)
         {
             var copy = (UnityEventBase)MemberwiseClone();
-            var field = GetType().GetField("listeners", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            System.Reflection.FieldInfo field = null;   // declared by UnityEvent/UnityEvent<T>, also for their subclasses (Button.ButtonClickedEvent, ...)
+            for (Type t = GetType(); field == null && t != null; t = t.BaseType) field = t.GetField("listeners", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var list = (System.Collections.IList)Activator.CreateInstance(field.FieldType);
             foreach (Delegate d in (System.Collections.IList)field.GetValue(this))
             {

@@ -383,6 +383,7 @@ public partial class ManagerScript : MonoBehaviour
 		}
 		if (AssetBundleLoader.S == null && AssetBundleInfo.Instance != null)
 		{
+			while (string.IsNullOrEmpty(AssetBundleInfo.Instance.AssetBundleURL)) yield return null;	// the game text call names it
 			Instantiate(Resources.Load(AssetBundleLoader.PREFAB_PATH));
 			AssetBundleLoader.S.Initialize(AssetBundleInfo.Instance.AssetBundleURL);
 			AssetBundleLoader.S.DownloadAssetBundles();
