@@ -9,10 +9,11 @@ public static class Game
     public static GameServer Server;
 
     // Starts the server stand-in and points the game at it, registers the scenes and loads SplashScreen.
-    public static void Boot(string dataPath = null)
+    // serverStateFile: where the server keeps its accounts between runs (null: in memory only).
+    public static void Boot(string dataPath = null, string serverStateFile = null)
     {
         if (dataPath != null) Application.persistentDataPath = dataPath;
-        Server = GameServer.Start();
+        Server = GameServer.Start(stateFile: serverStateFile);
         Environment.SetEnvironmentVariable("HOUSEFLIP_SERVER", Server.Url);
         Scenes.RegisterAll();
         SceneManager.LoadScene("SplashScreen");

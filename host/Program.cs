@@ -3,7 +3,8 @@
 // tutorial is reached), printing each step the game takes; then the player's currencies and level, from the game's state.
 // A returning player by default: the host marks the tutorial done in PlayerPrefs (TutorialDone=1, what the device of a
 // player who finished it holds). --first-run leaves PlayerPrefs as they are: on a fresh data folder the game then goes
-// to the first-run tutorial (DedicatedTutorial). --verbose also prints the game's own log.
+// to the first-run tutorial (DedicatedTutorial). --verbose also prints the game's own log. The server stand-in keeps its
+// accounts in server-state.json beside PlayerPrefs, so a second run signs in to the same account and loads its saved data.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,7 +19,7 @@ public static class Program
         bool firstRun = args.Contains("--first-run");
         Debug.Verbose = args.Contains("--verbose");
         if (!firstRun) PlayerPrefs.SetInt("TutorialDone", 1);
-        Game.Boot();
+        Game.Boot(serverStateFile: System.IO.Path.Combine(Application.persistentDataPath, "server-state.json"));
 
         var steps = new (string text, Func<bool> done)[]
         {

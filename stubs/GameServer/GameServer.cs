@@ -32,6 +32,8 @@ public sealed partial class GameServer : IDisposable
     readonly Dictionary<string, List<string>> facebookFriends = new Dictionary<string, List<string>>();
     readonly Dictionary<string, JsonArray> tables = new Dictionary<string, JsonArray>();
     volatile bool stopped;
+    string stateFile;
+    static readonly JsonSerializerOptions StateOptions = new JsonSerializerOptions { IncludeFields = true };
 
     public string Url { get; }
     public int Port { get; }
@@ -47,10 +49,10 @@ public sealed partial class GameServer : IDisposable
     {
         public string PlayerId, DeviceId, LockedUdid, FacebookId = string.Empty;
         public int Capital, Hearts, Sweat;
-        public readonly Dictionary<string, JsonNode> UserData = new Dictionary<string, JsonNode>(StringComparer.OrdinalIgnoreCase);
-        public readonly HashSet<string> Sessions = new HashSet<string>();
-        public readonly HashSet<string> Claimed = new HashSet<string>(); // rewards, offers and drops already paid, by kind:id
-        public readonly List<JsonNode> Donations = new List<JsonNode>();
+        public Dictionary<string, JsonNode> UserData = new Dictionary<string, JsonNode>(StringComparer.OrdinalIgnoreCase);
+        [System.Text.Json.Serialization.JsonIgnore] public readonly HashSet<string> Sessions = new HashSet<string>();
+        public HashSet<string> Claimed = new HashSet<string>(); // rewards, offers and drops already paid, by kind:id
+        public List<JsonNode> Donations = new List<JsonNode>();
         public long Created, LastCollection, ProfileTimeStamp, GiftWeekStart;
         public int Workers;
         public bool[] GiftDays = new bool[7];
@@ -83,9 +85,16 @@ public sealed partial class GameServer : IDisposable
 
     // Starts the server on 127.0.0.1 (port 0: any free port); dataFolder defaults to the repo's src/Data (found above the
     // running program, else where this assembly was built from).
-    public static GameServer Start(int port = 0, string dataFolder = null)
+    // stateFile: where the accounts are kept between runs (read at start, written at Stop); null keeps them in memory only.
+    public static GameServer Start(int port = 0, string dataFolder = null, string stateFile = null)
     {
-        var server = new GameServer(port, dataFolder);
+        var server = new GameServer(port, dataFolder) { stateFile = stateFile };
+        if (stateFile != null && File.Exists(stateFile))
+            foreach (Account a in JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(stateFile), StateOptions))
+            {
+                a.UserData = new Dictionary<string, JsonNode>(a.UserData, StringComparer.OrdinalIgnoreCase);
+                server.accounts[a.PlayerId] = a;
+            }
         new Thread(server.AcceptLoop) { IsBackground = true, Name = "GameServer" }.Start();
         return server;
     }
@@ -94,6 +103,7 @@ public sealed partial class GameServer : IDisposable
     {
         stopped = true;
         listener.Stop();
+        if (stateFile != null) lock (gate) File.WriteAllText(stateFile, JsonSerializer.Serialize(accounts.Values.ToList(), StateOptions));
     }
 
     public void Dispose() { Stop(); }
