@@ -250,7 +250,7 @@ public class OfferSchedule
 
             for (int i = Mathf.Min(index, OfferManager.MAX_LEGACY_OFFERS + 1); i >= 0; i--)
             {
-                adjustTime = (ulong)(-1 * (float)(i + leftover) * timeInterval);
+                adjustTime = (ulong)(long)(-1 * (float)(i + leftover) * timeInterval);
                 GenerateMonoOfferSchedule(adjustTime);
             }
 			return true;

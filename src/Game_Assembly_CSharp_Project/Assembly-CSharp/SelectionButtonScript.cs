@@ -152,7 +152,7 @@ public class SelectionButtonScript : MonoBehaviour
 				//CHECK WHETHER TO SWITCH DIRECTLY OR TO EDIT FURNITURE
 				if(!inNeighborhoodTool)
 				{
-					if(type == CollectionToolUIScript.CollectionType.furniture)
+					if(type == CollectionToolUIScript.CollectionType.furniture || type == CollectionToolUIScript.CollectionType.none)
 					{
 						if(!isFloorTile)
 						{

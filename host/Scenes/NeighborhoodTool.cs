@@ -1,0 +1,70 @@
+// What the NeighborhoodTool scene holds, the level designer's city and neighborhood editor: the tool services (see
+// BuildTool.cs) and the canvas NeighborhoodBuilderScript reads by child index: [0] the building panel (file name text,
+// the city's neighborhood dropdown, the selection list of maps, lots and templates), [1] save/load window, [2] confirm,
+// [4] characteristics tool (33 input fields: family 5, job 5, lifestyle 10, aesthetics 4, then the 9 neighborhood
+// values), [5] tech tree tool (left asleep: it is the operator's), and the error text.
+// Register_NeighborhoodTool registers the house label prefab and the city maps of the "neighborhoodmaps" bundle (no other
+// file registers them yet): a ground collider, and under "Lots" one lot per house of the city files (Bundles/city),
+// named by its lot type, tagged "Structure" with a collider, and the "PriceTag_center" the Neighborhood scene reads.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void Build_NeighborhoodTool()
+    {
+        ToolServices(UserInterfaceScript.DevTool.neighborhood);
+
+        GameObject canvas = SceneKit.Path((Transform)null, "Canvas");
+        canvas.AddComponent<Canvas>();
+        GameObject panel = SceneKit.Path(canvas, "Panel");                                                     // 0
+        SceneKit.At<Text>(panel, "Title/FileName");
+        Panel(panel, "Neighborhoods", null, null, null, null, null, null, null, typeof(Dropdown));
+        SceneKit.Path(panel, "Selection/View/List");
+        SceneKit.At<SelectionNeighborhoodUIScript>(panel, "Selection");
+        Panel(canvas, "SaveLoad", typeof(Text), null, null, typeof(InputField), typeof(InputField))            // 1
+            .AddComponent<SaveLoadNeighborhoodUIScript>();
+        SceneKit.Path(canvas, "SaveLoad/1/List");
+        Panel(SceneKit.Path(canvas, "Confirm"), "Box", typeof(Text), typeof(Text));                            // 2
+        SceneKit.At<ConfirmUIScript>(canvas, "Confirm").isNeighborhoodTool = true;
+        SceneKit.Path(canvas, "Tools");                                                                        // 3
+        GameObject fields = SceneKit.Path(canvas, "CharacteristicsTool/Fields");                               // 4
+        for (int i = 0; i < 33; i++) SceneKit.At<InputField>(fields, i.ToString());
+        SceneKit.At<CharacteristicsToolUIScript>(canvas, "CharacteristicsTool");
+        GameObject techTree = SceneKit.Path(canvas, "TechTreeTool");                                           // 5
+        techTree.SetActive(false);
+        techTree.AddComponent<TechTreeToolUIScript>();
+        ErrorText(canvas);
+        canvas.AddComponent<NeighborhoodBuilderScript>().mask = ~(1 << 2);
+    }
+
+    static void Register_NeighborhoodTool()
+    {
+        Resources.Register("UI/HouseLabel", () =>
+        {
+            GameObject label = new GameObject("HouseLabel");
+            label.AddComponent<HouseLabelUIScript>();
+            SceneKit.At<Text>(label, "Text");
+            return label;
+        });
+        foreach (string name in new[] { "dallas_map", "waco_map" })
+            AssetBundle.RegisterAsset(name, () =>
+            {
+                GameObject map = new GameObject(name);
+                BoxCollider ground = map.AddComponent<BoxCollider>();
+                ground.center = new Vector3(24f, 0f, 21f);
+                ground.size = new Vector3(80f, 0.1f, 70f);
+                GameObject lots = SceneKit.Path(map, "Lots");
+                for (int i = 0; i < 20; i++)
+                {
+                    GameObject lot = new GameObject("lot_small");
+                    lot.transform.SetParent(lots.transform, false);
+                    lot.transform.localPosition = new Vector3(12f * (i % 5), 0f, 14f * (i / 5));
+                    lot.tag = "Structure";
+                    lot.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
+                    SceneKit.Path(lot, "PriceTag_center");
+                }
+                return map;
+            });
+    }
+}

@@ -1,0 +1,196 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The level designer's tools (jobs 34-36), driven through the entries their buttons and the mouse call.
+public class ToolTests
+{
+    static void OpenTool(string scene)
+    {
+        Game.Boot(TestGame.Fresh());
+        SceneManager.LoadScene(scene);
+        Assert.True(EngineHost.RunUntil(() => ManagerScript.S != null && ManagerScript.S.setupComplete));
+    }
+
+    static T Part<T>(Component owner, string path) where T : Component { return owner.transform.Find(path).GetComponent<T>(); }
+
+    // Presses the list button labelled so (a frame first: a new button wires its click in Start).
+    static void Press(string list, string label)
+    {
+        EngineHost.Step();
+        Transform buttons = GameObject.Find(list).transform;
+        for (int i = 0; i < buttons.childCount; i++)
+            if (buttons.GetChild(i).GetChild(0).GetComponent<Text>().text == label) { buttons.GetChild(i).GetComponent<Button>().Press(); return; }
+        Assert.Fail("no button " + label);
+    }
+
+    // Points the mouse at a spot of the world and clicks there (UserInterfaceScript hands it to the tool).
+    static void ClickAt(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        foreach (bool held in new[] { false, true, false }) { Input.SetMouse(screen, held); EngineHost.Step(); }
+    }
+
+    static void Type(InputField field, string text) { field.ActivateInputField(); field.text = text; field.DeactivateInputField(); }
+
+    static string TemplateFile(string name) { return Path.Combine(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, name + ".json"); }
+
+    [Fact]
+    public void BuildToolMakesSavesLoadsAndDeletesATemplate()
+    {
+        OpenTool("BuildTool");
+        MainUIScript ui = MainUIScript.S;
+        string name = "t" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        ui.New();
+        Part<SetSizeUIScript>(ui, "SetSize").Accept();
+        ui.RoomTool();
+        RoomToolUIScript roomTool = Part<RoomToolUIScript>(ui, "RoomTool");
+        roomTool.transform.GetChild(1).GetComponent<InputField>().text = "3x3_KT1";
+        roomTool.Accept();
+        ui.ShowRoomSelection();
+        Press("Canvas/ToolsPlacement/Selection/List", "3x3_KT1");
+        Press("Canvas/ToolsPlacement/Selection/List", "floor_tile");
+        ClickAt(new Vector3(5.5f, 1f, 5.5f));
+        ui.ShowWallSelection();
+        Press("Canvas/ToolsPlacement/Selection/List", "wall_exterior");
+        ClickAt(new Vector3(6.5f, 1f, 5.5f));
+
+        ui.SaveAs();
+        SaveLoadUIScript saveLoad = Part<SaveLoadUIScript>(ui, "SaveLoad");
+        foreach ((int field, string text) in new[] { (3, "Test Cottage"), (4, name), (6, "1"), (7, "3"), (10, "Classic") })
+            saveLoad.transform.GetChild(field).GetComponent<InputField>().text = text;
+        saveLoad.Accept();
+        Template saved = JsonUtility.FromJson<Template>(File.ReadAllText(TemplateFile(name)));
+        Assert.Equal("3x3_KT1", saved.RoomTypes.Single().RoomName);
+        Assert.Equal(new Vector3(5, 0, 5), saved.Rooms[1].RoomTiles.Single());
+        Assert.Equal("floor_tile", saved.Rooms[1].RoomTileID.Single());
+        Assert.Equal("wall_exterior", saved.WallID.Single());
+        Assert.Equal(new Vector3(6, 5, 0), saved.WallLocations.Single());
+
+        ui.New();
+        Part<SetSizeUIScript>(ui, "SetSize").Accept();
+        foreach (ConfirmUIScript.SaveMode mode in new[] { ConfirmUIScript.SaveMode.load, ConfirmUIScript.SaveMode.delete })
+        {
+            ui.Load();
+            Press("Canvas/SaveLoad/1/List", name);
+            if (mode == ConfirmUIScript.SaveMode.load) saveLoad.Accept(); else saveLoad.Delete();
+            Part<ConfirmUIScript>(ui, "Confirm").Accept();
+            EngineHost.Step();
+            if (mode == ConfirmUIScript.SaveMode.load)
+            {
+                Assert.Equal("Test Cottage", GridSystemScript.S.CurrentHouseName);
+                Assert.Equal("3x3_KT1", GridSystemScript.S.Rooms.Single().RoomName);
+                Assert.Equal(new Vector3(5, 0, 5), GridSystemScript.S.RoomManagers.Single().transform.GetChild(0).position);
+                Assert.Equal(new Vector3(6, 0, 5), UnityEngine.Object.FindObjectsOfType<Wall>().Single().transform.position);
+            }
+        }
+        Assert.False(File.Exists(TemplateFile(name)));
+    }
+
+    [Fact]
+    public void BuildToolSavesNothingWithoutAFileName()
+    {
+        OpenTool("BuildTool");
+        MainUIScript ui = MainUIScript.S;
+        ui.SaveAs();
+        SaveLoadUIScript saveLoad = Part<SaveLoadUIScript>(ui, "SaveLoad");
+        foreach ((int field, string text) in new[] { (3, "Unnamed"), (6, "1"), (7, "3") })
+            saveLoad.transform.GetChild(field).GetComponent<InputField>().text = text;
+        int files = ManagerScript.S.FileNames.Count;
+        saveLoad.Accept();
+        Assert.True(saveLoad.gameObject.activeSelf);
+        Assert.Equal(files, ManagerScript.S.FileNames.Count);
+    }
+
+    [Fact]
+    public void NeighborhoodToolMakesSavesLoadsAndDeletesACityAndNeighborhood()
+    {
+        // a template the build tool saved earlier, to put on a lot
+        string id = Guid.NewGuid().ToString("N").Substring(0, 8), template = "t" + id, hood = "n" + id, city = "c" + id;
+        Directory.CreateDirectory(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH);
+        File.WriteAllText(TemplateFile(template), JsonUtility.ToJson(new Template { Style = "Classic", RoomTypes = { new Room { RoomName = "3x3_KT1" } } }));
+        OpenTool("NeighborhoodTool");
+        NeighborhoodBuilderScript nbs = NeighborhoodBuilderScript.S;
+        const string selection = "Canvas/Panel/Selection/View/List", files = "Canvas/SaveLoad/1/List";
+        SaveLoadNeighborhoodUIScript saveLoad = Part<SaveLoadNeighborhoodUIScript>(nbs, "SaveLoad");
+        ConfirmUIScript confirm = Part<ConfirmUIScript>(nbs, "Confirm");
+        void Open(bool isNeighborhood, string file) { nbs.Load(isNeighborhood); Press(files, file); }
+        void SaveAs(bool isNeighborhood, string title, string file)
+        {
+            nbs.SaveAs(isNeighborhood);
+            saveLoad.transform.GetChild(3).GetComponent<InputField>().text = title;
+            saveLoad.transform.GetChild(4).GetComponent<InputField>().text = file;
+            saveLoad.Accept();
+        }
+
+        nbs.ShowMaps();
+        Press(selection, "dallas_map");
+        nbs.CharacteristicsTool();
+        CharacteristicsToolUIScript characteristics = Part<CharacteristicsToolUIScript>(nbs, "CharacteristicsTool");
+        for (int i = 0; i < 5; i++) characteristics.transform.GetChild(0).GetChild(i).GetComponent<InputField>().text = (10 * (i + 1)).ToString();
+        characteristics.Accept();
+        SaveAs(true, "Test Hood", hood);
+        Open(true, hood);
+        saveLoad.Accept();
+        confirm.Accept();
+        nbs.AddNeighborhood();
+        nbs.ShowAllocated();
+        Press(selection, template);
+        ClickAt(Vector3.zero);
+        SaveAs(false, "Test City", city);
+
+        nbs.ResetNeighborhood();
+        nbs.CharFamilySize = new int[5];
+        Open(false, city);
+        saveLoad.Accept();
+        confirm.Accept();
+        EngineHost.Step();
+        Assert.Equal(city, Part<Text>(nbs, "Panel/Title/FileName").text);
+        Assert.Equal(hood, Part<Dropdown>(nbs, "Panel/Neighborhoods/7").options.Single().text);
+        Assert.Equal(template, UnityEngine.Object.FindObjectsOfType<HouseLabelUIScript>().Single().transform.GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(new[] { 10, 20, 30, 40, 50 }, nbs.CharFamilySize);
+
+        foreach ((bool isNeighborhood, string file, string folder) in new[] { (false, city, ManagerScript.SAVE_CITY_FOLDER_PATH), (true, hood, ManagerScript.SAVE_NEIGHBORHOOD_FOLDER_PATH) })
+        {
+            Open(isNeighborhood, file);
+            saveLoad.Delete();
+            confirm.Accept();
+            Assert.False(File.Exists(Path.Combine(folder, file + ".json")));
+        }
+        File.Delete(TemplateFile(template));
+    }
+
+    [Fact]
+    public void OfferSimulatorOffersTheHousePriceAndWhatEachBuyerLikesOfTheRenovations()
+    {
+        OpenTool("OfferSimulator");
+        OfferSimulatorManager simulator = UnityEngine.Object.FindObjectOfType<OfferSimulatorManager>();
+        Type(Part<InputField>(simulator, "HousePrice"), "50000");
+        Type(Part<InputField>(simulator, "MarketIndex"), "1.1");
+        Part<Button>(simulator, "AddRenovation").Press();
+        OfferSimulatorRenoUnitManager reno = simulator.renosBars.Single();
+        Part<Dropdown>(reno, "Size").value = 1;
+        reno.SizeDropDownChanged();
+        Dropdown capability = Part<Dropdown>(reno, "RenoCapability");
+        capability.value = capability.options.FindIndex(o => o.text == "Paint");
+        reno.RenoDropDownChanged();
+        Assert.Equal("Basic", Part<Dropdown>(reno, "material").captionText.text);
+        Assert.Equal("2000", Part<Text>(reno, "CurrencyText").text);   // RCtoBC Medium Paint Basic: CC 2000
+        Part<Button>(simulator, "AddOffer").Press();
+        EngineHost.Step();
+
+        // the buyer's offer: the house, plus the paint's price times the buyer's liking of it (family column F of the
+        // row, 1 for the columns it lacks), all at the market index; the profit is what that leaves over house and paint
+        OfferSimulatorOfferUnitManager offer = simulator.offerBars.Single();
+        Offer.FamilySizeCharacteristic family = offer.myOffer.OfferFamilySizeChar;
+        Assert.Equal(family.ToString(), offer.GetFamilySizeText());
+        float liking = (new[] { 1.0f, 1.0f, 0.9f, 0.9f, 0.8f }[(int)family] + 3f) / 4f;
+        int value = (int)((50000 + Mathf.RoundToInt(2000 * liking)) * 1.1f);
+        Assert.Equal(value.ToString(), Part<Text>(offer, "Value/Text").text);
+        Assert.StartsWith("$" + (value - 52000) + " | ", Part<Text>(offer, "Profit/Text").text);
+    }
+}
