@@ -903,7 +903,7 @@ public partial class ManagerScript : MonoBehaviour
 	#region Files of the tools
 	public List<string> FileNames
 	{
-		get { return Directory.Exists(SAVE_TEMPLATE_FOLDER_PATH) ? fileManager.ReadSaveFileNames(SAVE_TEMPLATE_FOLDER_PATH) : new List<string>(Templates.Keys); }
+		get { return Directory.Exists(SAVE_TEMPLATE_FOLDER_PATH) ? fileManager.ReadSaveFileNames(SAVE_TEMPLATE_FOLDER_PATH) : new List<string>(); }
 	}
 
 	// A house template: from the templates bundle in the game, else (or when fromFile) from path/name.json.
