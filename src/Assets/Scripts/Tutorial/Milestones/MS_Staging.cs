@@ -416,7 +416,7 @@ public class MS_Staging : TutorialMilestone
                 StartCoroutine(TimeHover.LateIncreaseStar());
 
                 TimeHoverRenovationHandTouchIcon.HideHandTapIcon();
-                StartCoroutine(blockPanel.Freeze(4f));//unfreeze in interior going outside
+                blockPanel.Freeze(4f);//unfreeze in interior going outside
                 break;
 
             //Jo final scene,
