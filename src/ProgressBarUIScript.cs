@@ -65,7 +65,7 @@ public class ProgressBarUIScript : MonoBehaviour {
         float yellowCutoff = 0.625f;
         float fullGreenCutoff = 0.75f;
 
-        while (increment <= 1.0f) {
+        while (increment < 1.05f) {
             progressFill.fillAmount = startingPoint + (difference * increment);
             increment += 0.1f;
 
@@ -171,6 +171,6 @@ public class ProgressBarUIScript : MonoBehaviour {
             }
         }
 
-        return 0;
+        return possibleAppraiseHouseAmt > 0 ? (float)appraiseHouseAmt / possibleAppraiseHouseAmt : 0f;
     }
 }

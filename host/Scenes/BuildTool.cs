@@ -143,6 +143,7 @@ public static partial class Scenes
             GameObject go = ButtonPrefab("SelectionButton");
             go.AddComponent<LayoutElement>();
             go.AddComponent<SelectionButtonScript>().text = go.transform.GetChild(0).GetComponent<Text>();
+            SelectionCard(go.GetComponent<SelectionButtonScript>());
             return go;
         });
         Resources.Register("UI/RoomButton", () => ButtonPrefab<RoomButtonScript>("RoomButton"));

@@ -8,32 +8,37 @@ public static partial class Scenes
 {
     static void Register_BundleAssets()
     {
-        // Floor tiles: FloorTypeID (ProcessAssetBundle keys the tiles by it), a collider on the root, the tile's renderer at child(0).child(0).
+        // Floor tiles (tagged Marker, as walls are Wall and furniture Furniture): FloorTypeID (ProcessAssetBundle keys the tiles by it), a collider on the root, the tile's top (child 0, the renderer
+        // a renovation paints) with its foundation under it (child(0).child(0)), and the ghost an upper floor shows of it.
         foreach (string name in new[] { "floor_tile", "floor_wood" })
             AssetBundle.RegisterAsset(name, () =>
             {
-                GameObject tile = new GameObject(name);
+                GameObject tile = new GameObject(name) { tag = "Marker" };
                 tile.AddComponent<FloorTypeID>().id = name;
                 tile.AddComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
-                SceneKit.At<MeshRenderer>(tile, "Tile/Mesh");
+                foreach (string part in new[] { "Floor_Top", "Floor_Top/Floor_Foundation", "ghost", "ghost/Floor_Foundation" }) Mesh(tile, part);
+                tile.transform.Find("ghost").gameObject.SetActive(false);
                 return tile;
             });
 
-        // Walls: Wall with its front and back wallpaper renderers (children 0 and 1), and the "extension" and "ghost" parts.
+        // Walls: Wall with its front and back wallpaper renderers (children 0 and 1), and the "extension" and "ghost" parts; the
+        // RenovationType a breakable wall's price is sized by.
         foreach (string name in new[] { "wall_exterior", "wall_interior", "wall_open" })
             AssetBundle.RegisterAsset(name, () =>
             {
-                GameObject wall = new GameObject(name);
+                GameObject wall = new GameObject(name) { tag = "Wall" };
                 Wall w = wall.AddComponent<Wall>();
+                wall.AddComponent<RenovationType>();
                 w.Wallpaper = new[] { SceneKit.At<MeshRenderer>(wall, "Front"), SceneKit.At<MeshRenderer>(wall, "Back") };
                 SceneKit.Path(wall, "extension");
-                SceneKit.Path(wall, "ghost").SetActive(false);
+                Mesh(wall, "ghost/Mesh").transform.parent.gameObject.SetActive(false);
                 wall.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 0.1f);
                 return wall;
             });
 
         // Furniture: RenovationType (ID = the lower-case name, which GetMetaData reads as category + type, e.g. prop+cabinet),
-        // RenovationMaterialRoot and the part whose material a renovation swaps (named as its MetaDataPropTable row).
+        // RenovationMaterialRoot, the "Anchor" the selection highlights, and the part whose material a renovation swaps (named
+        // as its MetaDataPropTable row).
         BundleFurniture("Prop_Kitchen_Cabinet01", "CAR01001", RenovationType.Size.Medium, "Cabinet_Doors");
         BundleFurniture("Prop_Kitchen_Cabinet02", "CAR01002", RenovationType.Size.Medium, "Cabinet_Doors");
         BundleFurniture("Stage_Bedroom_Bed01", "SCL01001", RenovationType.Size.Medium, "Bed_Linen");
@@ -55,8 +60,10 @@ public static partial class Scenes
                 GameObject city = SceneKit.Path(map, i.ToString());
                 city.transform.localPosition = new Vector3(-40f + 80f * i, 0f, 0f);
                 city.tag = "Landmark";
-                city.AddComponent<BoxCollider>().size = new Vector3(30f, 30f, 1f);
-                SceneKit.Path(city, "Collectible_Tree");
+                BoxCollider button = city.AddComponent<BoxCollider>();
+                button.size = new Vector3(30f, 30f, 1f);
+                button.center = new Vector3(0f, 0f, -1f);  // above the map's own collider (local -z faces the camera)
+                WorldMapTree(city);
                 SceneKit.At<Image>(city, "Progress/ProgressBarBackground/ProgressBar");
                 SceneKit.At<HFTextUIHelper>(city, "Progress/ProgressBarBackground/ProgressBar/Text");
                 SceneKit.At<Image>(city, "Locked");
@@ -68,11 +75,19 @@ public static partial class Scenes
         });
     }
 
+    // A part with a renderer and its own material.
+    static MeshRenderer Mesh(GameObject parent, string path)
+    {
+        MeshRenderer renderer = SceneKit.At<MeshRenderer>(parent, path);
+        renderer.sharedMaterial = new Material(Shader.Find("Standard")) { name = path };
+        return renderer;
+    }
+
     static void BundleFurniture(string name, string requiredSkill, RenovationType.Size size, string part)
     {
         AssetBundle.RegisterAsset(name, () =>
         {
-            GameObject prop = new GameObject(name);
+            GameObject prop = new GameObject(name) { tag = "Furniture" };
             RenovationType type = prop.AddComponent<RenovationType>();
             type.ID = name.ToLower();
             type.requiredUnlockedID = requiredSkill;
@@ -80,6 +95,7 @@ public static partial class Scenes
             prop.AddComponent<RenovationMaterialRoot>();
             prop.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name.ToLower() };
             prop.AddComponent<BoxCollider>();
+            SceneKit.Path(prop, "Anchor");
             if (part != null) SceneKit.At<MeshRenderer>(prop, part);
             return prop;
         });

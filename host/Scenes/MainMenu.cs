@@ -65,6 +65,12 @@ public static partial class Scenes
         hud.starsPanel = Obj("Stars");
         for (int i = 0; i < hud.Stars.Length; i++) hud.Stars[i] = Obj("Stars/Star" + i + "/Checklist_Star_VFX").transform.parent.gameObject;
         BuildGuidePanel(hud, Anim("GuidePanel"));
+        Hud_Settings(ui, hud);
+        Hud_Store(ui, hud);
+        Hud_Stats(ui, hud);
+        Hud_Progress(ui, hud);
+        Hud_Social(ui, hud);
+        Hud_Checklist(ui, hud);
     }
 
     // The popup ShowGuidePurchasePanel fills: out of a currency, a skill needed, lost connection (the server errors), maintenance, errors, Facebook.

@@ -3,9 +3,8 @@
 // the city's neighborhood dropdown, the selection list of maps, lots and templates), [1] save/load window, [2] confirm,
 // [4] characteristics tool (33 input fields: family 5, job 5, lifestyle 10, aesthetics 4, then the 9 neighborhood
 // values), [5] tech tree tool (left asleep: it is the operator's), and the error text.
-// Register_NeighborhoodTool registers the house label prefab and the city maps of the "neighborhoodmaps" bundle (no other
-// file registers them yet): a ground collider, and under "Lots" one lot per house of the city files (Bundles/city),
-// named by its lot type, tagged "Structure" with a collider, and the "PriceTag_center" the Neighborhood scene reads.
+// Register_NeighborhoodTool registers the house label prefab; the city maps of the "neighborhoodmaps" bundle the tool
+// edits are the Neighborhood scene's (Neighborhood.cs, NeighborhoodMap).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,8 +31,7 @@ public static partial class Scenes
         for (int i = 0; i < 33; i++) SceneKit.At<InputField>(fields, i.ToString());
         SceneKit.At<CharacteristicsToolUIScript>(canvas, "CharacteristicsTool");
         GameObject techTree = SceneKit.Path(canvas, "TechTreeTool");                                           // 5
-        techTree.SetActive(false);
-        techTree.AddComponent<TechTreeToolUIScript>();
+        TechTreeTool(techTree);
         ErrorText(canvas);
         canvas.AddComponent<NeighborhoodBuilderScript>().mask = ~(1 << 2);
     }
@@ -47,24 +45,5 @@ public static partial class Scenes
             SceneKit.At<Text>(label, "Text");
             return label;
         });
-        foreach (string name in new[] { "dallas_map", "waco_map" })
-            AssetBundle.RegisterAsset(name, () =>
-            {
-                GameObject map = new GameObject(name);
-                BoxCollider ground = map.AddComponent<BoxCollider>();
-                ground.center = new Vector3(24f, 0f, 21f);
-                ground.size = new Vector3(80f, 0.1f, 70f);
-                GameObject lots = SceneKit.Path(map, "Lots");
-                for (int i = 0; i < 20; i++)
-                {
-                    GameObject lot = new GameObject("lot_small");
-                    lot.transform.SetParent(lots.transform, false);
-                    lot.transform.localPosition = new Vector3(12f * (i % 5), 0f, 14f * (i / 5));
-                    lot.tag = "Structure";
-                    lot.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, 10f);
-                    SceneKit.Path(lot, "PriceTag_center");
-                }
-                return map;
-            });
     }
 }

@@ -341,7 +341,7 @@ public partial class GameManagerScript :
                     value = breakableWall.GetComponent<RenovationType>().ID;
                     UnityEngine.Object.Destroy(breakableWall);
                     this.wallObjects[wall_index] = gameObject;
-                    this.wallID[wall_index] = this.breakableWallToID[wall_index];
+                    this.wallID[wall_index] = this.breakableWallToID[roomIDs[j]];
                     flag = true;
                 }
                 if (roomIDs[j] < 0)
@@ -386,7 +386,7 @@ public partial class GameManagerScript :
                     value = breakableWall.GetComponent<RenovationType>().ID;
                     UnityEngine.Object.Destroy(breakableWall);
                     this.wallObjects[new_index2] = gameObject2;
-                    this.wallID[new_index2] = this.breakableWallToID[new_index2];
+                    this.wallID[new_index2] = this.breakableWallToID[convertRoomIDs[j] + 1];
                     flag = true;
                 }
                 if (convertRoomIDs[j] < 0)

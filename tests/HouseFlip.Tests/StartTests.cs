@@ -18,7 +18,7 @@ public class StartTests
         Assert.Equal("Elbow Grease", GameTextManager._instance.GetText("elbowGrease"));
         Assert.True(EngineHost.RunUntil(() => AssetBundleLoader.S.downloadsComplete));
         Assert.True(EngineHost.RunUntil(() => ManagerScript.S.setupComplete));
-        Assert.Equal(new[] { "Waco", "Dallas" }, ManagerScript.S.CityNames);
+        Assert.Equal(new[] { "Waco, Texas", "Dallas, Texas" }, ManagerScript.S.CityNames);
     }
 
     // The first-run rule: the tutorial unless PlayerPrefs or the device's keychain show a player who has played before.

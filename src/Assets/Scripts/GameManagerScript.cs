@@ -360,7 +360,7 @@ public partial class GameManagerScript : MonoBehaviour
 		for (int i = 0; i < totalProblemAreas.Count; i++)
 		{
 			List<Renderer> list = new List<Renderer>();
-			if (array[i].z > 0f)
+			if (array[i].z > 0f && isActive[(int)array[i].x])	// a room a broken wall converted has no furniture to warn on
 			{
 				if ((int)array[i].z == 1)
 				{

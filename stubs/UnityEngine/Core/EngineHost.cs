@@ -46,6 +46,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in behaviours.ToList())
                 if (!b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
             Physics.FrameStep(Time.deltaTime);
+            Call("FixedUpdate");    // one fixed step a frame
             Call("Update");
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunInvokes();
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunCoroutines(false);

@@ -180,6 +180,7 @@ public partial class ManagerScript : MonoBehaviour
 	bool settingUp;
 	bool profileLoaded, titleDataLoaded, timeLoaded;
 	bool pendingSave;
+	bool restarting;
 	SaveState savedSaveState;	// the save state last written
 	float updateTimer;
 	#endregion
@@ -877,10 +878,20 @@ public partial class ManagerScript : MonoBehaviour
 	#endregion
 
 	#region Scenes
-	// Loads a scene ("" reloads the current one) once the screen is hidden.
+	// Loads a scene once the screen is hidden. "" starts the game over (after a Facebook login or logout, a new language,
+	// the error panel's restart): from the splash screen as a launch does, this manager and its HUD replaced by new ones.
 	public void ChangeScene(string sceneName)
 	{
-		pendingScene = sceneName == string.Empty ? SceneManager.GetActiveScene().name : sceneName;
+		if (sceneName == string.Empty)
+		{
+			if (!restarting) { restarting = true; SceneManager.LoadScene("SplashScreen"); Destroy(AssetBundleLoader.S.gameObject); Destroy(gameObject); }
+			return;
+		}
+		pendingScene = sceneName;
+		if (sceneName == "House" && Owned && SaveState.HouseOwned == new Vector2(CurrentNeighborhoodID, CurrentHouseID))
+		{
+			VisitingSaveState = SaveState;	// the House scene shows the state of the house visited: one's own is the player's
+		}
 		ChangeToLoadingScreen();
 	}
 

@@ -1687,6 +1687,7 @@ public class ManagerUIScript : MonoBehaviour{
 
 	public void ConnectedToFacebook(bool connected)
 	{
+		isConnectedToFacebook = connected;
 		facebookConnectIcon.GetComponent<HFAnimUIObjectScript>().gameObject.SetActive(!connected);
 	}
 

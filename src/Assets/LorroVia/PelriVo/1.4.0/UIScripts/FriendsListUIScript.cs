@@ -550,7 +550,7 @@ public class FriendsListUIScript : MonoBehaviour {
     }
 
     IEnumerator LoadAndProcessProfile(string playfabID, string playerProfileDisplayName, Sprite playerProfilePicture) {
-        ManagerScript.S.LoadFriendProfile(playfabID);
+        ManagerScript.S.LoadFriendProfile(playfabID, true);
         username.gameObject.GetComponent<HFTextUIHelper>().text = playerProfileDisplayName;
         profilePicture.sprite = playerProfilePicture;
 
@@ -655,6 +655,7 @@ public class FriendsListUIScript : MonoBehaviour {
         profilePanelScrollRect.verticalNormalizedPosition = 1f;
 
         profilePanel.SetActive(true);
+        profilePanel.GetComponentInChildren<HouseListUIScript>().Setup(ManagerScript.S.FriendSaveStates, playerProfileDisplayName);
         friendListPanel.SetActive(false);
     }
     #endregion
