@@ -58,6 +58,7 @@ public class HouseTests
         EngineHost.Run(2);
     }
 
+    // A one-finger gesture at a point of the house, fed as EasyTouch raises it; returns once the camera has flown.
     static void Gesture(EasyTouch.EvtType type, Vector3 world, Vector2 delta = default)
     {
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
