@@ -111,8 +111,11 @@ public static partial class Scenes
         SceneKit.Fill(ui, canvas);
         foreach (MonoBehaviour panel in new MonoBehaviour[] { selection, ui.buyHouseUIScript, ui.renoRushUI, ui.listHouseUIScript, ui.offerUIScript })
             SceneKit.Fill(panel, panel.gameObject);
+        ui.renoRushUI.houseRushButton.onClick.AddListener(ui.renoRushUI.OpenHouseRush);
         ui.buyHouseButton = ui.buyHouseUIScript.buyButton;
         ui.buyHouseButton.onClick.AddListener(ui.ConfirmedPurchasing);
+        House_Offers(canvas, ui);
+        House_Renovations(ui);
 
         // the gestures, as the scene's EasyTouch triggers hand them to PlayerInterfaceScript
         PlayerInterfaceScript player = SceneKit.At<PlayerInterfaceScript>(canvas, "Input");
@@ -132,9 +135,18 @@ public static partial class Scenes
         Resources.Register("UI/TimerHover", () =>
         {
             GameObject hover = new GameObject("TimerHover");
-            SceneKit.At<Animator>(hover, "Hover").runtimeAnimatorController = new RuntimeAnimatorController();
-            SceneKit.At<Image>(hover, "timer");
-            SceneKit.Fill(hover.AddComponent<TimeHoverUIScript>(), hover, "renovationRushUIScript");
+            // its animator's clips end with the AnimEvents that go on (the exp bar fills, the timer hides and the icons reset)
+            GameObject anim = SceneKit.Path(hover, "Hover");
+            SceneKit.Add<Animator>(anim).runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip("ShowTimer", 0.3f), new AnimationClip("HideTimer", 0.3f),
+                new AnimationClip("Complete", 0.3f), EventClip("ShowTechTimer", "TimerShowTechFinished"), EventClip("HideTechTimer", "TimerHideTechFinished"));
+            anim.AddComponent<AnimEvents>();
+            anim.AddComponent<AnimationSoundCoordinator>();
+            SceneKit.Path(anim, "Icon");
+            foreach (string image in new[] { "timer", "expFilling" }) SceneKit.At<Image>(hover, image);
+            TimeHoverUIScript timer = hover.AddComponent<TimeHoverUIScript>();
+            SceneKit.Fill(timer, hover, "renovationRushUIScript");
+            timer.collectButton.onClick.AddListener(timer.ToggleRushUI);
+            timer.closeRushButton.onClick.AddListener(timer.CancelRushUI);
             return hover;
         });
         // the renovation selection's skill tab (SelectionTabScript on its button, two levels down) and colour swatch
@@ -167,11 +179,41 @@ public static partial class Scenes
         });
     }
 
+    // A part that pops in and out (Panel_Pop) in 0.3 s, then stands by or hides, as the flip callbacks wait for.
+    static RuntimeAnimatorController PopAnimator()
+    {
+        return new RuntimeAnimatorController(new AnimationClip("Panel_PopIn", 0.3f), new AnimationClip("Panel_PopOut", 0.3f))
+        {
+            Transition = a => { AnimatorStateInfo s = a.GetCurrentAnimatorStateInfo(0); return s.normalizedTime < 1f ? null : s.IsName("Panel_PopIn") ? "StandBy" : s.IsName("Panel_PopOut") ? "Hide" : null; }
+        };
+    }
+
+    // An animation clip of 0.3 s that ends with an event.
+    static AnimationClip EventClip(string name, string endEvent)
+    {
+        AnimationClip clip = new AnimationClip(name, 0.3f);
+        clip.AddEvent(new AnimationEvent { functionName = endEvent, time = 0.3f });
+        return clip;
+    }
+
+    // The mid-renovation event's panel (ConfirmRenovationUIScript): the pitfall or fortune pops in, its texts, and the
+    // pitfall's continue (its penalty) or the fortune's pick.
+    static void House_Renovations(GameUIScript ui)
+    {
+        ConfirmRenovationUIScript confirm = ui.confirmRenovationUI;
+        SceneKit.Anim(confirm.fortunePitfall);
+        foreach (Text text in new[] { confirm.titleText, confirm.descriptionText, confirm.penaltyAmount }) SceneKit.Add<HFTextUIHelper>(text.gameObject);
+        confirm.continuePitfallButton.onClick.AddListener(confirm.Continue);
+        confirm.continueFortuneButtons.onClick.AddListener(confirm.Accept);
+        confirm.gameObject.SetActive(false);
+    }
+
     // What a selection card (UI/SelectionButton, registered with the build tool's) holds in the game: its material, colour,
     // name and sponsor panels flipping in and out, the colour swatches' toggle group, and the rest SelectionButtonScript shows.
     static void SelectionCard(SelectionButtonScript card)
     {
-        foreach (string part in new[] { "materialTypeOverlay", "colorTypeOverlay", "typeNamePanel", "sponsorshipPanel" }) SceneKit.Anim(SceneKit.Path(card.gameObject, part));
+        foreach (string part in new[] { "materialTypeOverlay", "colorTypeOverlay", "typeNamePanel", "sponsorshipPanel" })
+            SceneKit.Anim(SceneKit.Path(card.gameObject, part)).currentAnimator.runtimeAnimatorController = PopAnimator();
         SceneKit.At<ToggleGroup>(card.gameObject, "colorTypeSample");
         SceneKit.Fill(card, card.gameObject);
     }

@@ -1533,7 +1533,7 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 		friendHouseUIAvatarImage.sprite = ManagerScript.S.FriendProfilePic;
 	}
 	
-	public void queuePostSaleUpdate(bool capitalRestored = false) {
+	public static void queuePostSaleUpdate(bool capitalRestored = false) {
 		postSaleUpdateRequired = true;
 		requiredBoostTo70k = capitalRestored;
 	}

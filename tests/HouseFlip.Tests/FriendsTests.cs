@@ -52,7 +52,7 @@ public class FriendsTests : IDisposable
     {
         GameServer.Account player = TestGame.StartToOverworld();
         GameServer.Account friend = Friend("fb-fran");
-        SaveState house = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(0, 3);
+        SaveState house = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(1, 3);
         Save(friend, "Profile", new Profile { NumHousesFlipped = 3 });
         Save(friend, "SkillTree", new JSON { ["unlocked"] = new[] { "PAM01002", "SCL01001" }, ["next"] = new[] { 40, 20 } });
         Save(friend, "SaveState0", house);
@@ -77,7 +77,7 @@ public class FriendsTests : IDisposable
         visit.transform.GetChild(1).GetComponent<Button>().Press();
         WaitForHouse();
         Assert.True(ms.VisitingFriend);
-        Assert.Equal((0, 3, house.Template), (ms.CurrentNeighborhoodID, ms.CurrentHouseID, ms.CurrentTemplate));
+        Assert.Equal((1, 3, house.Template), (ms.CurrentNeighborhoodID, ms.CurrentHouseID, ms.CurrentTemplate));
     }
 
     static void WaitForHouse()
@@ -89,9 +89,9 @@ public class FriendsTests : IDisposable
     static void EnterOwnHouse()
     {
         ManagerScript ms = ManagerScript.S;
-        ms.SaveState = ms.HouseManagerSetupStartingHouseRenovations(0, 3);
+        ms.SaveState = ms.HouseManagerSetupStartingHouseRenovations(1, 3);
         ms.Owned = true;
-        ms.CurrentNeighborhoodID = 0;
+        ms.CurrentNeighborhoodID = 1;
         ms.CurrentHouseID = 3;
         ms.CurrentTemplate = ms.SaveState.Template;
         ms.ChangeScene("House");
@@ -155,13 +155,13 @@ public class FriendsTests : IDisposable
     {
         GameServer.Account player = TestGame.StartToOverworld();
         GameServer.Account friend = Friend("fb-fran");
-        SaveState house = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(0, 3);
+        SaveState house = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(1, 3);
         const int floors = (int)CollectionToolUIScript.CollectionType.floors, softCost = 50;
         Save(friend, "Profile", new Profile { Deadlines = { 0, 0 } });     // two contractors, both free
         Save(friend, "SaveState0", house);
         Save(friend, "Consultation", new ConsultationData
         {
-            Consultations = { new RenovationInProgress(0, 3, 1, floors, -1, 0, false, 1, softCost, 0, -1) },
+            Consultations = { new RenovationInProgress(1, 3, 1, floors, -1, 0, false, 1, softCost, 0, -1) },
             Deadlines = { (ulong)Game.Server.Now() + 86400000 }, Templates = { house.Template }, Donations = { new ListJson() }
         });
         RelaunchWithFacebookFriend(player, friend, "Fran");

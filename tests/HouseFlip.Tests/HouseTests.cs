@@ -16,23 +16,12 @@ public class HouseTests
     static void EnterHouse(int house)
     {
         ManagerScript m = ManagerScript.S;
-        m.CurrentNeighborhoodID = 0;
+        m.CurrentNeighborhoodID = 1;
         m.Owned = false;
-        m.VisitingSaveState = m.HouseManagerSetupStartingHouseRenovations(0, house);
+        m.VisitingSaveState = m.HouseManagerSetupStartingHouseRenovations(1, house);
         m.CurrentHouseID = house;
         m.CurrentTemplate = m.VisitingSaveState.Template;
         m.ChangeScene("House");
-        Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "House" && GameManagerScript.S.doneLoading));
-        EngineHost.Run(5);
-    }
-
-    // An owned house, as the HUD's button enters it (ManagerUIScript.QuickGoto): the house's generated state is the player's.
-    static void EnterOwnedHouse(int house)
-    {
-        ManagerScript m = ManagerScript.S;
-        if (m.SaveState.HouseOwned.x < 0) m.SaveState = m.HouseManagerSetupStartingHouseRenovations(0, house);
-        m.Owned = true;
-        ManagerUIScript.S.QuickGoto(0, house, false);
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "House" && GameManagerScript.S.doneLoading));
         EngineHost.Run(5);
     }
@@ -47,15 +36,6 @@ public class HouseTests
             if (side > -1 && side < wall.Wallpaper.Length) return wall.Wallpaper[side].sharedMaterial.name;
         }
         return null;
-    }
-
-    // Into a room as the checklist's cards go (GameManagerScript.DirectToRoom).
-    static void GotoRoom(int room)
-    {
-        GameUIScript.S.CurrentRoom = room;
-        GameManagerScript.S.DirectToRoom();
-        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
-        EngineHost.Run(2);
     }
 
     // A one-finger gesture at a point of the house, fed as EasyTouch raises it; returns once the camera has flown.
@@ -111,7 +91,7 @@ public class HouseTests
     {
         GameServer.Account account = TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
-        if (ownsAnother) m.SaveState = m.HouseManagerSetupStartingHouseRenovations(0, 4);
+        if (ownsAnother) m.SaveState = m.HouseManagerSetupStartingHouseRenovations(1, 4);
         Vector2 owned = m.SaveState.HouseOwned;
         thrown.Clear();
         EnterHouse(3);
@@ -130,11 +110,11 @@ public class HouseTests
     {
         TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
-        m.SaveState = m.HouseManagerSetupStartingHouseRenovations(0, 3);
+        m.SaveState = m.HouseManagerSetupStartingHouseRenovations(1, 3);
         Renovation paint = m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2);
         (paint.OriginalCollection, paint.Collection, paint.Renovated) = (0, 1, true);
         thrown.Clear();
-        EnterOwnedHouse(3);
+        TestGame.EnterOwnedHouse(3);
         Assert.Equal("paint_sage", KitchenPaint());
         GameManagerScript.S.TourOldHouse();
         Assert.Equal("paint_white", KitchenPaint());
@@ -167,26 +147,11 @@ public class HouseTests
         Assert.True(EngineHost.RunUntil(() => ManagerScript.S.Owned));
         Assert.Equal(capital - price, account.Capital);
         Assert.Equal(capital - price, ManagerScript.S.CapitalCurrency);
-        Assert.Equal(new Vector2(0, 3), ManagerScript.S.SaveState.HouseOwned);
+        Assert.Equal(new Vector2(1, 3), ManagerScript.S.SaveState.HouseOwned);
         Assert.Equal(price, ManagerScript.S.SaveState.Investment);
         EngineHost.RunFor(2f);
         Assert.Equal(3, (int)account.UserData["saveState0"]["houseOwned"]["y"]);
         Assert.Empty(thrown);
-    }
-
-    // In the kitchen the player taps a wall and picks the paint's material: the colour card and the confirm button come up.
-    static GameSelectionUIScript PickKitchenPaint()
-    {
-        EnterOwnedHouse(3);
-        GotoRoom(1);
-        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(new Vector3(3f, 1f, 2f)));
-        EngineHost.Run(10);
-        GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
-        Assert.True(GameUIScript.S.GameSelectionUIActive());
-        Assert.Equal(GameSelectionUIScript.RenovationUILevel.Material, selection.Level);
-        selection.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
-        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Color && selection.confirmRenoButton.interactable));
-        return selection;
     }
 
     // Job 9: the player confirms the kitchen's new paint: a worker takes the job, and its capital and elbow grease are
@@ -196,7 +161,7 @@ public class HouseTests
     {
         GameServer.Account account = TestGame.StartToOverworld();
         thrown.Clear();
-        GameSelectionUIScript selection = PickKitchenPaint();
+        GameSelectionUIScript selection = TestGame.PickKitchenPaint();
         int capital = ManagerScript.S.CapitalCurrency, sweat = ManagerScript.S.Sweat;
         selection.confirmRenoButton.Press();
         RenovationInProgress job = ManagerScript.S.Renovations[0];
@@ -221,8 +186,8 @@ public class HouseTests
         m.UnlockedAbilities.Add("SPE03001");
         m.NextLevel.Add(0);
         thrown.Clear();
-        EnterOwnedHouse(3);
-        GotoRoom(2);
+        TestGame.EnterOwnedHouse(3);
+        TestGame.GotoRoom(2);
         GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(GameManagerScript.S.Breakables[0].transform.position));
         EngineHost.Run(10);
         GameUIScript.S.gameSelectionUIScript.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
@@ -233,7 +198,7 @@ public class HouseTests
         m.RenovationManagerRushRenovation(slot, true);
         Assert.True(EngineHost.RunUntil(() => m.SaveState.ConvertedRoom.Count == 2));
         Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 3) }, m.SaveState.ConvertedRoom);
-        EnterOwnedHouse(3);
+        TestGame.EnterOwnedHouse(3);
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
         Assert.Empty(thrown);
     }
@@ -246,11 +211,11 @@ public class HouseTests
         ManagerScript m = ManagerScript.S;
         for (int i = 0; i < m.Renovations.Count; i++)
         {
-            m.Renovations[i] = new RenovationInProgress(0, 3, 2, 3, -1, 0, false, 1, 100, 600, -1);
+            m.Renovations[i] = new RenovationInProgress(1, 3, 2, 3, -1, 0, false, 1, 100, 600, -1);
             m.Deadlines[i] = m.CurrentTime + 600000;
         }
         int capital = account.Capital;
-        PickKitchenPaint().confirmRenoButton.Press();
+        TestGame.PickKitchenPaint().confirmRenoButton.Press();
         EngineHost.RunFor(1f);
         Assert.True(ManagerUIScript.S.guideWarningPanel.activeInHierarchy);
         Assert.DoesNotContain(m.Renovations, x => x.Room == 1);
@@ -265,7 +230,7 @@ public class HouseTests
         TestGame.StartToOverworld();
         ManagerScript.S.ForceProblemAreas = new List<string> { "PAM01" };
         thrown.Clear();
-        EnterOwnedHouse(3);
+        TestGame.EnterOwnedHouse(3);
         Assert.Equal(new[] { new Vector4(1, -1, 2, 0) }, GameManagerScript.S.CurrentProblemAreas);
         Assert.Equal(new[] { "PAM01" }, GameManagerScript.S.TotalProblemAreasTreeID);
 
@@ -287,7 +252,7 @@ public class HouseTests
     public void HouseValue_IsTheShareOfTheJobsDone()
     {
         TestGame.StartToOverworld();
-        EnterOwnedHouse(3);
+        TestGame.EnterOwnedHouse(3);
         ProgressBarUIScript bar = Object.FindObjectOfType<ProgressBarUIScript>();
         SaveState house = ManagerScript.S.SaveState;
         float bonus;
@@ -309,7 +274,7 @@ public class HouseTests
         TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
         m.ForceProblemAreas = new List<string> { "PAM01" };
-        EnterOwnedHouse(3);
+        TestGame.EnterOwnedHouse(3);
         m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
         ManagerUIScript.S.ToggleCheckList();
         ChecklistCardScript card = ManagerUIScript.S.checklistMenuUIScript.problemAreaContentPanel.GetComponentInChildren<ChecklistCardScript>();

@@ -16,7 +16,7 @@ public class NeighborhoodTests
         EngineHost.RunFor(1.5f);
         Tap(City(0));
         Assert.Equal(0, ManagerScript.S.CurrentCityID);
-        Assert.Equal(0, ManagerScript.S.CurrentNeighborhoodID);
+        Assert.Equal(1, ManagerScript.S.CurrentNeighborhoodID);
         Assert.True(EngineHost.RunUntil(() => NeighborhoodManagerScript.S != null && NeighborhoodManagerScript.S.Market != null));
         Assert.Equal("Neighborhood", Scene);
         Assert.Equal("Waco, Texas", ManagerScript.S.CurrentCity);
@@ -41,7 +41,7 @@ public class NeighborhoodTests
         Assert.True(EngineHost.RunUntil(() => account.Hearts == hearts + 25));
         Tap(City(1));
         Assert.Equal(1, ManagerScript.S.CurrentCityID);
-        Assert.Equal(1, ManagerScript.S.CurrentNeighborhoodID);
+        Assert.Equal(4, ManagerScript.S.CurrentNeighborhoodID);
         Assert.True(EngineHost.RunUntil(() => NeighborhoodManagerScript.S != null && NeighborhoodManagerScript.S.Market != null));
         Assert.Equal("Dallas, Texas", ManagerScript.S.CurrentCity);
     }
@@ -125,7 +125,7 @@ public class NeighborhoodTests
         Assert.Equal("Fast", panel.Find("Growth/Text").GetComponent<HFTextUIHelper>().text);
         Assert.Equal("Craftsman", panel.Find("Architecture/Value/Text").GetComponent<HFTextUIHelper>().text);
 
-        ManagerScript.S.MarketIndexGroupList.Find(x => x.NeighborhoodIndexString == "0").CurrentMarketFrequencies = Enumerable.Repeat(0.8f, 24).ToArray();
+        ManagerScript.S.MarketIndexGroupList.Find(x => x.NeighborhoodIndexString == "1").CurrentMarketFrequencies = Enumerable.Repeat(0.8f, 24).ToArray();
         ManagerScript.S.SoldList.Add(new Vector2(1, 5));
         EngineHost.RunFor(1.1f);
         NeighborhoodUIScript market = Object.FindObjectOfType<NeighborhoodUIScript>();

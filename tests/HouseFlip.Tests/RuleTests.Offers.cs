@@ -8,13 +8,13 @@ public partial class RuleTests
 {
     const ulong Minute = 60000;
 
-    // The listed house's schedule in Uptown (neighborhood 1), the market at `index` all day.
+    // The listed house's schedule in Uptown (neighborhood 4), the market at `index` all day.
     static OfferSchedule Schedule(ManagerScript ms, float index)
     {
         float[] hours = new float[24];
         for (int i = 0; i < hours.Length; i++) hours[i] = index;
-        ms.MarketIndexGroupList.Add(new MarketIndexGroup { NeighborhoodIndexString = "1", CurrentMarketFrequencies = hours });
-        ms.OfferSchedule.NeighborhoodId = 1;
+        ms.MarketIndexGroupList.Add(new MarketIndexGroup { NeighborhoodIndexString = "4", CurrentMarketFrequencies = hours });
+        ms.OfferSchedule.NeighborhoodId = 4;
         ms.OfferSchedule.HouseId = 0;
         return ms.OfferSchedule;
     }
@@ -28,7 +28,7 @@ public partial class RuleTests
         OfferSchedule schedule = Schedule(ms, index);
         ulong now = ms.CurrentTime;
         schedule.Init();
-        Assert.Equal(ms.AppraiseManagerGetCurrentMarketFrequency(1), schedule.MarketIndex);
+        Assert.Equal(ms.AppraiseManagerGetCurrentMarketFrequency(4), schedule.MarketIndex);
         Assert.Equal(new List<ulong> { now + Minute }, schedule.CurrentOfferUnitList);
         Assert.Equal(now + Minute, schedule.OfferReleaseTime);
         Assert.False(schedule.CheckMonoOfferUnitList());
@@ -44,11 +44,11 @@ public partial class RuleTests
         ManagerScript ms = Managers();
         float[] hours = new float[24];
         for (int i = 0; i < hours.Length; i++) hours[i] = i % 2 == 0 ? 0.8f : 1.2f;
-        ms.MarketIndexGroupList.Add(new MarketIndexGroup { NeighborhoodIndexString = "1", CurrentMarketFrequencies = hours });
+        ms.MarketIndexGroupList.Add(new MarketIndexGroup { NeighborhoodIndexString = "4", CurrentMarketFrequencies = hours });
         ulong now = ms.CurrentTime, hour = now % Day / (60 * Minute);
         double passed = now % (60 * Minute) / (60.0 * Minute);
-        Assert.Equal(hours[hour], ms.AppraiseManagerGetCurrentMarketFrequency(1));
-        Assert.Equal(hours[hour] + (hours[(hour + 1) % 24] - hours[hour]) * passed, ms.AppraiseManagerGetCurrentMarketIndex(1), 3);
+        Assert.Equal(hours[hour], ms.AppraiseManagerGetCurrentMarketFrequency(4));
+        Assert.Equal(hours[hour] + (hours[(hour + 1) % 24] - hours[hour]) * passed, ms.AppraiseManagerGetCurrentMarketIndex(4), 3);
     }
 
     [Fact]
@@ -68,7 +68,7 @@ public partial class RuleTests
     // Uptown's house 0 listed a while ago (a fresh listing) for 100,000 with one problem area left, as the player's save state.
     static SaveState Listed(ManagerScript ms, ulong now)
     {
-        ms.SaveState = new SaveState { HouseOwned = new Vector2(1, 0), IsSelling = true, ListedTimes = 1, ListExpiration = now + 60 * Minute,
+        ms.SaveState = new SaveState { HouseOwned = new Vector2(4, 0), IsSelling = true, ListedTimes = 1, ListExpiration = now + 60 * Minute,
             OriginalPrice = 100000, ProblemAreas = { new Vector4(1, 0, 1, 1), new Vector4(2, 0, 0, 0) } };
         return ms.SaveState;
     }
@@ -96,7 +96,7 @@ public partial class RuleTests
         Assert.Equal(900, offer.OfferBonus);                    // 1% on top for a fresh listing
         Assert.Contains(NotificationScript.S.Schedule, n => n.id == "NewOffer" && n.fireTime == schedule.OfferReleaseTime);
         ms.OfferManagerLoadLegacyOfferRecordersFromPlayerPref();
-        List<Offer> record = ms.OfferManagerGetLegacyOffers(1, 0);
+        List<Offer> record = ms.OfferManagerGetLegacyOffers(4, 0);
         Assert.Equal(new List<ulong> { now - 10 * Minute, 0 }, record.ConvertAll(x => x.OfferStartTime));
         Assert.All(record, x => Assert.Equal(Offer.CurrentOfferStatus.Expired, x.CurrentOfferState));
     }

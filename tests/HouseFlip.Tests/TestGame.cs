@@ -34,4 +34,40 @@ public static class TestGame
         Assert.NotNull(account);
         return account;
     }
+
+    // An owned house of Oak Ridge (neighborhood 1), as the HUD's button enters it (ManagerUIScript.QuickGoto): the house's generated
+    // state is the player's.
+    public static void EnterOwnedHouse(int house)
+    {
+        ManagerScript m = ManagerScript.S;
+        if (m.SaveState.HouseOwned.x < 0) m.SaveState = m.HouseManagerSetupStartingHouseRenovations(1, house);
+        m.Owned = true;
+        ManagerUIScript.S.QuickGoto(1, house, false);
+        Assert.True(EngineHost.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "House" && GameManagerScript.S.doneLoading));
+        EngineHost.Run(5);
+    }
+
+    // Into a room as the checklist's cards go (GameManagerScript.DirectToRoom).
+    public static void GotoRoom(int room)
+    {
+        GameUIScript.S.CurrentRoom = room;
+        GameManagerScript.S.DirectToRoom();
+        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
+        EngineHost.Run(2);
+    }
+
+    // In the kitchen the player taps a wall and picks the paint's material: the colour card and the confirm button come up.
+    public static GameSelectionUIScript PickKitchenPaint()
+    {
+        EnterOwnedHouse(3);
+        GotoRoom(1);
+        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(new Vector3(3f, 1f, 2f)));
+        EngineHost.Run(10);
+        GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
+        Assert.True(GameUIScript.S.GameSelectionUIActive());
+        Assert.Equal(GameSelectionUIScript.RenovationUILevel.Material, selection.Level);
+        selection.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Color && selection.confirmRenoButton.interactable));
+        return selection;
+    }
 }

@@ -272,8 +272,8 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
         }
 
         // if they had a pitfall, they must pay a penalty
+        int penaltyCost = 0;
         if (pitfallMaxCost > 0) {
-            int penaltyCost = 0;
             if (ManagerScript.S.CurrentTime < renovationDeadline) {
                 float percentageCompleted = 1.0f - ((float)(renovationDeadline - ManagerScript.S.CurrentTime) / (float)renovationTime - RenovationManager.MID_RENOVATION_EVENT_TIME);
                 if (percentageCompleted < 0.01f) {
@@ -299,6 +299,6 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
             return;
         }, 2f);
 
-        ManagerScript.S.UpdateUserData(updateConsultation: false, updateRenovations: false, updateCurrentBalance: false, updateTileData: false);
+        ManagerScript.S.UpdateUserData(capitalChange: -penaltyCost, updateConsultation: false, updateRenovations: false, updateCurrentBalance: false, updateTileData: false);
     }
 }

@@ -104,7 +104,7 @@ public class OfferUnitManager : MonoBehaviour
                     }
 
                 }
-                NeighborhoodManagerScript.S.queuePostSaleUpdate(capitalRestored == "true");
+                NeighborhoodManagerScript.queuePostSaleUpdate(capitalRestored == "true");
             }
         }, (error) =>
        {

@@ -92,6 +92,10 @@ public class RenovationManager : MonoBehaviour
 				isStaging ? "Your staging is done! Put on the final touches!" : "Your renovation is complete! Finish your inspection!", ms.Deadlines[slot] - ms.CurrentTime, true);
 		}
 		ShowCurrencies();
+		if (GameUIScript.S != null && GameManagerScript.S != null)
+		{
+			GameUIScript.S.ResetRenovationIcons();	// the new job's timer in the house
+		}
 
 		CloudStorageDataManager.HF_InitiateRenovation(ms.Profile, ((JSON)ms.SaveState).serializedCompact, SkillLevel(renovation.Tree), renovation.Tree, cost, softCost,
 			() =>
@@ -118,17 +122,19 @@ public class RenovationManager : MonoBehaviour
 	public void CancelRenovation(int index)
 	{
 		ManagerScript ms = ManagerScript.S;
+		int refund = 0;
 		if (index == -1)
 		{
 			ClearConsulted();
 		}
 		else
 		{
-			ms.CapitalCurrency += ms.CapitalCostEscrow[index];
+			refund = ms.CapitalCostEscrow[index];
+			ms.CapitalCurrency += refund;
 			ClearSlot(index);
 			ShowCurrencies();
 		}
-		Save();
+		ms.UpdateUserData(true, false, false, false, refund, 0, 0, updateRenovations: true);	// the server gives the capital back too
 	}
 
 	// Finishes a renovation now for its hearts (none when free).
@@ -203,7 +209,7 @@ public class RenovationManager : MonoBehaviour
 			renovation.Multiplier = Mathf.Max(1, renovation.Multiplier) * 2;
 			ms.Deadlines[index] = ms.CurrentTime + (ms.Deadlines[index] - ms.CurrentTime) / 2;
 		}
-		FinishHouseRush(renovation, renovation.Multiplier + "x");
+		Save();	// HouseRushController reported the game's end (reward/houseRushMiniGameComplete) when it was over
 	}
 
 	// Two House Rush wins finish the renovation.
@@ -214,12 +220,7 @@ public class RenovationManager : MonoBehaviour
 		{
 			ms.Deadlines[index] = ms.CurrentTime;
 		}
-		FinishHouseRush(ms.Renovations[index], "full_rush");
-	}
-
-	void FinishHouseRush(RenovationInProgress renovation, string status)
-	{
-		CloudStorageDataManager.HF_FinishHouseRushReward(status, renovation.GamesPlayed.ToString(), () => Save(), (error) => Debug.LogError("House Rush reward failed: " + error));
+		Save();
 	}
 
 	// The experience the player has in the skill of abilityID ("CAR02003": tree and level), and what its level needs in all.

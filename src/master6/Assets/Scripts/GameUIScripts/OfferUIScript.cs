@@ -1144,7 +1144,7 @@ public class OfferUIScript : MonoBehaviour {
 
 					AnalyticsManager.S.RegisterHouseSold(ManagerScript.S.CurrentCity.Substring(0, ManagerScript.S.CurrentCity.LastIndexOf(',')), (int)currentSaveState.HouseOwned.x, (int)currentSaveState.HouseOwned.y, currentSaveState.ListedTimes, newHouseValue, newHouseValue >= investment , ManagerUIScript.S.GetStars(), listTime);
 
-					NeighborhoodManagerScript.S.queuePostSaleUpdate(capitalRestored == "true");
+					NeighborhoodManagerScript.queuePostSaleUpdate(capitalRestored == "true");
 
 					loadingIcon.SetActive(false);
 					closeButton.interactable = true;

@@ -1,0 +1,176 @@
+// Jobs 10 and 11: follow a renovation (its timer, the mid-renovation event, rush with hearts or an ad, collect, cancel) and
+// stage a room.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RenovationTests
+{
+    static readonly List<string> thrown = new List<string>();
+    static RenovationTests() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); }; }
+
+    // Runs the game's clock on (a second a frame).
+    static void Wait(float seconds)
+    {
+        float frame = EngineHost.DeltaTime;
+        EngineHost.DeltaTime = 1f;
+        EngineHost.RunFor(seconds);
+        EngineHost.DeltaTime = frame;
+    }
+
+    static TimeHoverUIScript Timer(int slot) { return GameManagerScript.S.HoveringTimers[slot].GetComponent<TimeHoverUIScript>(); }
+
+    static string Skill(string tree) { return ManagerScript.S.UnlockedAbilities.Find(x => x.StartsWith(tree)); }    // "PAM01002": tree and level
+
+    // Job 10: the kitchen's new paint (in a house with a pitfall for paint) shows its timer; halfway the pitfall turns up, the
+    // timer's tap shows it and going on pays its penalty; the next tap opens the rush panel, whose hearts finish the job (the
+    // house has its paint). Back in the kitchen later, collecting frees the worker and its exp levels the paint skill up.
+    // Another job cancelled frees its worker and gives its capital back. Each charge is the server's too.
+    [Fact]
+    public void FollowRenovation_EventRushCollectCancel()
+    {
+        GameServer.Account account = TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        thrown.Clear();
+        GameSelectionUIScript selection = TestGame.PickKitchenPaint();
+        (m.SaveState.PitfallsSkillIDs, m.SaveState.FortunesSkillIDs) = (new List<string> { "PAM01" }, new List<string>());
+        Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.GameSelectionAnimating()));
+        selection.confirmRenoButton.Press();
+        selection.exitButton.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.selectionUI.activeSelf));
+        TimeHoverUIScript timer = Timer(0);
+        Assert.True(timer.gameObject.activeInHierarchy);
+        Assert.StartsWith("9m ", timer.progressTimer.text);     // of the 10 minutes the paint takes
+
+        Wait(m.RenovationTime[0] / 2000f + 1);
+        Assert.Equal("Event!", timer.progressTimer.text);
+        int capital = account.Capital;
+        timer.collectButton.Press();
+        ConfirmRenovationUIScript pitfall = GameUIScript.S.confirmRenovationUI;
+        Assert.True(EngineHost.RunUntil(() => pitfall.continuePitfallButton.gameObject.activeInHierarchy));
+        pitfall.continuePitfallButton.Press();
+        Assert.Equal(2ul, m.HadEvents[0]);
+        Assert.True(m.SaveState.Investment > 0);
+        Assert.True(EngineHost.RunUntil(() => account.Capital == capital - m.SaveState.Investment));
+        Assert.Equal(account.Capital, m.CapitalCurrency);
+
+        int hearts = account.Hearts;
+        timer.collectButton.Press();
+        GameUIScript.S.renoRushUI.bloodButton.Press();
+        Assert.True(EngineHost.RunUntil(() => m.Deadlines[0] == 0 && account.Hearts < hearts));
+        Assert.Equal(account.Hearts, m.Blood);
+        Assert.True(m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2).Renovated);
+
+        string skill = Skill("PAM01");
+        TestGame.EnterOwnedHouse(3);
+        TestGame.GotoRoom(1);
+        Timer(0).collectButton.Press();
+        Assert.True(EngineHost.RunUntil(() => m.Renovations[0].Neighborhood == -1));
+        Assert.Equal(0, m.ExpEscrow[0]);
+        Assert.True(string.CompareOrdinal(Skill("PAM01"), skill) > 0);
+        Assert.True(EngineHost.RunUntil(() => account.UserData["skillTree"].ToJsonString().Contains(Skill("PAM01"))));
+
+        capital = account.Capital;
+        m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
+        Assert.True(EngineHost.RunUntil(() => account.Capital == capital - 100));
+        m.RenovationManagerCancelRenovation(0);
+        Assert.Equal(-1, m.Renovations[0].Neighborhood);
+        Assert.True(EngineHost.RunUntil(() => account.Capital == capital));
+        Assert.Equal(capital, m.CapitalCurrency);
+        Assert.Empty(thrown);
+    }
+
+    // The kitchen's paint under way for an hour; in the kitchen, its timer's tap opens the rush panel.
+    static RenovationRushUIScript RushPanel()
+    {
+        TestGame.EnterOwnedHouse(3);
+        ManagerScript.S.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 3600, -1, -1, false, -1, false);
+        TestGame.GotoRoom(1);
+        Timer(0).collectButton.Press();
+        EngineHost.Run(2);
+        return GameUIScript.S.renoRushUI;
+    }
+
+    // Rushing with too few hearts (the game's, or the server's) opens the hearts guide or is rolled back: the job goes on, no
+    // heart is spent.
+    [Theory]
+    [InlineData(0, 50)]
+    [InlineData(50, 0)]
+    public void RushWithHearts_TooFewIsRefused(int hearts, int serverHearts)
+    {
+        GameServer.Account account = TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        RenovationRushUIScript rush = RushPanel();
+        ulong deadline = m.Deadlines[0];
+        (m.Blood, account.Hearts) = (hearts, serverHearts);
+        rush.bloodButton.Press();
+        EngineHost.RunFor(1f);
+        Assert.Equal(hearts == 0, ManagerUIScript.S.guideWarningPanel.activeInHierarchy);
+        Assert.Equal(deadline, m.Deadlines[0]);
+        Assert.Equal((hearts, serverHearts), (m.Blood, account.Hearts));
+    }
+
+    // Job 10, rush with an ad: a watched ad (AdColony fills) takes the city's ad time (title data AdRushRenovation, Waco's)
+    // off the job, as the server grants; with no ad to be had (no network fills) the player is told so and the job goes on.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void RushWithAnAd_TakesTheCitysTimeOffWhenAnAdFills(bool fill)
+    {
+        GameServer.Account account = TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        RenovationRushUIScript rush = RushPanel();
+        ulong deadline = m.Deadlines[0];
+        ulong adTime = (ulong)Mathf.RoundToInt(float.Parse(Game.Server.TitleData["AdRushRenovation"]["1"].ToString()) * m.TableProgression[m.HouseLvl].RenovationHandicap);
+        AdColony.Ads.TestFill = fill;
+        try
+        {
+            rush.videoButton.Press();
+            EngineHost.RunFor(2f);
+        }
+        finally { AdColony.Ads.TestFill = false; }
+        Assert.Equal(fill ? deadline - adTime : deadline, m.Deadlines[0]);
+        Assert.Equal(fill, account.Claimed.Contains("adRush:0:0"));
+        Assert.Equal(!fill, ManagerUIScript.S.guideErrorPanel.activeInHierarchy);
+    }
+
+    // Job 11: in the bedroom the player opens staging: only the bed's staging skill is offered (not the room's paint or floor).
+    // Its first style and colour confirmed, a worker stages the bed for staging's elbow grease (half construction's) and the
+    // style's capital, charged in the game and on the server, with a staging notice; once done, the house's bed is staged.
+    [Fact]
+    public void StageRoom()
+    {
+        GameServer.Account account = TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        PlayerPrefs.SetInt("notifications", 1);     // the player allowed notices
+        thrown.Clear();
+        TestGame.EnterOwnedHouse(3);
+        TestGame.GotoRoom(2);
+        GameUIScript.S.ShowRoomTech(GameSelectionUIScript.ConstructionState.Staging);
+        GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Tech));
+        EngineHost.Run(2);
+        SelectionTabScript tab = Assert.Single(selection.GetComponentsInChildren<SelectionTabScript>());
+        Assert.Contains("Classic Staging", tab.techName.text);
+        tab.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Material && !GameUIScript.S.ChoosingTech));
+        selection.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Color && selection.confirmRenoButton.interactable));
+        (int capital, int sweat) = (account.Capital, account.Sweat);
+        selection.confirmRenoButton.Press();
+
+        RenovationInProgress job = m.Renovations[0];
+        Assert.Equal((2, (int)RenovationManager.RenovationType.Furniture, 0, "SCL01"), (job.Room, job.Type, job.Set, job.Tree));
+        RenovationType.Size bedroom = m.HouseManagerGetRoomSize(GameManagerScript.S.CurrentTemplate.RoomTypes[1].RoomName);
+        m.AppraiseManagerGetRenoSoftPrice(bedroom, "SCL01001", out int staging, out int _, true);
+        Assert.True(EngineHost.RunUntil(() => account.Sweat == sweat - staging));
+        Assert.Equal((capital - job.Cost, account.Sweat), (account.Capital, m.Sweat));
+        Assert.Contains(NotificationScript.S.Schedule, n => n.id == "StagingDone0");
+        m.RenovationManagerRushRenovation(0, true);
+        Assert.True(EngineHost.RunUntil(() => m.Deadlines[0] == 0));
+        Renovation bed = m.SaveState.Renovations.Find(x => x.Room == 2 && x.Type == job.Type && x.Set == 0);
+        Assert.Equal((true, job.Collection), (bed.Renovated, bed.Collection));
+        Assert.Empty(thrown);
+    }
+}
