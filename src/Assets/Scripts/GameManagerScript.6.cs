@@ -101,7 +101,7 @@ public partial class GameManagerScript : MonoBehaviour {
     }
 
     // rightTop, rightBottom, leftBottom, leftTop, then the same four at the bottom.
-    static Vector3[] BoxCorners(Vector3 min, Vector3 max)
+    internal static Vector3[] BoxCorners(Vector3 min, Vector3 max)
     {
         return new Vector3[] {
             new Vector3(max.x, max.y, max.z), new Vector3(max.x, max.y, min.z), new Vector3(min.x, max.y, min.z), new Vector3(min.x, max.y, max.z),
@@ -117,7 +117,7 @@ public partial class GameManagerScript : MonoBehaviour {
     }
 
     // The nearest camera position along the direction from which every corner shows inside the screen less the margin.
-    static Vector3 FitOrbitCamera(Camera orbitCamera, Vector3 center, Vector3 direction, float margin, Vector3[] corners)
+    internal static Vector3 FitOrbitCamera(Camera orbitCamera, Vector3 center, Vector3 direction, float margin, Vector3[] corners)
     {
         float marginY = margin * orbitCamera.pixelHeight / orbitCamera.pixelWidth;
         for (float i = 0; i < 500; i++)

@@ -30,12 +30,12 @@ public partial class TutorialGameManager : MonoBehaviour {
         orbitCamera.gameObject.SetActive(false);
 
         // EXTERIOR
-        Vector3[] exterior = BoxCorners(min, max);
+        Vector3[] exterior = GameManagerScript.BoxCorners(min, max);
         rightTop_Exterior = exterior[0]; rightBottom_Exterior = exterior[1]; leftBottom_Exterior = exterior[2]; leftTop_Exterior = exterior[3];
         rightTopLower_Exterior = exterior[4]; rightBottomLower_Exterior = exterior[5]; leftBottomLower_Exterior = exterior[6]; leftTopLower_Exterior = exterior[7];
 
         Vector3 center = (rightTop_Exterior + leftBottomLower_Exterior) / 2;
-        cameraOrbit_rightTop_Exterior = FitOrbitCamera(orbitCamera, center, OrbitDirection(rightTop_Exterior, center), 0f, exterior);
+        cameraOrbit_rightTop_Exterior = GameManagerScript.FitOrbitCamera(orbitCamera, center, OrbitDirection(rightTop_Exterior, center), 0f, exterior);
         cameraOrbit_rightBottom_Exterior = new Vector3(cameraOrbit_rightTop_Exterior.x, cameraOrbit_rightTop_Exterior.y, 2f * center.z - cameraOrbit_rightTop_Exterior.z);
         cameraOrbit_leftBottom_Exterior = new Vector3(2f * center.x - cameraOrbit_rightTop_Exterior.x, cameraOrbit_rightTop_Exterior.y, 2f * center.z - cameraOrbit_rightTop_Exterior.z);
         cameraOrbit_leftTop_Exterior = new Vector3(2f * center.x - cameraOrbit_rightTop_Exterior.x, cameraOrbit_rightTop_Exterior.y, cameraOrbit_rightTop_Exterior.z);
@@ -57,9 +57,9 @@ public partial class TutorialGameManager : MonoBehaviour {
         top_Exterior_Eye = new Vector3(center.x, center.y, max.z);
         bottom_Exterior_Eye = new Vector3(center.x, center.y, min.z);
         float margin = orbitCamera.pixelWidth / 6;
-        cameraOrbit_top_Exterior_Eye = FitOrbitCamera(orbitCamera, center, Vector3.forward, margin, exterior);
+        cameraOrbit_top_Exterior_Eye = GameManagerScript.FitOrbitCamera(orbitCamera, center, Vector3.forward, margin, exterior);
         cameraOrbit_bottom_Exterior_Eye = new Vector3(cameraOrbit_top_Exterior_Eye.x, cameraOrbit_top_Exterior_Eye.y, 2f * center.z - cameraOrbit_top_Exterior_Eye.z);
-        cameraOrbit_right_Exterior_Eye = FitOrbitCamera(orbitCamera, center, Vector3.right, margin, exterior);
+        cameraOrbit_right_Exterior_Eye = GameManagerScript.FitOrbitCamera(orbitCamera, center, Vector3.right, margin, exterior);
         cameraOrbit_left_Exterior_Eye = new Vector3(2f * center.x - cameraOrbit_right_Exterior_Eye.x, cameraOrbit_right_Exterior_Eye.y, cameraOrbit_right_Exterior_Eye.z);
         max_Y_Exterior_Eye = center.y + (max.y - min.y) * 0.1f;
         min_Y_Exterior_Eye = center.y;
@@ -84,7 +84,7 @@ public partial class TutorialGameManager : MonoBehaviour {
         divisionDegree_House = divisionDegree_Exterior;
 
         // TOP-DOWN: straight above the house
-        cameraOrbit_center_House_TopDown = FitOrbitCamera(orbitCamera, center, Vector3.up, 0f, exterior);
+        cameraOrbit_center_House_TopDown = GameManagerScript.FitOrbitCamera(orbitCamera, center, Vector3.up, 0f, exterior);
         min_X_House_TopDown = min.x;
         max_X_House_TopDown = max.x;
         min_Z_House_TopDown = min.z;
@@ -95,44 +95,11 @@ public partial class TutorialGameManager : MonoBehaviour {
         Destroy(orbitCamera.gameObject);
     }
 
-    // rightTop, rightBottom, leftBottom, leftTop, then the same four at the bottom.
-    static Vector3[] BoxCorners(Vector3 min, Vector3 max)
-    {
-        return new Vector3[] {
-            new Vector3(max.x, max.y, max.z), new Vector3(max.x, max.y, min.z), new Vector3(min.x, max.y, min.z), new Vector3(min.x, max.y, max.z),
-            new Vector3(max.x, min.y, max.z), new Vector3(max.x, min.y, min.z), new Vector3(min.x, min.y, min.z), new Vector3(min.x, min.y, max.z) };
-    }
-
     // Toward the corner horizontally, raised by the camera angle.
     Vector3 OrbitDirection(Vector3 corner, Vector3 center)
     {
         Vector3 orbitVector = new Vector3(corner.x - center.x, 0f, corner.z - center.z);
         orbitVector.y = orbitVector.magnitude * Mathf.Tan(cameraAngle * Mathf.Deg2Rad);
         return orbitVector.normalized;
-    }
-
-    // The nearest camera position along the direction from which every corner shows inside the screen less the margin.
-    static Vector3 FitOrbitCamera(Camera orbitCamera, Vector3 center, Vector3 direction, float margin, Vector3[] corners)
-    {
-        float marginY = margin * orbitCamera.pixelHeight / orbitCamera.pixelWidth;
-        for (float i = 0; i < 500; i++)
-        {
-            orbitCamera.transform.position = center + i * direction;
-            orbitCamera.transform.LookAt(center);
-            bool allConditional = true;
-            foreach (Vector3 corner in corners)
-            {
-                Vector3 screen = orbitCamera.WorldToScreenPoint(corner);
-                if (screen.z <= 0 || screen.x <= margin || screen.y <= marginY || screen.x >= orbitCamera.pixelWidth - margin || screen.y >= orbitCamera.pixelHeight - marginY)
-                {
-                    allConditional = false;
-                }
-            }
-            if (allConditional)
-            {
-                break;
-            }
-        }
-        return orbitCamera.transform.position;
     }
 }
