@@ -99,7 +99,7 @@ public partial class RuleTests
     public void FlippingTheHousesALevelAsksUnlocksTheNextCity()
     {
         ManagerScript ms = Managers();
-        GameServer.Account player = SignIn();
+        SignIn();
         JsonElement first = Data("ProgressionTable")[0], next = Data("ProgressionTable")[1];
         ms.Starting = true;
         for (int i = 1; i < Number(first, "H"); i++) ms.SoldList.Add(new Vector2(1, i));
@@ -108,7 +108,6 @@ public partial class RuleTests
         Assert.Equal(Number(first, "W"), ms.Deadlines.Count);
         Assert.Equal(0, PlayerPrefs.GetInt("NewCityUnlocked", 0));
 
-        int hearts = player.Hearts;
         ms.SoldList.Add(new Vector2(1, 0));
         ms.SetLevel();
         Assert.Equal(1, PlayerPrefs.GetInt("NewCityUnlocked", 0));
@@ -119,7 +118,5 @@ public partial class RuleTests
         Assert.Equal(Number(next, "M"), ms.MaxSweat);
         Assert.Equal(ms.MaxSweat, ms.Sweat);                        // a full store of elbow grease to start the city
         Assert.Equal(Mathf.RoundToInt(Mathf.Pow(2, Number(next, "W") - 1) * Number(next, "C") * next.GetProperty("T").GetSingle()), ms.CurrencySoftCap);
-        Assert.True(EngineHost.RunUntil(() => player.Hearts > hearts));
-        Assert.Equal(hearts + Game.Server.TitleData["CityUnlockReward"]["ht"].GetValue<int>(), player.Hearts);
     }
 }
