@@ -1,10 +1,7 @@
 // Jobs 32 and 33: the first-run tutorial played through as a player would, and an in-game milestone starting once the game has loaded.
 using System.Linq;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests
@@ -18,7 +15,7 @@ public class TutorialTests
         string[] ends = null;
         Assert.True(EngineHost.RunUntil(() =>
         {
-            Play();
+            TutorialPlayer.Move();
             if (PlayerPrefs.GetInt("TutorialDone") == 1) ends = milestones.Select(m => m.name + " " + m.currentStep).ToArray();
             return ends != null;
         }, 10000), string.Join(", ", milestones.Select(m => m.name + " " + m.currentStep)));
@@ -54,34 +51,5 @@ public class TutorialTests
         Assert.Equal(0, PlayerPrefs.GetInt("NewCityUnlocked"));
         Assert.Equal(1, PlayerPrefs.GetInt("EnteredNewCity"));
         Assert.Equal(-1, handoff.currentStep);   // finished and ready for the next city
-    }
-
-    // One move of the player: nothing while the block panel is up; else tap the speech on (the first tap completes the
-    // rolling text), tap the button a hand points at or the finished renovation timer, or press and hold where the
-    // holding hand points.
-    static void Play()
-    {
-        if (Object.FindObjectOfType<TutorialBlockPanel>() != null) return;
-        TutorialTapEvent speech = Object.FindObjectOfType<TutorialTapEvent>();
-        if (speech != null)
-        {
-            GameObject skip = Object.FindObjectOfType<TutorialDialogueSystem>().skipPanel;
-            EventSystem.Click(skip.activeInHierarchy ? skip : speech.gameObject);
-            return;
-        }
-        TutorialButtonEvent[] buttons = Object.FindObjectsOfType<TutorialButtonEvent>().Where(b => b.GetComponent<Button>().interactable).ToArray();
-        TutorialButtonEvent target = Object.FindObjectsOfType<TutorialHandTapIcon>()
-            .SelectMany(hand => buttons.Where(b => Vector2.Distance(b.transform.position, hand.transform.position) < 1f)).FirstOrDefault();
-        TutorialTimeHover timer = Object.FindObjectOfType<TutorialTimeHover>();
-        if (target == null && timer != null) target = buttons.FirstOrDefault(b => b.transform.IsChildOf(timer.transform));
-        if (target != null) { EventSystem.Click(target.gameObject); return; }
-        TutorialHandHoldIcon hold = Object.FindObjectOfType<TutorialHandHoldIcon>();
-        if (hold != null)
-        {
-            var press = new Gesture { position = Camera.main.WorldToScreenPoint(hold.GetComponent<TutorialIconUIScript>().GetPos()), touchCount = 1 };
-            press.startPosition = press.position;
-            EasyTouch.Feed(EasyTouch.EvtType.On_TouchStart, press);
-            EasyTouch.Feed(EasyTouch.EvtType.On_LongTap, press);
-        }
     }
 }
