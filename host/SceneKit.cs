@@ -1,4 +1,4 @@
-// Helpers the scene builders share: an object at a '/' path, and a component on it; an animated UI part; the inspector's
+// Helpers the scene builders share: an object at a '/' path, and a component on it; the main camera; an animated UI part; the inspector's
 // references of a component.
 using System;
 using System.Reflection;
@@ -39,6 +39,15 @@ public static class SceneKit
     }
     public static T At<T>(GameObject parent, string path) where T : Component { return Add<T>(Path(parent, path)); }
     public static T At<T>(string path) where T : Component { return Add<T>(Path((Transform)null, path)); }
+
+    // The scene's camera as Camera.main finds it: the root "Main Camera", tagged MainCamera, with its Camera.
+    public static GameObject MainCamera()
+    {
+        GameObject camera = Path((Transform)null, "Main Camera");
+        camera.tag = "MainCamera";
+        Add<Camera>(camera);
+        return camera;
+    }
 
     // An animated UI part: HFAnimUIObjectScript popping in and out with its animator, and the Base/Content its Start reads.
     public static HFAnimUIObjectScript Anim(GameObject go)

@@ -92,9 +92,7 @@ public static partial class Scenes
     // SplashScreen these are already there, and the duplicates remove themselves).
     static void ToolServices(UserInterfaceScript.DevTool? tool)
     {
-        GameObject camera = SceneKit.Path((Transform)null, "Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        GameObject camera = SceneKit.MainCamera();
         camera.transform.position = new Vector3(10f, 30f, 10f);
         camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
         camera.AddComponent<CameraManagerScript>();

@@ -17,9 +17,7 @@ public static partial class Scenes
     static void Build_DedicatedTutorial()
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        GameObject camera = SceneKit.Path((Transform)null, "Main Camera");
-        camera.tag = "MainCamera";
-        SceneKit.Add<Camera>(camera);
+        GameObject camera = SceneKit.MainCamera();
         SceneKit.Add<AudioListener>(camera);
         SceneKit.Add<Rigidbody>(camera).useGravity = false;
         SceneKit.At<EventSystem>("EventSystem");

@@ -13,9 +13,7 @@ public static partial class Scenes
 {
     static void Build_House()
     {
-        GameObject camera = SceneKit.Path((Transform)null, "Main Camera");
-        camera.tag = "MainCamera";
-        SceneKit.Add<Camera>(camera);
+        GameObject camera = SceneKit.MainCamera();
         SceneKit.Add<Rigidbody>(camera).useGravity = false;
         SceneKit.Add<CameraManagerScript>(camera).currentCameraManagerScript = camera.GetComponent<CameraManagerScript>();
         SceneKit.At<EventSystem>("EventSystem");

@@ -11,9 +11,7 @@ public static partial class Scenes
 {
     static void Build_HouseRush()
     {
-        GameObject camera = SceneKit.Path((Transform)null, "Main Camera");
-        camera.tag = "MainCamera";
-        SceneKit.Add<Camera>(camera);
+        GameObject camera = SceneKit.MainCamera();
         GameObject rush = SceneKit.Path((Transform)null, "HouseRush");
         rush.AddComponent<Canvas>();
         HouseRushTutorialManager tutorial = rush.AddComponent<HouseRushTutorialManager>();

@@ -9,8 +9,7 @@ public static partial class Scenes
 {
     static void Build_MainMenu()
     {
-        SceneKit.Path((Transform)null, "Main Camera").tag = "MainCamera";
-        SceneKit.At<Camera>("Main Camera");
+        SceneKit.MainCamera();
 
         GameObject login = SceneKit.Path((Transform)null, "LoginMenu");
         login.AddComponent<Canvas>();

@@ -10,9 +10,7 @@ public static partial class Scenes
 {
     static void Build_Overworld()
     {
-        GameObject camera = SceneKit.Path((Transform)null, "Main Camera");
-        camera.tag = "MainCamera";
-        SceneKit.Add<Camera>(camera);
+        GameObject camera = SceneKit.MainCamera();
         SceneKit.Add<Rigidbody>(camera).useGravity = false;
         SceneKit.Add<CameraManagerScript>(camera);
         camera.transform.position = new Vector3(0f, 400f, 0f);

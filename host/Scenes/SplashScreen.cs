@@ -9,8 +9,7 @@ public static partial class Scenes
 {
     static void Build_SplashScreen()
     {
-        SceneKit.Path((Transform)null, "Main Camera").tag = "MainCamera";
-        SceneKit.At<Camera>("Main Camera");
+        SceneKit.MainCamera();
 
         GameObject text = SceneKit.Path((Transform)null, "GameTextManager");
         text.AddComponent<GameTextManager>();

@@ -8,9 +8,6 @@ using Xunit;
 
 public class HouseRushTests
 {
-    static readonly List<string> thrown = new List<string>();
-    static HouseRushTests() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); }; }
-
     // In the owned house, the kitchen's paint under way (an hour), played at before (gamesPlayed) by a player who knows the game;
     // in the kitchen, the renovation's timer opens the rush panel.
     static RenovationRushUIScript RenovatingKitchen(int gamesPlayed)
@@ -25,7 +22,7 @@ public class HouseRushTests
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove && GameManagerScript.S.HoveringTimers[0].activeSelf));
         GameManagerScript.S.HoveringTimers[0].GetComponent<TimeHoverUIScript>().collectButton.Press();
         EngineHost.Run(2);
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         return GameUIScript.S.renoRushUI;
     }
 
@@ -75,7 +72,7 @@ public class HouseRushTests
         Assert.Equal((1, GameUIScript.UIState.Room), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentUIState));
         Assert.True(EngineHost.RunUntil(() => (ulong)account.UserData["profile"]["deadLines"][0] <= m.CurrentTime));
         Assert.Single(account.Claimed, c => c.StartsWith("houseRush:"));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // One line in twelve moves doubles the renovation's speed: collected, what is left of it takes half the time.
@@ -93,7 +90,7 @@ public class HouseRushTests
         Assert.Equal(2, m.Renovations[0].Multiplier);
         Assert.InRange((double)(m.Deadlines[0] - m.CurrentTime), left / 2 - 100, left / 2 + 100);
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "House" && GameManagerScript.S.doneLoading));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // A player's first game is the walkthrough: the board waits on the first hint; whatever cards are tapped, the board takes the
@@ -117,7 +114,7 @@ public class HouseRushTests
         Assert.True(EngineHost.RunUntil(() => m.HouseRushTutorialDone));
         game.FullRushOutro.GetComponentInChildren<UnityEngine.UI.Button>().Press();
         Assert.True(EngineHost.RunUntil(() => (string)account.UserData["profile"]["houseRushTutorialDone"] == "true"));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // A lost game (twelve moves, no line) rushes nothing: the loss is reported, and the "nice try" panel offers another game
@@ -140,7 +137,7 @@ public class HouseRushTests
         Assert.True(EngineHost.RunUntil(() => account.Hearts == hearts - cost && game.movesLeftText.text == "13"));
         Assert.Equal((hearts - cost, 3), (m.Blood, m.Renovations[0].GamesPlayed));
         Assert.DoesNotContain(game.boardCardDictionary.Values, c => c.isShowing);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // The play's price: the first game on a renovation is free, a replay costs hearts; with too few the store's guide comes
@@ -160,6 +157,6 @@ public class HouseRushTests
         Assert.Equal(!opens, ManagerUIScript.S.guideWarningPanel.activeInHierarchy);
         Assert.Equal((opens ? 1 : 0, gamesPlayed + (opens ? 1 : 0)), (Game.Server.Calls.Count(c => c.EndsWith("purchaser/playHouseRush")), m.Renovations[0].GamesPlayed));
         Assert.Equal((0, 0), (m.Blood, account.Hearts));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 }

@@ -8,10 +8,6 @@ using Xunit;
 
 public class HouseTests
 {
-    // The exceptions the game's scripts throw (the engine logs them, as Unity does) while the test runs.
-    static readonly List<string> thrown = new List<string>();
-    static HouseTests() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); }; }
-
     // As NeighborhoodManagerScript.Goto does: the house's generated state, then the House scene; returns once the house is built.
     static void EnterHouse(int house)
     {
@@ -55,7 +51,7 @@ public class HouseTests
     public void VisitHouse_LookAround()
     {
         TestGame.StartToOverworld();
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         EnterHouse(3);
         GameManagerScript house = GameManagerScript.S;
         GameUIScript ui = GameUIScript.S;
@@ -78,7 +74,7 @@ public class HouseTests
         ui.CameraStateVerticalTransferExterior();
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
         Assert.Equal(GameUIScript.UIState.Exterior, ui.CurrentUIState);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Buying is refused with too little capital (the game's balance, or the server's), or with a house owned already: nothing
@@ -93,7 +89,7 @@ public class HouseTests
         ManagerScript m = ManagerScript.S;
         if (ownsAnother) m.SaveState = m.HouseManagerSetupStartingHouseRenovations(1, 4);
         Vector2 owned = m.SaveState.HouseOwned;
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         EnterHouse(3);
         (m.CapitalCurrency, account.Capital) = (capital, serverCapital);
         GameUIScript.S.ConfirmedPurchasing();
@@ -101,7 +97,7 @@ public class HouseTests
         Assert.False(m.Owned);
         Assert.Equal(owned, m.SaveState.HouseOwned);
         Assert.Equal((capital, serverCapital), (m.CapitalCurrency, account.Capital));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 7 in one's own house: the tour shows the house as it was bought (the kitchen's first paint), then as it is now.
@@ -113,7 +109,7 @@ public class HouseTests
         m.SaveState = m.HouseManagerSetupStartingHouseRenovations(1, 3);
         Renovation paint = m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2);
         (paint.OriginalCollection, paint.Collection, paint.Renovated) = (0, 1, true);
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
         Assert.Equal("paint_sage", KitchenPaint());
         GameManagerScript.S.TourOldHouse();
@@ -126,7 +122,7 @@ public class HouseTests
         GameManagerScript.S.Cancel();
         Assert.Equal(ManagerScript.Tour.none, m.Touring);
         Assert.True(m.Owned);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 8: the HUD's button opens the buy panel at the house's price; buying takes the price off the capital on the server
@@ -136,7 +132,7 @@ public class HouseTests
     {
         GameServer.Account account = TestGame.StartToOverworld();
         int capital = account.Capital;
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         EnterHouse(3);
         ManagerUIScript.S.MultiFunctionButtonClicked();
         BuyHouseUIScript buy = GameUIScript.S.buyHouseUIScript;
@@ -151,7 +147,7 @@ public class HouseTests
         Assert.Equal(price, ManagerScript.S.SaveState.Investment);
         EngineHost.RunFor(2f);
         Assert.Equal(3, (int)account.UserData["saveState0"]["houseOwned"]["y"]);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 9: the player confirms the kitchen's new paint: a worker takes the job, and its capital and elbow grease are
@@ -160,7 +156,7 @@ public class HouseTests
     public void RenovateRoom()
     {
         GameServer.Account account = TestGame.StartToOverworld();
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         GameSelectionUIScript selection = TestGame.PickKitchenPaint();
         int capital = ManagerScript.S.CapitalCurrency, sweat = ManagerScript.S.Sweat;
         selection.confirmRenoButton.Press();
@@ -171,7 +167,7 @@ public class HouseTests
         Assert.Equal(ManagerScript.S.CapitalCurrency, account.Capital);
         Assert.Equal(capital - job.Cost, account.Capital);
         Assert.True(account.Sweat < sweat);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // A breakable wall (a skill the player has): tapping its marker offers the rooms it opens into; the pick shows them, and once
@@ -185,7 +181,7 @@ public class HouseTests
         m.ForceProblemAreas = new List<string> { "CAR01" };
         m.UnlockedAbilities.Add("SPE03001");
         m.NextLevel.Add(0);
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
         TestGame.GotoRoom(2);
         GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(GameManagerScript.S.Breakables[0].transform.position));
@@ -200,7 +196,7 @@ public class HouseTests
         Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 3) }, m.SaveState.ConvertedRoom);
         TestGame.EnterOwnedHouse(3);
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Both workers busy on other jobs: the confirmation shows the workers guide and nothing is charged or started.
@@ -229,7 +225,7 @@ public class HouseTests
     {
         TestGame.StartToOverworld();
         ManagerScript.S.ForceProblemAreas = new List<string> { "PAM01" };
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
         Assert.Equal(new[] { new Vector4(1, -1, 2, 0) }, GameManagerScript.S.CurrentProblemAreas);
         Assert.Equal(new[] { "PAM01" }, GameManagerScript.S.TotalProblemAreasTreeID);
@@ -244,7 +240,7 @@ public class HouseTests
         Assert.True(EngineHost.RunUntil(() => GameUIScript.S.GameSelectionUIActive()));
         Assert.Equal((1, (int)CollectionToolUIScript.CollectionType.walls), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentCollectionType));
         Assert.True(EngineHost.RunUntil(() => !checklist.gameObject.activeSelf));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 12, the house value: the bar fills with the share of the house's jobs done (their elbow-grease price), full when all are.

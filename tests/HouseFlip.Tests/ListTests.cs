@@ -1,6 +1,5 @@
 // Jobs 13-15: list a house and receive offers; accept or reject an offer (sell the house); rush the next offer with hearts
 // or an ad.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -8,10 +7,6 @@ using Xunit;
 
 public class ListTests
 {
-    // The exceptions the game's scripts throw (the engine logs them, as Unity does) while the test runs.
-    static readonly List<string> thrown = new List<string>();
-    static ListTests() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); }; }
-
     static void Press(Component under, string path) { under.transform.Find(path).GetComponent<Button>().Press(); }
 
     // The player's house, bought for 60,000: the HUD's button opens its checklist, the checklist's List the list panel.
@@ -43,7 +38,7 @@ public class ListTests
     public void ListHouse_OffersArriveAsTheClockRuns()
     {
         GameServer.Account account = TestGame.StartToOverworld();
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         GameUIScript ui = OpenListPanel();
         ManagerScript m = ManagerScript.S;
         Assert.Contains("66,000", ui.listHouseUIScript.housePriceText.text);
@@ -66,7 +61,7 @@ public class ListTests
         Offer offer = m.SaveState.Offers.Find(x => x.OfferStartTime == listed + 60000);
         Assert.NotNull(offer);
         Assert.Equal(offer.OfferValue.ToString("#,###"), ui.offerUIScript.newOfferCardPrice.text);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 14: the player accepts the offer: its value goes to the capital on the server and in the game, the house leaves the
@@ -75,7 +70,7 @@ public class ListTests
     public void AcceptOffer_SellsTheHouse()
     {
         GameServer.Account account = TestGame.StartToOverworld();
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         OfferUIScript offers = ListedWithAnOffer();
         ManagerScript m = ManagerScript.S;
         int capital = m.CapitalCurrency;
@@ -97,7 +92,7 @@ public class ListTests
         Assert.Equal(offer.OfferValue / 1000 + "K", sold.familyPrice.text);
         Press(sold, "Continue");
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "Neighborhood"));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 14: the player rejects the offer: the server records it, it leaves the table for the past offers, the house stays listed.
@@ -105,7 +100,7 @@ public class ListTests
     public void RejectOffer_GoesToThePastOffers()
     {
         GameServer.Account account = TestGame.StartToOverworld();
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         OfferUIScript offers = ListedWithAnOffer();
         ManagerScript m = ManagerScript.S;
         Offer offer = m.SaveState.Offers[0];
@@ -117,7 +112,7 @@ public class ListTests
         Assert.Equal((offer.OfferStartTime, Offer.CurrentOfferStatus.Rejected), (past.OfferStartTime, past.CurrentOfferState));
         Assert.Equal(offer.OfferValue.ToString("#,###"), offers.allOffersPanel.transform.Find("Offer0/ActiveCard/Capital/Text").GetComponent<HFTextUIHelper>().text);
         Assert.True(m.SaveState.IsSelling && m.Owned);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Job 15: the next-offer panel prices the wait in hearts; paying them brings an offer at once, the hearts charged on the
@@ -130,7 +125,7 @@ public class ListTests
         ManagerScript m = ManagerScript.S;
         ulong due = m.OfferSchedule.OfferReleaseTime;
         int hearts = m.Blood;
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         Press(offers, "OfferCards/NextOffer");
         EngineHost.Run(2);
         int cost = int.Parse(offers.bloodRushCost.text);
@@ -139,7 +134,7 @@ public class ListTests
         Assert.True(EngineHost.RunUntil(() => m.SaveState.Offers.Count > 0 && m.Blood < hearts));
         Assert.True(m.SaveState.Offers[0].OfferStartTime < due);
         Assert.Equal((hearts - cost, hearts - cost), (m.Blood, account.Hearts));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // Too few hearts: the hearts guide opens; nothing is charged and the next offer keeps its time.
@@ -172,7 +167,7 @@ public class ListTests
         OfferUIScript offers = ListedWithAnOffer();
         ManagerScript m = ManagerScript.S;
         ulong since = m.CurrentTime;
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         (AdColony.Ads.TestFill, AudienceNetwork.RewardedVideoAd.TestFill) = (fill, fill);
         try
         {
@@ -185,6 +180,6 @@ public class ListTests
         Assert.Equal(!fill, ManagerUIScript.S.guideErrorPanel.activeInHierarchy);
         Assert.Equal(fill, m.SaveState.Offers.Exists(x => x.OfferStartTime >= since));
         Assert.Equal(50, account.Hearts);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 }

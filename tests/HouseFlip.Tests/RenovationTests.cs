@@ -7,9 +7,6 @@ using Xunit;
 
 public class RenovationTests
 {
-    static readonly List<string> thrown = new List<string>();
-    static RenovationTests() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); }; }
-
     // Runs the game's clock on (a second a frame).
     static void Wait(float seconds)
     {
@@ -32,7 +29,7 @@ public class RenovationTests
     {
         GameServer.Account account = TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         GameSelectionUIScript selection = TestGame.PickKitchenPaint();
         (m.SaveState.PitfallsSkillIDs, m.SaveState.FortunesSkillIDs) = (new List<string> { "PAM01" }, new List<string>());
         Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.GameSelectionAnimating()));
@@ -78,7 +75,7 @@ public class RenovationTests
         Assert.Equal(-1, m.Renovations[0].Neighborhood);
         Assert.True(EngineHost.RunUntil(() => account.Capital == capital));
         Assert.Equal(capital, m.CapitalCurrency);
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 
     // The kitchen's paint under way for an hour; in the kitchen, its timer's tap opens the rush panel.
@@ -144,7 +141,7 @@ public class RenovationTests
         GameServer.Account account = TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
         PlayerPrefs.SetInt("notifications", 1);     // the player allowed notices
-        thrown.Clear();
+        TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
         TestGame.GotoRoom(2);
         GameUIScript.S.ShowRoomTech(GameSelectionUIScript.ConstructionState.Staging);
@@ -171,6 +168,6 @@ public class RenovationTests
         Assert.True(EngineHost.RunUntil(() => m.Deadlines[0] == 0));
         Renovation bed = m.SaveState.Renovations.Find(x => x.Room == 2 && x.Type == job.Type && x.Set == 0);
         Assert.Equal((true, job.Collection), (bed.Renovated, bed.Collection));
-        Assert.Empty(thrown);
+        Assert.Empty(TestGame.Thrown);
     }
 }

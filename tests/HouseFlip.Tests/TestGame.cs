@@ -1,5 +1,6 @@
 // Shared by the tests: a fresh game per test (its own data folder, server stand-in and engine state).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -8,6 +9,10 @@ using Xunit;
 
 public static class TestGame
 {
+    // The exceptions the game's scripts throw (the engine logs them, as Unity does): a test clears it before the steps it checks.
+    public static readonly List<string> Thrown = new List<string>();
+    static TestGame() { Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) Thrown.Add(text); }; }
+
     // Ends the previous game and gives the next one an empty data folder (PlayerPrefs, saved files) and an empty
     // keychain: a fresh device.
     public static string Fresh()

@@ -48,26 +48,9 @@ namespace AdColony
             Post(() => OnRewardGranted?.Invoke(ad.ZoneId, true, "", 0));
         }
 
-        static readonly Queue<Action> pending = new Queue<Action>();
-        static Pump pump;
-
-        static void Post(Action a)
-        {
-            pending.Enqueue(a);
-            if (pump == null)
-            {
-                var go = new GameObject("AdColony");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                pump = go.AddComponent<Pump>();
-            }
-        }
-
+        static readonly NativeEvents events = new NativeEvents("AdColony");
+        static void Post(Action a) { events.Post(a); }
         // Runs the events queued so far (those they queue wait for the next call).
-        public static void DispatchPending()
-        {
-            for (int n = pending.Count; n > 0 && pending.Count > 0; n--) pending.Dequeue()();
-        }
-
-        class Pump : MonoBehaviour { void Update() { DispatchPending(); } }
+        public static void DispatchPending() { events.DispatchPending(); }
     }
 }

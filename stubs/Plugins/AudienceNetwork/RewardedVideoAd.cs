@@ -1,6 +1,5 @@
 // Stand-in for Facebook Audience Network's rewarded video (AudienceNetwork): no ad network here, so loading answers "no fill" unless a test sets RewardedVideoAd.TestFill.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace AudienceNetwork
@@ -42,26 +41,9 @@ namespace AudienceNetwork
 
         public void Dispose() { disposed = true; loaded = false; }
 
-        static readonly Queue<Action> pending = new Queue<Action>();
-        static Pump pump;
-
-        void Post(Action a)
-        {
-            pending.Enqueue(() => { if (!disposed) a(); });
-            if (pump == null)
-            {
-                var go = new GameObject("AudienceNetwork");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                pump = go.AddComponent<Pump>();
-            }
-        }
-
+        static readonly NativeEvents events = new NativeEvents("AudienceNetwork");
+        void Post(Action a) { events.Post(() => { if (!disposed) a(); }); }
         // Runs the callbacks queued so far (those they queue wait for the next call).
-        public static void DispatchPending()
-        {
-            for (int n = pending.Count; n > 0 && pending.Count > 0; n--) pending.Dequeue()();
-        }
-
-        class Pump : MonoBehaviour { void Update() { DispatchPending(); } }
+        public static void DispatchPending() { events.DispatchPending(); }
     }
 }
