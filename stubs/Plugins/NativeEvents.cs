@@ -1,4 +1,4 @@
-// What an SDK stand-in's native side sends to Unity: queued, and run on a later frame (EngineHost.Step) by an object the
+// Part of the ad SDK stand-ins (AdColony, AudienceNetwork): what their native side sends to Unity: queued, and run on a later frame (EngineHost.Step) by an object the
 // queue keeps in the scene (named after the SDK), or at once by DispatchPending.
 using System;
 using System.Collections.Generic;
