@@ -112,6 +112,7 @@ public static partial class Scenes
         ui.renoRushUI.houseRushButton.onClick.AddListener(ui.renoRushUI.OpenHouseRush);
         ui.buyHouseButton = ui.buyHouseUIScript.buyButton;
         ui.buyHouseButton.onClick.AddListener(ui.ConfirmedPurchasing);
+        SceneKit.At<Button>(ui.previewButton.gameObject, "Base/Content").onClick.AddListener(ui.BuyHouseButtonClicked);    // a house for sale's buy button
         House_Offers(canvas, ui);
         House_Renovations(ui);
 

@@ -24,6 +24,7 @@ public static partial class Scenes
             FieldInfo bar = typeof(ChecklistCardsMenuUIScript).GetField(section + "ContentProgressBar");
             if (bar != null) bar.SetValue(checklist, SceneKit.At<Image>(menu, "Panel/" + section + "/Background/Bar").gameObject);
         }
+        SceneKit.At<Button>(menu, "Panel/ListHouse").onClick.AddListener(hud.ToggleListHouseUI);
         SceneKit.Fill(checklist, menu);
         for (int i = 0; i < checklist.filledStars.Length; i++) checklist.filledStars[i] = SceneKit.Path(menu, "Panel/Stars/" + i);
         menu.SetActive(false);

@@ -29,8 +29,8 @@ public static partial class Scenes
             SceneKit.At<HFTextUIHelper>(friend, line);
         friend.AddComponent<FriendStatsUIScript>();
 
-        GameObject cities = SceneKit.Path(ui, "CitySelect");
-        cities.SetActive(false);
+        // (under the HUD's menu, which the picker's way out, ManagerUIScript.Cancel, closes; its button opens the menu and sets it up)
+        GameObject cities = SceneKit.Path(hud.menu, "CitySelect");
         SceneKit.Add<Animator>(cities).runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip("Idle", 1f), new AnimationClip("HideNeighborhoodSelection", 0.5f));
         ScrollRect scroll = SceneKit.At<ScrollRect>(cities, "Scroll");
         scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(1200f, 600f);
@@ -44,5 +44,6 @@ public static partial class Scenes
         CitySelectUIScript select = cities.AddComponent<CitySelectUIScript>();
         select.backButtonGroup = SceneKit.Path(cities, "Back");
         hud.citySelectUIScript = select;
+        SceneKit.At<Button>(ui, "CitySelectButton").onClick.AddListener(() => { hud.ToggleMenu(); select.Setup(); });
     }
 }

@@ -50,6 +50,7 @@ public static partial class Scenes
         hud.storeCloseIcon = Obj("StoreButton/Close");
 
         hud.socialButton = Anim("SocialButton");
+        SceneKit.At<Button>(hud.socialButton, "Frame/Content").onClick.AddListener(() => hud.ToggleOptionsMenu());
         hud.missionButton = Anim("MissionButton");
         GameObject missions = Obj("Missions");
         missions.SetActive(false);
@@ -57,6 +58,7 @@ public static partial class Scenes
         hud.missionMenuUIScript.notificationIcon = Obj("MissionButton/Notification");
         hud.checkListButton = Obj("CheckListButton");
         hud.checkListButtonButton = SceneKit.Add<Button>(hud.checkListButton);
+        hud.checkListButtonButton.onClick.AddListener(hud.MultiFunctionButtonClicked);
         hud.checkListButtonChecklistIcon = Obj("CheckListButton/Checklist");
         hud.checkListButtonBuyHouseIcon = Obj("CheckListButton/BuyHouse");
         hud.checkListButtonOffersIcon = Obj("CheckListButton/Offers");

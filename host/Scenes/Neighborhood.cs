@@ -1,8 +1,9 @@
 // What the Neighborhood scene holds: the camera (with the camera manager and the rigidbody it moves), and
-// NeighborhoodManagerScript with its canvas: the open-house, friend-house and owned-house cards, the landmark card, the
+// NeighborhoodManagerScript (EasyTouch's taps go to its Click) with its canvas: the open-house, friend-house and owned-house cards, the landmark card, the
 // hearts landmark's gift window, the capital-restored notice, the new-city icon, the open-house signs over the lots, the
 // error line, the neighborhood stats popout (NeighborhoodStatsMainUIScript) and the market index (NeighborhoodUIScript).
 // The map itself comes from the neighborhoodmaps bundle (registered below), built as SetupNeighborhood reads it.
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -22,6 +23,8 @@ public static partial class Scenes
 
         NeighborhoodManagerScript manager = SceneKit.At<NeighborhoodManagerScript>("NeighborhoodManager");
         manager.neighborhoodUICanvas = canvas.AddComponent<Canvas>();
+        // the scene's tap trigger: a tap on the map goes to the manager's Click
+        EasyTouch.On_SimpleTap += g => { if (manager) manager.Click(g.position); };
 
         manager.openHouseUI = Obj("OpenHouse");
         SceneKit.Add<Animator>(manager.openHouseUI).runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip("SlideIn", 0.5f));
@@ -33,6 +36,7 @@ public static partial class Scenes
         manager.openHouseUIStyleText = Text("OpenHouse/Style/Text");
         manager.openHouseUIFamilyText = Text("OpenHouse/Family/Text");
         manager.viewButton = SceneKit.At<Button>(canvas, "OpenHouse/View");
+        manager.viewButton.onClick.AddListener(manager.DoGoto);
         manager.friendHouseUI = Obj("FriendHouse");
         manager.friendHouseUINameText = Text("FriendHouse/Name");
         manager.friendHouseUIAvatarImage = Img("FriendHouse/Avatar");

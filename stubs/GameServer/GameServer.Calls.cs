@@ -450,7 +450,7 @@ public sealed partial class GameServer
         },
         ["reward/collectRandomDrop"] = c =>
         {
-            // A collected tree is a visited seed (x = -(city + 1), y = -1, z = seed); each pays once, hearts or elbow grease by its seed.
+            // A collected tree is a visited seed (x = -(city + 1), y = -1, z = seed); each pays once, hearts or elbow grease as drawn at the collect (MagnoliaTreeDrop's chance).
             Account a = c.Player;
             JsonObject drop = TitleData["MagnoliaTreeDrop"] as JsonObject ?? new JsonObject();
             bool paid = false;
@@ -459,7 +459,7 @@ public sealed partial class GameServer
                 long x = Number(seed?["x"]), y = Number(seed?["y"]), z = Number(seed?["z"]);
                 if (x >= 0 || y != -1 || !a.Claimed.Add("drop:" + x + ":" + z)) continue;
                 paid = true;
-                if (new Random((int)z).NextDouble() < Number(drop["heartsChancePercent"]) / 100.0) a.Hearts += (int)Number(drop["ht"]);
+                if (Random.Shared.NextDouble() < Number(drop["heartsChancePercent"]) / 100.0) a.Hearts += (int)Number(drop["ht"]);
                 else a.Sweat += (int)Number(drop["sw"]);
             }
             if (!paid) return Fail("NothingToCollect");

@@ -125,8 +125,8 @@ public class HouseTests
         Assert.Empty(TestGame.Thrown);
     }
 
-    // Job 8: the HUD's button opens the buy panel at the house's price; buying takes the price off the capital on the server
-    // and in the game, and the save state (the server's too) says the house is owned.
+    // Job 8: the house's buy button opens the buy panel at the house's price; buying takes the price off the capital on the
+    // server and in the game, and the save state (the server's too) says the house is owned.
     [Fact]
     public void BuyHouse()
     {
@@ -134,7 +134,7 @@ public class HouseTests
         int capital = account.Capital;
         TestGame.Thrown.Clear();
         EnterHouse(3);
-        ManagerUIScript.S.MultiFunctionButtonClicked();
+        GameUIScript.S.previewButton.GetUIComponent().GetComponent<Button>().Press();
         BuyHouseUIScript buy = GameUIScript.S.buyHouseUIScript;
         Assert.True(buy.isActiveAndEnabled);
         int price = int.Parse(buy.housePriceText.text, System.Globalization.NumberStyles.AllowThousands);
@@ -230,7 +230,7 @@ public class HouseTests
         Assert.Equal(new[] { new Vector4(1, -1, 2, 0) }, GameManagerScript.S.CurrentProblemAreas);
         Assert.Equal(new[] { "PAM01" }, GameManagerScript.S.TotalProblemAreasTreeID);
 
-        ManagerUIScript.S.MultiFunctionButtonClicked();
+        ManagerUIScript.S.checkListButtonButton.Press();
         ChecklistCardsMenuUIScript checklist = ManagerUIScript.S.checklistMenuUIScript;
         Assert.True(checklist.isActiveAndEnabled);
         ChecklistCardScript card = checklist.problemAreaContentPanel.GetComponentInChildren<ChecklistCardScript>();

@@ -14,8 +14,8 @@ public class ListTests
     {
         TestGame.EnterOwnedHouse(3);
         ManagerScript.S.SaveState.Investment = ManagerScript.S.SaveState.OriginalPrice = 60000;
-        ManagerUIScript.S.MultiFunctionButtonClicked();
-        ManagerUIScript.S.ToggleListHouseUI();
+        ManagerUIScript.S.checkListButtonButton.Press();
+        Press(ManagerUIScript.S.checklistMenuUIScript, "Panel/ListHouse");
         Assert.True(EngineHost.RunUntil(() => GameUIScript.S.listHouseUI.activeSelf));
         return GameUIScript.S;
     }
@@ -58,8 +58,8 @@ public class ListTests
         EngineHost.RunFor(55f);
         Assert.Empty(m.SaveState.Offers);
         EngineHost.RunFor(7f);
-        Offer offer = m.SaveState.Offers.Find(x => x.OfferStartTime == listed + 60000);
-        Assert.NotNull(offer);
+        Offer offer = Assert.Single(m.SaveState.Offers);
+        Assert.InRange(offer.OfferStartTime, listed + 60000, listed + 62000);
         Assert.Equal(offer.OfferValue.ToString("#,###"), ui.offerUIScript.newOfferCardPrice.text);
         Assert.Empty(TestGame.Thrown);
     }

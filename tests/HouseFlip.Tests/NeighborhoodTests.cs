@@ -22,6 +22,22 @@ public class NeighborhoodTests
         Assert.Equal("Waco, Texas", ManagerScript.S.CurrentCity);
     }
 
+    // Job 6: the HUD's city picker: its button sets it up on the first city; the city's postcard enters its first neighborhood.
+    [Fact]
+    public void PickCity_TheHudPickerEntersTheCitysNeighborhood()
+    {
+        TestGame.StartToOverworld();
+        EngineHost.RunFor(1.5f);
+        GameObject.Find("UI/CitySelectButton").GetComponent<UnityEngine.UI.Button>().Press();
+        EngineHost.Run(2);
+        CitySelectUIScript picker = ManagerUIScript.S.citySelectUIScript;
+        Assert.True(picker.gameObject.activeInHierarchy);
+        picker.transform.Find("Scroll/Content/Postcard").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.Equal(1, ManagerScript.S.CurrentNeighborhoodID);
+        Assert.True(EngineHost.RunUntil(() => NeighborhoodManagerScript.S != null && NeighborhoodManagerScript.S.Market != null));
+        Assert.False(picker.gameObject.activeInHierarchy);
+    }
+
     // Job 5: Dallas stays locked until the player has sold the houses the level asks for (3); then SetLevel unlocks it, the
     // server pays the city's reward and a tap enters it.
     [Fact]
@@ -46,27 +62,29 @@ public class NeighborhoodTests
         Assert.Equal("Dallas, Texas", ManagerScript.S.CurrentCity);
     }
 
-    // Job 17: a tap on the tree of an unlocked city collects its drop (elbow grease for this tree's seed): the server pays
-    // it and the game shows the server's balance. The tree of a locked city, or any tree while the elbow grease is full,
-    // drops nothing.
+    // Job 17: a tap on the tree of an unlocked city collects its drop, hearts or elbow grease as the title data's chance
+    // draws it: the server pays it and the game shows the server's balance. The tree of a locked city, or any tree while
+    // the elbow grease is full, drops nothing.
     [Theory]
-    [InlineData(0, 1000, 1250)]
-    [InlineData(1, 1000, 1000)]
-    [InlineData(0, 1500, 1500)]
-    public void MagnoliaTree_TapCollectsTheDropOfAnUnlockedCityWhileThereIsRoom(int city, int sweat, int after)
+    [InlineData(0, 1000, 0, 1250, 0)]
+    [InlineData(0, 1000, 100, 1000, 5)]
+    [InlineData(1, 1000, 0, 1000, 0)]
+    [InlineData(0, 1500, 0, 1500, 0)]
+    public void MagnoliaTree_TapCollectsTheDropOfAnUnlockedCityWhileThereIsRoom(int city, int sweat, int heartsChance, int after, int hearts)
     {
         GameServer.Account account = TestGame.StartToOverworld();
         EngineHost.RunFor(1.5f);
         account.Sweat = ManagerScript.S.Sweat = sweat;
+        Game.Server.TitleData["MagnoliaTreeDrop"]["heartsChancePercent"] = heartsChance;
+        int before = account.Hearts;
         Tap(City(city).Find("Collectible_Tree"));
-        Assert.True(EngineHost.RunUntil(() => !ManagerScript.S.CollectingFromTree && ManagerScript.S.Sweat == after));
-        Assert.Equal(after, account.Sweat);
-        Assert.Equal(account.Hearts, ManagerScript.S.Blood);
+        Assert.True(EngineHost.RunUntil(() => !ManagerScript.S.CollectingFromTree && ManagerScript.S.Sweat == after && ManagerScript.S.Blood == before + hearts));
+        Assert.Equal((after, before + hearts), (account.Sweat, account.Hearts));
     }
 
-    // Job 6: the neighborhood shows its open houses on lots, a tap on one shows its card, a tap on the market collects
-    // the elbow grease it gathered (an hour's worth here), on the server and in the game alike, and a tap on the sponsor's
-    // landmark shows its card and saves it as visited.
+    // Job 6: the neighborhood shows its open houses on lots; a tap on the market collects the elbow grease it gathered (an
+    // hour's worth here), on the server and in the game alike; a tap on the sponsor's landmark shows its card and saves it
+    // as visited; a tap on an open house shows its card, whose View enters the house.
     [Fact]
     public void Neighborhood_ShowsOpenHousesAndTheMarketCollectsElbowGrease()
     {
@@ -74,24 +92,28 @@ public class NeighborhoodTests
         NeighborhoodManagerScript hood = NeighborhoodManagerScript.S;
         Assert.Equal(3, hood.CurrentOpenHousePos.Count);
         Assert.Equal(3, hood.openHouseSigns.FindAll(x => x.activeSelf).Count);
-        hood.Click(Camera.main.WorldToScreenPoint(hood.CurrentOpenHousePos[0]));
-        Assert.True(hood.openHouseUI.activeSelf);
-        Assert.True(ManagerScript.S.InMenu);
-        Assert.Equal("Classic", hood.openHouseUITypeText.text);
-        hood.Cancel();
 
         account.Sweat = ManagerScript.S.Sweat = 500;
         account.LastCollection = Game.Server.Now() - 3600000;
         Assert.True(hood.IsSoftCurrencyCollectable());
-        hood.Click(Camera.main.WorldToScreenPoint(hood.Market.transform.position));
+        Tap(hood.Market.transform.position);
         Assert.True(EngineHost.RunUntil(() => ManagerScript.S.Sweat != 500));
         Assert.Equal(1100, ManagerScript.S.Sweat);
         Assert.Equal(1100, account.Sweat);
 
-        hood.Click(Camera.main.WorldToScreenPoint(GameObject.Find("waco_map(Clone)/Sponsors/Magnolia_Market").transform.position));
+        Tap(GameObject.Find("waco_map(Clone)/Sponsors/Magnolia_Market").transform.position);
         Assert.True(hood.landmarkUI.activeSelf);
         Assert.Equal("Magnolia Market", hood.landmarkUINameText.text);
         Assert.True(EngineHost.RunUntil(() => account.UserData["profile"]?["landmarksVisited"]?.ToJsonString() == "[\"Magnolia_Market\"]"));
+        hood.Cancel();
+
+        Tap(hood.CurrentOpenHousePos[0]);
+        Assert.True(hood.openHouseUI.activeSelf);
+        Assert.True(ManagerScript.S.InMenu);
+        Assert.Equal("Classic", hood.openHouseUITypeText.text);
+        hood.viewButton.Press();
+        Assert.True(EngineHost.RunUntil(() => Scene == "House" && GameManagerScript.S != null && GameManagerScript.S.doneLoading));
+        Assert.False(ManagerScript.S.Owned);
     }
 
     // The market with the elbow grease full collects nothing (the hour it gathered stays on the server): the tap opens
@@ -152,9 +174,10 @@ public class NeighborhoodTests
     static Transform City(int index) { return GameObject.Find("WorldMap(Clone)").transform.Find(index.ToString()); }
 
     // A tap where the object is on screen, as the gesture plugin reports it.
-    static void Tap(Transform target)
+    static void Tap(Transform target) { Tap(target.position); }
+    static void Tap(Vector3 world)
     {
-        Vector3 screen = Camera.main.WorldToScreenPoint(target.position);
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
         EasyTouch.Feed(EasyTouch.EvtType.On_SimpleTap, new Gesture { position = screen, startPosition = screen, touchCount = 1 });
     }
 }

@@ -41,7 +41,7 @@ public class SettingsTests : System.IDisposable
     // The player opens the options menu on its settings tab.
     static OptionMenuUIScript OpenSettings()
     {
-        ManagerUIScript.S.ToggleOptionsMenu();
+        ManagerUIScript.S.socialButton.transform.Find("Frame/Content").GetComponent<Button>().Press();
         OptionMenuUIScript menu = ManagerUIScript.S.optionsMenuUIScript;
         Assert.True(menu.gameObject.activeInHierarchy);
         menu.settingsButton.Press();

@@ -21,6 +21,21 @@ public class StartTests
         Assert.Equal(new[] { "Waco, Texas", "Dallas, Texas" }, ManagerScript.S.CityNames);
     }
 
+    // Job 1: with the server out of reach the splash shows its disconnect popup; once the server answers again, Try again
+    // starts the game from the splash screen to the world map.
+    [Fact]
+    public void StartGame_TryAgainReachesTheWorldMapOnceTheServerAnswers()
+    {
+        Game.Boot(TestGame.Fresh());
+        PlayerPrefs.SetInt("TutorialDone", 1);
+        int port = Game.Server.Port;
+        Game.Server.Stop();
+        Assert.True(EngineHost.RunUntil(() => SplashScreenScript.Instance != null && SplashScreenScript.Instance.disconectPopup.activeSelf));
+        Game.Server = GameServer.Start(port);
+        SplashScreenScript.Instance.tryAgainButton.Press();
+        Assert.True(EngineHost.RunUntil(() => Game.InOverworld));
+    }
+
     // The first-run rule: the tutorial unless PlayerPrefs or the device's keychain show a player who has played before.
     [Theory]
     [InlineData("", "", "DedicatedTutorial", 1)]

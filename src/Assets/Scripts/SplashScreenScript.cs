@@ -127,7 +127,7 @@ public class SplashScreenScript : MonoBehaviour
         disconectPopup.SetActive(false);
 
         SceneManager.LoadScene("SplashScreen");
-        Destroy(AssetBundleLoader.S.gameObject);
+        if (AssetBundleLoader.S != null) Destroy(AssetBundleLoader.S.gameObject);
         Destroy(this.gameObject);
     }
 

@@ -41,6 +41,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            DestroyDue();    // what was destroyed between frames goes before the next frame (and the scene it loads)
             if (pendingScene != null) LoadPending();
             Time.Advance(DeltaTime);
             foreach (MonoBehaviour b in behaviours.ToList())
@@ -53,6 +54,10 @@ namespace UnityEngine
             MediaHost.Tick(Time.deltaTime);
             Call("LateUpdate");
             foreach (MonoBehaviour b in behaviours.ToList()) if (Live(b)) b.RunCoroutines(true);
+            DestroyDue();
+        }
+        static void DestroyDue()
+        {
             foreach (var d in destroyQueue.ToList())
                 if (Time.time >= d.at) { destroyQueue.Remove(d); DestroyNow(d.obj); }
         }

@@ -270,7 +270,9 @@ public partial class ManagerScript : MonoBehaviour
 		}
 		updateTimer = 0f;
 
-		// Offers of the listed house arrive on the offer schedule
+		// Offers of the listed house arrive on the offer schedule: a release the schedule already queued (the listing's first
+		// offer) comes once, from the check
+		if (SaveState.IsSelling && CurrentTime >= OfferSchedule.OfferReleaseTime) OfferSchedule.CurrentOfferUnitList.Remove(OfferSchedule.OfferReleaseTime);
 		bool scheduled = SaveState.IsSelling && OfferSchedule.CheckMonoOfferUnitList();
 		bool offersChanged, scheduleChanged;
 		offerManager.UpdateOffers(SaveState, out offersChanged, out scheduleChanged);
