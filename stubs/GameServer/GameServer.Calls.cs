@@ -123,6 +123,42 @@ public sealed partial class GameServer
         if (o != null) a.UserData[key] = o;
     }
 
+    // A claim goes into the saved data the game loads back, as the game marks it (the game doesn't save after a claim):
+    // the entry leaves the list key.field, or becomes replacement.
+    static void RecordClaim(Account a, string key, string field, string entry, string replacement = null)
+    {
+        JsonObject data = Saved(a, key);
+        JsonArray list = data?[field] as JsonArray;
+        int i = list == null ? -1 : list.Select(Text).ToList().IndexOf(entry);
+        if (i < 0) return;
+        if (replacement == null) list.RemoveAt(i);
+        else list[i] = replacement;
+        a.UserData[key] = data;
+    }
+
+    // A copy of the player's user data under key, or null.
+    static JsonObject Saved(Account a, string key) { return a.UserData.TryGetValue(key, out JsonNode saved) ? ObjectOf(saved) : null; }
+
+    // The index of the request of a saved consultation (ConsultationData, with "donators" beside "donations") that asks about the same room as the one given, else -1.
+    static int Request(JsonObject consultation, JsonNode asked)
+    {
+        JsonArray requests = consultation?["consultations"] as JsonArray ?? new JsonArray();
+        string[] keys = { "neighborhood", "house", "room", "type", "set" };
+        for (int i = 0; i < requests.Count; i++)
+            if (asked != null && keys.All(k => Number(requests[i]?[k]) == Number(asked[k]))) return i;
+        return -1;
+    }
+
+    // Request i's list under field of a saved consultation ("donations": the collections picked, "donators": their
+    // givers; ListJson each), made where it is missing.
+    static JsonArray Picks(JsonObject consultation, string field, int i)
+    {
+        if (!(consultation[field] is JsonArray lists)) consultation[field] = lists = new JsonArray();
+        while (lists.Count <= i) lists.Add(new JsonObject { ["List"] = new JsonArray() });
+        if (!(lists[i]["List"] is JsonArray list)) lists[i]["List"] = list = new JsonArray();
+        return list;
+    }
+
     // The player a pending session (a Token for an unknown device) signs in as: a new account with the new player's balances.
     Account NewPlayer(Call c)
     {
@@ -414,15 +450,17 @@ public sealed partial class GameServer
             JsonObject row = Rows("AchievementsReward").FirstOrDefault(r => Text(r["ID"]) == id);
             if (row == null) return Fail("UnknownAchievement");
             if (!a.Claimed.Add("achievement:" + id)) return Fail("AlreadyClaimed");
+            RecordClaim(a, "Achievements", "achievements", id + "u", id);
             int reward = (int)Number(row["R"]);
             a.Hearts += reward;
             return new JsonObject { ["status"] = "success", ["reward"] = reward.ToString(), ["message"] = string.Empty };
         },
         ["reward/grantMissionReward"] = c =>
         {
-            // The mission and, for capital missions, the 'add' levels after it ("CAPI0001" + 2 -> CAPI0001..CAPI0003).
+            // The mission and, for capital missions, the 'add' levels after it ("CAPI0001" + 2 -> CAPI0001..CAPI0003). A skill
+            // mission comes as the game holds it, with a "U"/"R" suffix after its 8-character ID (MissionManager.Setup).
             Account a = c.Player;
-            string id = c.Str("id");
+            string claimed = c.Str("id"), id = claimed.Length > 8 ? claimed.Substring(0, 8) : claimed;
             var ids = new List<string> { id };
             if (id.StartsWith("CAPI") && int.TryParse(id.Substring(4), out int level))
                 for (int i = 1; i <= c.Int("add"); i++) ids.Add("CAPI" + (level + i).ToString("D4"));
@@ -430,6 +468,7 @@ public sealed partial class GameServer
             if (rows.Count == 0) return Fail("UnknownMission");
             if (ids.Any(x => a.Claimed.Contains("mission:" + x))) return Fail("AlreadyClaimed");
             foreach (string x in ids) a.Claimed.Add("mission:" + x);
+            RecordClaim(a, "MissionProgress", "unclaimed", claimed);
             int hearts = rows.Sum(r => (int)Number(r["Hearts"])), capital = rows.Sum(r => (int)Number(r["Capital"])), sweat = rows.Sum(r => (int)Number(r["Sweat"]));
             a.Hearts += hearts;
             a.Capital = (int)Math.Min((long)a.Capital + capital, MaxCapital);
@@ -443,6 +482,12 @@ public sealed partial class GameServer
             JsonObject row = RowsOf("DailyMissionTable").FirstOrDefault(r => Text(r["ID"]) == id);
             if (row == null) return Fail("UnknownMission");
             if (!a.Claimed.Add("daily:" + id + ":" + Now() / Day)) return Fail("AlreadyClaimed");
+            JsonObject progress = Saved(a, "MissionProgress");
+            foreach (JsonObject daily in (progress?["dailyMission"]?["dailies"] as JsonArray ?? new JsonArray()).OfType<JsonObject>().Where(d => Text(d["id"]) == id))
+            {
+                (daily["unclaimed"], daily["completed"]) = ("False", "True");
+                a.UserData["MissionProgress"] = progress;
+            }
             int hearts = (int)Number(row["Hearts"]), capital = (int)Number(row["Capital"]);
             a.Hearts += hearts;
             a.Capital = (int)Math.Min((long)a.Capital + capital, MaxCapital);
@@ -542,21 +587,36 @@ public sealed partial class GameServer
         },
         ["consultation/receiveDonation"] = c =>
         {
-            // The donation goes to the player it names, else to the caller.
+            // The caller's pick for a friend's request goes into the friend's saved consultation, where the friend's game
+            // loads it; the caller's elbow grease is taken for it. One pick a giver for each request.
             Account a = c.Player;
             JsonObject donation = ObjectOf(c.Data["donation"]);
-            if (donation == null) return new JsonObject { ["added"] = "false" };
-            string to = new[] { "playerId", "friendId", "receiverId" }.Select(k => Text(donation[k])).FirstOrDefault(s => s.Length > 0);
-            (to != null && accounts.TryGetValue(to, out Account friend) ? friend : a).Donations.Add(donation);
+            Account friend = null;
+            JsonObject data = donation != null && accounts.TryGetValue(Text(donation["playerId"]), out friend) ? Saved(friend, "Consultation") : null;
+            int request = Request(data, donation?["consultation"]);
+            if (request < 0 || Picks(data, "donators", request).Any(x => Text(x) == a.PlayerId) || !Spend(ref a.Sweat, (int)Number(donation["cost"])))
+                return new JsonObject { ["added"] = "false" };
+            Picks(data, "donations", request).Add(Text(donation["collection"]));
+            Picks(data, "donators", request).Add(a.PlayerId);
+            friend.UserData["Consultation"] = data;
             return new JsonObject { ["added"] = "true" };
         },
         ["consultation/refundDonation"] = c =>
         {
+            // The caller turns down a pick for its request (or withdraws the request): the pick leaves the caller's saved
+            // consultation and its giver gets the elbow grease back.
             Account a = c.Player;
-            JsonObject refund = ObjectOf(c.Data["refund"]);
-            int index = refund == null ? -1 : a.Donations.FindIndex(d => JsonNode.DeepEquals(d, refund));
-            if (index >= 0) a.Donations.RemoveAt(index);
-            return new JsonObject { ["edited"] = index >= 0 ? "true" : "false" };
+            JsonObject refund = ObjectOf(c.Data["refund"]), data = Saved(a, "Consultation");
+            int request = refund == null ? -1 : Request(data, refund["consultation"]);
+            if (request < 0) return new JsonObject { ["edited"] = "false" };
+            JsonArray givers = Picks(data, "donators", request), picks = Picks(data, "donations", request);
+            int pick = Enumerable.Range(0, Math.Min(givers.Count, picks.Count)).FirstOrDefault(i => Text(givers[i]) == Text(refund["playerId"]) && Text(picks[i]) == Text(refund["collection"]), -1);
+            if (pick < 0 || !accounts.TryGetValue(Text(givers[pick]), out Account giver)) return new JsonObject { ["edited"] = "false" };
+            givers.RemoveAt(pick);
+            picks.RemoveAt(pick);
+            a.UserData["Consultation"] = data;
+            giver.Sweat += (int)Number(refund["cost"]);
+            return new JsonObject { ["edited"] = "true" };
         },
         ["consultation/editConsultation"] = c =>
         {

@@ -52,7 +52,6 @@ public sealed partial class GameServer : IDisposable
         public Dictionary<string, JsonNode> UserData = new Dictionary<string, JsonNode>(StringComparer.OrdinalIgnoreCase);
         [System.Text.Json.Serialization.JsonIgnore] public readonly HashSet<string> Sessions = new HashSet<string>();
         public HashSet<string> Claimed = new HashSet<string>(); // rewards, offers and drops already paid, by kind:id
-        public List<JsonNode> Donations = new List<JsonNode>();
         public long Created, LastCollection, ProfileTimeStamp, GiftWeekStart;
         public int Workers;
         public bool[] GiftDays = new bool[7];

@@ -100,8 +100,7 @@ public class FriendsTests : IDisposable
     }
 
     // Job 25: in the player's house, a request to friends about a room's floor is confirmed: it is saved for friends to
-    // read and the friends list shows it under way; a friend's pick is declined from its list, and the house's list of
-    // requests withdraws the request.
+    // read and the friends list shows it under way; the house's list of requests withdraws it.
     [Fact]
     public void Consultation_ARequestIsSavedShownAndWithdrawn()
     {
@@ -113,7 +112,7 @@ public class FriendsTests : IDisposable
         GameUIScript.S.Consultation(CollectionToolUIScript.CollectionType.floors);
         GameUIScript.S.confirmConsultationUI.Accept();
         Assert.Single(ms.Consultations);
-        Assert.True(EngineHost.RunUntil(() => Consultations(player) == 1));
+        Assert.True(EngineHost.RunUntil(() => Saved(player).Consultations.Count == 1));
 
         ManagerUIScript.S.ToggleSocial();
         FriendsListUIScript list = ManagerUIScript.S.friendsListUIScript;
@@ -122,19 +121,6 @@ public class FriendsTests : IDisposable
         ManagerUIScript.S.ToggleSocial();
         Assert.False(list.gameObject.activeInHierarchy);
 
-        // a friend's pick for it, as the request's saved data brings it: declined, it leaves the request
-        ms.Donations[0].List.Add(100);
-        ms.Donators[0].List.Add(friend.PlayerId);
-        Transform picks = ManagerUIScript.S.transform.Find("ReceiveDonations");
-        picks.gameObject.SetActive(true);
-        picks.GetComponent<ReceiveDonationListUIScript>().Setup(0);
-        ConsultDonateButtonScript pick = picks.GetComponentsInChildren<ConsultDonateButtonScript>().Single();
-        Assert.Equal(friend.PlayerId, pick.transform.GetChild(1).GetComponent<HFTextUIHelper>().text);
-        EngineHost.Step();
-        pick.transform.GetChild(3).GetComponent<Button>().Press();
-        Assert.Empty(ms.Donations[0].List);
-        Assert.Empty(ms.Donators[0].List);
-
         Transform requests = ManagerUIScript.S.transform.Find("ReceiveConsultations");
         requests.gameObject.SetActive(true);
         requests.GetComponent<ReceiveConsultationListUIScript>().Setup();
@@ -142,12 +128,13 @@ public class FriendsTests : IDisposable
         EngineHost.Step();
         request.transform.GetChild(1).GetComponent<Button>().Press();
         Assert.Empty(ms.Consultations);
-        Assert.True(EngineHost.RunUntil(() => Consultations(player) == 0));
+        Assert.True(EngineHost.RunUntil(() => Saved(player).Consultations.Count == 0));
     }
 
-    // Donations: visiting a friend's house, the player gives the friend's request a pick for its elbow grease; it goes to
-    // the friend through the server and is held in escrow, so one request gets one pick, and no more than
-    // MAX_CONSULTATIONS picks are held at once.
+    // Donations: visiting a friend's house, the player gives the friend's request a pick for its elbow grease (taken on the
+    // server); it goes into the friend's request and is held in escrow, so one request gets one pick, and no more than
+    // MAX_CONSULTATIONS picks are held at once. On the friend's device the friend's game has the pick; declined, the
+    // player gets the elbow grease back.
     [Theory]
     [InlineData(0, 1)]
     [InlineData(ManagerScript.MAX_CONSULTATIONS, 0)]
@@ -179,14 +166,30 @@ public class FriendsTests : IDisposable
             GameUIScript.S.confirmConsultationUI.Accept();
             EngineHost.RunFor(1f);
         }
-        Assert.Equal(given, friend.Donations.Count);
-        Assert.Equal(sweat - given * softCost, ms.Sweat);
+        Assert.Equal(given, Saved(friend).Donations[0].List.Count);
+        Assert.Equal((sweat - given * softCost, ms.Sweat), (ms.Sweat, player.Sweat));
         Assert.Equal(heldBefore + given, ms.Escrows.Count);
         Assert.Equal(given, ms.NumFriendsHelped);
+        if (given == 0) return;
+
+        FB.LogOut();
+        TestGame.OnDevice(friend.DeviceId);
+        ms = ManagerScript.S;
+        Assert.Equal((100, player.PlayerId), (ms.Donations[0].List.Single(), ms.Donators[0].List.Single()));
+        EnterOwnHouse();
+        Transform picks = ManagerUIScript.S.transform.Find("ReceiveDonations");
+        picks.gameObject.SetActive(true);
+        picks.GetComponent<ReceiveDonationListUIScript>().Setup(0);
+        ConsultDonateButtonScript pick = picks.GetComponentsInChildren<ConsultDonateButtonScript>().Single();
+        EngineHost.Step();
+        pick.transform.GetChild(3).GetComponent<Button>().Press();
+        Assert.Empty(ms.Donations[0].List);
+        Assert.True(EngineHost.RunUntil(() => player.Sweat == sweat));
+        Assert.Empty(Saved(friend).Donations[0].List);
     }
 
-    static int Consultations(GameServer.Account account)
+    static ConsultationData Saved(GameServer.Account account)
     {
-        return account.UserData.TryGetValue("Consultation", out JsonNode data) ? ((ConsultationData)data.ToJsonString()).Consultations.Count : -1;
+        return (ConsultationData)(account.UserData.TryGetValue("Consultation", out JsonNode data) ? data.ToJsonString() : string.Empty);
     }
 }

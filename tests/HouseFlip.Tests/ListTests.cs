@@ -65,7 +65,8 @@ public class ListTests
     }
 
     // Job 14: the player accepts the offer: its value goes to the capital on the server and in the game, the house leaves the
-    // save state (the server's too) for the sold list; the sold fanfare, the post-sale screen with the buyer, then the neighborhood.
+    // save state (the server's too) for the sold list, First Flip is earned; the sold fanfare, the post-sale screen with the
+    // buyer, then the neighborhood.
     [Fact]
     public void AcceptOffer_SellsTheHouse()
     {
@@ -82,6 +83,7 @@ public class ListTests
         Assert.Equal(account.Capital, m.CapitalCurrency);
         Assert.Equal(-1, m.SaveState.HouseOwned.x);
         Assert.Equal(new[] { new Vector2(1, 3) }, m.SoldList);
+        Assert.Equal(new[] { "HSLD0001u" }, m.Achievements);     // First Flip
         Assert.True(EngineHost.RunUntil(() => (int)account.UserData["saveState0"]["houseOwned"]["x"] == -1));
         Assert.Equal(3, (int)account.UserData["soldList"]["soldList"][0]["y"]);
 

@@ -15,6 +15,11 @@ public class ProgressTests
     static void Relaunch(GameServer.Account player, string key, JSON value)
     {
         player.UserData[key] = JsonNode.Parse(value.serializedCompact);
+        Relaunch();
+    }
+
+    static void Relaunch()
+    {
         Game.Restart();
         Assert.True(EngineHost.RunUntil(() => Game.InOverworld && !ManagerScript.S.ServerOutOfDate));
     }
@@ -24,13 +29,14 @@ public class ProgressTests
         return ManagerUIScript.S.missionMenuUIScript.MissionTabs.Select(t => t.GetComponent<MissionTabScript>()).FirstOrDefault(t => t.description.text == description);
     }
 
-    // Job 21: the missions menu lists a finished task and a done daily mission with claim buttons; each claim is paid by
-    // the server, then the task leaves the list and the daily mission shows done.
+    // Job 21: the missions menu lists finished missions (a skill mission, held with its "U" suffix, and a capital one) and
+    // a done daily mission with claim buttons; each claim is paid by the server, then the missions leave the list and the
+    // daily mission shows done, and so they stay when the game is launched again.
     [Fact]
-    public void Missions_TheMenuClaimsAFinishedMissionAndADailyOne()
+    public void Missions_TheMenuClaimsFinishedMissionsAndADailyOneForGood()
     {
         GameServer.Account player = TestGame.StartToOverworld();
-        MissionProgress saved = new MissionProgress { TierUnlocked = 2, Unclaimed = { "TASK0000" } };
+        MissionProgress saved = new MissionProgress { TierUnlocked = 2, Unclaimed = { "SK0PAM01U", "CAPI0000" }, FinishedLinearTypes = { "SK0PAM01", "CAPI0000" } };
         saved.DailyMission.DailyDeadline = (ulong)Game.Server.Now() + Day;
         saved.DailyMission.DailyMissionProgress.Add(new DailyMissionProgress { ID = "RTHPAM01", Target = 2, Progress = 2, Unclaimed = true });
         Relaunch(player, "MissionProgress", saved);
@@ -41,24 +47,31 @@ public class ProgressTests
         hud.ToggleMissionList();
         Assert.True(hud.missionMenuUIScript.gameObject.activeInHierarchy);
         Assert.False(hud.missionMenuUIScript.notificationIcon.activeSelf);
-        int capital = player.Capital, sweat = player.Sweat, hearts = player.Hearts;
-        Tab("Homeowner").claimButton.Press();
-        Assert.True(EngineHost.RunUntil(() => Tab("Homeowner") == null));
-        Assert.Equal(capital + 5000, player.Capital);
-        Assert.Equal(sweat + 100, player.Sweat);
-        Assert.Equal((player.Capital, player.Sweat), (ms.CapitalCurrency, ms.Sweat));
+        int sweat = player.Sweat, hearts = player.Hearts;
+        Tab("Paint Pro").claimButton.Press();
+        Assert.True(EngineHost.RunUntil(() => Tab("Paint Pro") == null));
+        Tab("Six Figures").claimButton.Press();
+        Assert.True(EngineHost.RunUntil(() => Tab("Six Figures") == null));
+        Assert.Equal((hearts + 5 + 5, sweat + 200), (player.Hearts, player.Sweat));
+        Assert.Equal((player.Hearts, player.Sweat), (ms.Blood, ms.Sweat));
 
         MissionTabScript daily = Tab("Painter");
         Assert.Equal("2/2", daily.progress.text);
         daily.claimButton.Press();
         Assert.True(EngineHost.RunUntil(() => !Tab("Painter").claimButton.gameObject.activeSelf));
-        Assert.Equal(hearts + 2, player.Hearts);
+        Assert.Equal(hearts + 12, player.Hearts);
         Assert.Equal(player.Hearts, ms.Blood);
         Assert.True(ms.Mission.DailyMission.DailyMissionProgress[0].Completed);
+
+        Relaunch();
+        ManagerUIScript.S.ToggleMissionList();
+        Assert.Empty(ManagerScript.S.Mission.Unclaimed);
+        Assert.False(Tab("Painter").claimButton.gameObject.activeSelf);
+        Assert.Equal(hearts + 12, player.Hearts);
     }
 
     // Job 22: an achievement earned shows in the list with its claim button and the badge; the claim is paid by the
-    // server and the tab moves on to the chain's next tier.
+    // server and the tab moves on to the chain's next tier; launched again, the game has it claimed.
     [Fact]
     public void Achievements_AClaimedAchievementPaysItsHeartsAndShowsTheNextTier()
     {
@@ -80,6 +93,10 @@ public class ProgressTests
         Assert.Equal(player.Hearts, ms.Blood);
         Assert.Equal(("Flipper", "1/5"), (tab.achievementName.text, tab.progressNum.text));
         Assert.False(hud.achievementsNotification.activeSelf);
+
+        Relaunch();     // claimed for good
+        Assert.Equal(new[] { "HSLD0001" }, ManagerScript.S.Achievements);
+        Assert.Equal(hearts + 10, player.Hearts);
     }
 
     // Job 23: the skill tree menu opens on its front page, then shows the tree: a new player's skills are the first level

@@ -23,6 +23,7 @@ public partial class RuleTests
         ms.Mission = new MissionProgress { TierUnlocked = 2 };
         ms.Mission.DailyMission.DailyDeadline = ms.CurrentTime + Day;
         ms.Mission.DailyMission.DailyMissionProgress.Add(new DailyMissionProgress { ID = "CAPP0001", Target = 1 });
+        ms.Mission.DailyMission.DailyMissionProgress.Add(new DailyMissionProgress { ID = "FLPW0001", Target = 2 });   // in Waco, where the sales are
         ms.MissionManagerSetup();
         Assert.Contains("CAPI0000", ms.Mission.CurrentLinearTypes);
 
@@ -37,6 +38,7 @@ public partial class RuleTests
         ms.MissionManagerCheckMissionProgress(MissionManager.Triggers.sellHouse, "", profit + 1, 0);
         EngineHost.Run(3);
         Assert.True(ms.Mission.DailyMission.DailyMissionProgress[0].Unclaimed);
+        Assert.True(ms.Mission.DailyMission.DailyMissionProgress[1].Unclaimed);
 
         int hearts = player.Hearts;
         MissionManager missions = ms.GetComponent<MissionManager>();

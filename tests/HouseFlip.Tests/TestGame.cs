@@ -18,11 +18,29 @@ public static class TestGame
     public static string Fresh()
     {
         Game.Shutdown();
+        SystemInfo.deviceUniqueIdentifier = ThisDevice;
+        return NewDevice();
+    }
+
+    static readonly string ThisDevice = SystemInfo.deviceUniqueIdentifier;
+    static string NewDevice()
+    {
         KeyChainBinding.DeleteKeyChainData();
         string dir = Path.Combine(Path.GetTempPath(), "houseflip-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         return dir;
+    }
+
+    // The game launched on another device (udid) of a returning player, with the same server: it signs in as the
+    // device's player and goes to the world map.
+    public static void OnDevice(string udid)
+    {
+        NewDevice();
+        SystemInfo.deviceUniqueIdentifier = udid;
+        PlayerPrefs.SetInt("TutorialDone", 1);
+        Game.Restart();
+        Assert.True(EngineHost.RunUntil(() => Game.InOverworld && !ManagerScript.S.ServerOutOfDate));
     }
 
     // A returning player (PlayerPrefs TutorialDone=1) on a fresh device starts the game: splash screen, game text and

@@ -1057,7 +1057,7 @@ public class OfferUIScript : MonoBehaviour {
 					else
 						ManagerScript.S.CapitalCurrency = 2000000000;
 					ManagerScript.S.NumHousesFlipped++;
-					ManagerScript.S.AchievementManagerCheckAchievements("HSPC0", newHouseValue, string.Empty);
+					ManagerScript.S.AchievementManagerCheckAchievements("HSLD0", newHouseValue, string.Empty);
 					int newProfit = newHouseValue - ManagerScript.S.SaveState.Investment;   
 					
 					if(newHouseValue > ManagerScript.S.LargestProfit)
