@@ -180,17 +180,20 @@ public class ToolTests
         reno.RenoDropDownChanged();
         Assert.Equal("Basic", Part<Dropdown>(reno, "material").captionText.text);
         Assert.Equal("2000", Part<Text>(reno, "CurrencyText").text);   // RCtoBC Medium Paint Basic: CC 2000
-        Part<Button>(simulator, "AddOffer").Press();
-        EngineHost.Step();
 
-        // the buyer's offer: the house, plus the paint's price times the buyer's liking of it (family column F of the
-        // row, 1 for the columns it lacks), all at the market index; the profit is what that leaves over house and paint
-        OfferSimulatorOfferUnitManager offer = simulator.offerBars.Single();
-        Offer.FamilySizeCharacteristic family = offer.myOffer.OfferFamilySizeChar;
-        Assert.Equal(family.ToString(), offer.GetFamilySizeText());
-        float liking = (new[] { 1.0f, 1.0f, 0.9f, 0.9f, 0.8f }[(int)family] + 3f) / 4f;
-        int value = (int)((50000 + Mathf.RoundToInt(2000 * liking)) * 1.1f);
-        Assert.Equal(value.ToString(), Part<Text>(offer, "Value/Text").text);
-        Assert.StartsWith("$" + (value - 52000) + " | ", Part<Text>(offer, "Profit/Text").text);
+        // each buyer's offer: the house, plus the paint's price times that buyer's liking of it (family column F of the row,
+        // 1 for the columns it lacks), all at the market index; the profit is what that leaves over house and paint. Buyers
+        // come until two of them like the paint differently.
+        float Liking(OfferSimulatorOfferUnitManager buyer) =>
+            (new[] { 1.0f, 1.0f, 0.9f, 0.9f, 0.8f }[(int)Enum.Parse<Offer.FamilySizeCharacteristic>(buyer.GetFamilySizeText())] + 3f) / 4f;
+        Button addOffer = Part<Button>(simulator, "AddOffer");
+        Assert.True(EngineHost.RunUntil(() => { addOffer.Press(); return simulator.offerBars.Select(Liking).Distinct().Count() > 1; }, 100));
+        EngineHost.Step();
+        foreach (OfferSimulatorOfferUnitManager offer in simulator.offerBars)
+        {
+            int value = (int)((50000 + Mathf.RoundToInt(2000 * Liking(offer))) * 1.1f);
+            Assert.Equal(value.ToString(), Part<Text>(offer, "Value/Text").text);
+            Assert.StartsWith("$" + (value - 52000) + " | ", Part<Text>(offer, "Profit/Text").text);
+        }
     }
 }

@@ -133,6 +133,8 @@ namespace UnityEngine
             return copy;
         }
 
+        // The copy's serialized fields as Unity fills them: references into the copied hierarchy point at the copies, and a
+        // plain-class value (or list or array of them) is copied, so that each copy has its own.
         static void Remap(object target, Dictionary<object, object> map)
         {
             for (Type t = target.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -141,23 +143,38 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.FieldType.IsPrimitive || f.FieldType == typeof(string)) continue;
                     object v = f.GetValue(target);
                     if (v == null) continue;
+                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute));
                     if (v is Object && map.TryGetValue(v, out object mapped)) f.SetValue(target, mapped);
                     else if (v is Events.UnityEventBase ev) f.SetValue(target, ev.CloneRemapped(o => map.TryGetValue(o, out object m) ? m : o));
                     else if (v is Array arr)
                     {
                         var copy = (Array)arr.Clone();
                         if (!arr.GetType().GetElementType().IsValueType)
-                            for (int i = 0; i < copy.Length; i++)
-                                if (copy.GetValue(i) is object e && map.TryGetValue(e, out object me)) copy.SetValue(me, i);
+                            for (int i = 0; i < copy.Length; i++) copy.SetValue(Copied(copy.GetValue(i), serialized, map), i);
                         f.SetValue(target, copy);
                     }
                     else if (v is IList list && v.GetType().IsGenericType && f.FieldType.IsAssignableFrom(v.GetType()))
                     {
                         var copy = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in list) copy.Add(e != null && map.TryGetValue(e, out object me) ? me : e);
+                        foreach (object e in list) copy.Add(Copied(e, serialized, map));
                         f.SetValue(target, copy);
                     }
+                    else if (serialized) f.SetValue(target, Copied(v, true, map));
                 }
+        }
+
+        // A value as the copy holds it: the copy of an object of the hierarchy; for a serialized field, a copy of a plain-class
+        // value (a class of the game or the engine that is no engine object or delegate); else the value itself.
+        static object Copied(object v, bool serialized, Dictionary<object, object> map)
+        {
+            if (v == null) return null;
+            if (map.TryGetValue(v, out object mapped)) return mapped;
+            Type t = v.GetType();
+            if (!serialized || !t.IsClass || v is Object || v is Delegate || (t.Namespace ?? "").StartsWith("System")) return v;
+            object copy = CloneMemberwise(v);
+            map[v] = copy;
+            Remap(copy, map);
+            return copy;
         }
     }
 }
