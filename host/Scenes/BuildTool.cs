@@ -55,7 +55,9 @@ public static partial class Scenes
         Type T = typeof(Text), IF = typeof(InputField), DD = typeof(Dropdown);
         Panel(canvas, "SaveLoad", T, null, null, IF, IF, null, IF, IF, null, null, IF).AddComponent<SaveLoadUIScript>();   // 1
         SceneKit.Path(canvas, "SaveLoad/1/List");
-        Panel(canvas, "RoomTool", DD, IF, IF).AddComponent<RoomToolUIScript>();                                  // 2
+        RoomToolUIScript roomTool = Panel(canvas, "RoomTool", DD, IF, IF).AddComponent<RoomToolUIScript>();      // 2
+        SceneKit.At<Button>(roomTool.gameObject, "Accept").onClick.AddListener(roomTool.Accept);
+        SceneKit.At<Button>(roomTool.gameObject, "Delete").onClick.AddListener(roomTool.Delete);
         Panel(canvas, "CollectionTool", null, null, null, null, IF, null, IF, null, IF, null, DD, null, IF, null, IF, IF)
             .AddComponent<CollectionToolUIScript>();                                                           // 3
         SceneKit.Path(canvas, "CollectionTool/1/List");

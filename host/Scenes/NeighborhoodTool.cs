@@ -1,8 +1,8 @@
 // What the NeighborhoodTool scene holds, the level designer's city and neighborhood editor: the tool services (see
 // BuildTool.cs) and the canvas NeighborhoodBuilderScript reads by child index: [0] the building panel (file name text,
-// the city's neighborhood dropdown, the selection list of maps, lots and templates), [1] save/load window, [2] confirm,
-// [4] characteristics tool (33 input fields: family 5, job 5, lifestyle 10, aesthetics 4, then the 9 neighborhood
-// values), [5] tech tree tool (left asleep: it is the operator's), and the error text.
+// the city's neighborhood dropdown, the selection list of maps, lots and templates), [1] save/load window (with its
+// Accept and Delete buttons), [2] confirm, [4] characteristics tool (33 input fields: family 5, job 5, lifestyle 10,
+// aesthetics 4, then the 9 neighborhood values), [5] tech tree tool (left asleep: it is the operator's), and the error text.
 // Register_NeighborhoodTool registers the house label prefab; the city maps of the "neighborhoodmaps" bundle the tool
 // edits are the Neighborhood scene's (Neighborhood.cs, NeighborhoodMap).
 using UnityEngine;
@@ -21,8 +21,10 @@ public static partial class Scenes
         Panel(panel, "Neighborhoods", null, null, null, null, null, null, null, typeof(Dropdown));
         SceneKit.Path(panel, "Selection/View/List");
         SceneKit.At<SelectionNeighborhoodUIScript>(panel, "Selection");
-        Panel(canvas, "SaveLoad", typeof(Text), null, null, typeof(InputField), typeof(InputField))            // 1
+        SaveLoadNeighborhoodUIScript saveLoad = Panel(canvas, "SaveLoad", typeof(Text), null, null, typeof(InputField), typeof(InputField))  // 1
             .AddComponent<SaveLoadNeighborhoodUIScript>();
+        SceneKit.At<Button>(saveLoad.gameObject, "Accept").onClick.AddListener(saveLoad.Accept);
+        SceneKit.At<Button>(saveLoad.gameObject, "Delete").onClick.AddListener(saveLoad.Delete);
         SceneKit.Path(canvas, "SaveLoad/1/List");
         Panel(SceneKit.Path(canvas, "Confirm"), "Box", typeof(Text), typeof(Text));                            // 2
         SceneKit.At<ConfirmUIScript>(canvas, "Confirm").isNeighborhoodTool = true;

@@ -50,7 +50,7 @@ public class ToolTests
         ui.RoomTool();
         RoomToolUIScript roomTool = Part<RoomToolUIScript>(ui, "RoomTool");
         roomTool.transform.GetChild(1).GetComponent<InputField>().text = "3x3_KT1";
-        roomTool.Accept();
+        Part<Button>(roomTool, "Accept").Press();
         ui.ShowRoomSelection();
         Press("Canvas/ToolsPlacement/Selection/List", "3x3_KT1");
         Press("Canvas/ToolsPlacement/Selection/List", "floor_tile");
@@ -107,10 +107,11 @@ public class ToolTests
     }
 
     [Fact]
-    public void NeighborhoodToolMakesSavesLoadsAndDeletesACityAndNeighborhood()
+    public void NeighborhoodToolMakesSavesLoadsAndDeletesACityAndNeighborhoods()
     {
         // a template the build tool saved earlier, to put on a lot
-        string id = Guid.NewGuid().ToString("N").Substring(0, 8), template = "t" + id, hood = "n" + id, city = "c" + id;
+        string id = Guid.NewGuid().ToString("N").Substring(0, 8), template = "t" + id, city = "c" + id;
+        string[] hoods = { "n" + id + "a", "n" + id + "b" };
         Directory.CreateDirectory(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH);
         File.WriteAllText(TemplateFile(template), JsonUtility.ToJson(new Template { Style = "Classic", RoomTypes = { new Room { RoomName = "3x3_KT1" } } }));
         OpenTool("NeighborhoodTool");
@@ -124,7 +125,7 @@ public class ToolTests
             nbs.SaveAs(isNeighborhood);
             saveLoad.transform.GetChild(3).GetComponent<InputField>().text = title;
             saveLoad.transform.GetChild(4).GetComponent<InputField>().text = file;
-            saveLoad.Accept();
+            Part<Button>(saveLoad, "Accept").Press();
         }
 
         nbs.ShowMaps();
@@ -133,35 +134,53 @@ public class ToolTests
         CharacteristicsToolUIScript characteristics = Part<CharacteristicsToolUIScript>(nbs, "CharacteristicsTool");
         for (int i = 0; i < 5; i++) characteristics.transform.GetChild(0).GetChild(i).GetComponent<InputField>().text = (10 * (i + 1)).ToString();
         characteristics.Accept();
-        SaveAs(true, "Test Hood", hood);
-        Open(true, hood);
-        saveLoad.Accept();
-        confirm.Accept();
-        nbs.AddNeighborhood();
+        foreach (string hood in hoods)
+        {
+            SaveAs(true, "Test Hood", hood);
+            Open(true, hood);
+            Part<Button>(saveLoad, "Accept").Press();
+            confirm.Accept();
+            nbs.AddNeighborhood();
+        }
+        nbs.ShowLots();
+        Press(selection, "lot_small");
+        ClickAt(new Vector3(-10f, 0f, 50f));    // a lot placed beside the map's own
         nbs.ShowAllocated();
         Press(selection, template);
         ClickAt(Vector3.zero);
         SaveAs(false, "Test City", city);
+        // the placed lot is saved with its lot type; the two new neighborhoods of the city have two IDs
+        House placed = ManagerScript.S.LoadCity(ManagerScript.SAVE_CITY_FOLDER_PATH, city).Houses.Last();
+        Assert.Equal("lot_small", placed.LotTypeID);
+        Assert.Equal(2, hoods.Select(h => ManagerScript.S.LoadNeighborhood(ManagerScript.SAVE_NEIGHBORHOOD_FOLDER_PATH, h).NeighborhoodID).Distinct().Count());
 
         nbs.ResetNeighborhood();
         nbs.CharFamilySize = new int[5];
         Open(false, city);
-        saveLoad.Accept();
+        Part<Button>(saveLoad, "Accept").Press();
         confirm.Accept();
         EngineHost.Step();
         Assert.Equal(city, Part<Text>(nbs, "Panel/Title/FileName").text);
-        Assert.Equal(hood, Part<Dropdown>(nbs, "Panel/Neighborhoods/7").options.Single().text);
+        Assert.Equal(hoods, Part<Dropdown>(nbs, "Panel/Neighborhoods/7").options.Select(o => o.text));
         Assert.Equal(template, UnityEngine.Object.FindObjectsOfType<HouseLabelUIScript>().Single().transform.GetChild(0).GetComponent<Text>().text);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("lot_small") && t.parent == null && t.position == placed.MapPosition);
         Assert.Equal(new[] { 10, 20, 30, 40, 50 }, nbs.CharFamilySize);
 
-        foreach ((bool isNeighborhood, string file, string folder) in new[] { (false, city, ManagerScript.SAVE_CITY_FOLDER_PATH), (true, hood, ManagerScript.SAVE_NEIGHBORHOOD_FOLDER_PATH) })
+        foreach ((bool isNeighborhood, string file) in hoods.Select(h => (true, h)).Prepend((false, city)))
         {
             Open(isNeighborhood, file);
-            saveLoad.Delete();
+            Part<Button>(saveLoad, "Delete").Press();
             confirm.Accept();
-            Assert.False(File.Exists(Path.Combine(folder, file + ".json")));
+            Assert.False(File.Exists(Path.Combine(isNeighborhood ? ManagerScript.SAVE_NEIGHBORHOOD_FOLDER_PATH : ManagerScript.SAVE_CITY_FOLDER_PATH, file + ".json")));
         }
         File.Delete(TemplateFile(template));
+
+        // its switch to the build tool, whose scene brings the tool services anew: the duplicates give way without an error
+        TestGame.Thrown.Clear();
+        nbs.BuildTool();
+        Assert.True(EngineHost.RunUntil(() => MainUIScript.S != null));
+        EngineHost.Run(3);
+        Assert.Empty(TestGame.Thrown);
     }
 
     [Fact]

@@ -285,6 +285,7 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 					House newHouse = new House ();
 					newHouse.MapPosition = currentPlacingObj.transform.position;
 					newHouse.MapRotation = currentPlacingObj.transform.rotation;
+					newHouse.LotTypeID = currentPlacingObj.name;
 					houses.Add (newHouse);
 					houseObjs.Add (currentPlacingObj);
 					currentPlacingObj = null;
@@ -374,6 +375,7 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
     /// <param name="id"></param>
     public void PlaceLot(GameObject lottype, string id) {
         currentPlacingObj = Instantiate(lottype, Vector3.zero, Quaternion.identity);
+        currentPlacingObj.name = lottype.name;
         editMode = EditMode.placing;
         panel.SetActive (false);
     }
@@ -637,6 +639,14 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
         GameObject b = null;
 		ManagerScript.S.GetMaps (c.MapID, out b);
 		SwitchMap (b, c.MapID);
+
+        // Place the lots placed beyond the map's own.
+		for (int i = houses.Count; i < c.Houses.Count; i++) {
+			GameObject lot = null;
+			ManagerScript.S.GetLots (c.Houses [i].LotTypeID, out lot);
+			houseObjs.Add (Instantiate (lot, c.Houses [i].MapPosition, c.Houses [i].MapRotation));
+			houses.Add (c.Houses [i]);
+		}
 
         // Save the house stats into the pre-loaded houses.
         for (int i = 0; i < c.Houses.Count; i++) {

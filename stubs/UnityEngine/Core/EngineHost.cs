@@ -44,7 +44,7 @@ namespace UnityEngine
             if (pendingScene != null) LoadPending();
             Time.Advance(DeltaTime);
             foreach (MonoBehaviour b in behaviours.ToList())
-                if (!b.started && b.awoken && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start"); }
+                if (!b.started && b.awoken && b.isActiveAndEnabled && !Doomed(b)) { b.started = true; Messages.Call(b, "Start"); }
             Physics.FrameStep(Time.deltaTime);
             Call("FixedUpdate");    // one fixed step a frame
             Call("Update");
@@ -75,6 +75,8 @@ namespace UnityEngine
             Time.Reset();
         }
 
+        // Destroyed before its Start (by its own Awake, say): Unity calls no Start on it.
+        static bool Doomed(Component c) { return destroyQueue.Any(d => d.at <= Time.time && (d.obj == c || d.obj is GameObject g && c.transform.IsChildOf(g.transform))); }
         static bool Live(MonoBehaviour b) { return !b.destroyed && b.gameObject.activeInHierarchy; }
         static void Call(string message)
         {

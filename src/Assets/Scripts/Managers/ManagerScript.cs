@@ -949,9 +949,12 @@ public partial class ManagerScript : MonoBehaviour
 		fileManager.WriteJSON(path, name, city.WriteJSON(name));
 	}
 
+	// A saved neighborhood joins the loaded ones (DeleteNeighborhood takes it out again): the tool numbers a new one past them.
 	public void Save(string path, string name, Neighborhood neighborhood)
 	{
 		fileManager.WriteJSON(path, name, neighborhood.WriteJSON(name));
+		NeighborhoodNames[name] = neighborhood.NeighborhoodID;
+		Neighborhoods[neighborhood.NeighborhoodID] = neighborhood;
 	}
 
 	// The tech tree as the "techTree" sheet holds it: a list of serialized abilities.
