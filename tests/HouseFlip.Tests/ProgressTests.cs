@@ -188,5 +188,22 @@ public class ProgressTests
         cheats.DebugAllAbilities();
         Assert.True(EngineHost.RunUntil(() => player.UserData.ContainsKey("SkillTree") && player.UserData["SkillTree"].ToJsonString().Contains("CAR01009")));
         Assert.All(ms.UnlockedAbilities, x => Assert.EndsWith("009", x));
+
+        // its profile reset starts the player over on the same account as a launch does: back to the world map, or through
+        // the first-run tutorial; the skills are back at level 1
+        foreach (bool skipTutorial in new[] { true, false })
+        {
+            ManagerUIScript.S.transform.Find("DebugPanel").GetComponent<GetProfileCurrency>().ResetProfileButton(skipTutorial);
+            bool tutorial = false;
+            Assert.True(EngineHost.RunUntil(() => !Game.InOverworld));
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "DedicatedTutorial") { tutorial = true; TutorialPlayer.Move(); }
+                return Game.InOverworld && !ManagerScript.S.ServerOutOfDate;
+            }, 10000));
+            Assert.Equal(!skipTutorial, tutorial);
+            Assert.Equal(player.PlayerId, ManagerScript.S.PlayerPlayfabID);
+            Assert.All(ManagerScript.S.UnlockedAbilities, x => Assert.EndsWith("001", x));
+        }
     }
 }

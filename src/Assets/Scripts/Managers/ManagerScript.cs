@@ -177,7 +177,6 @@ public partial class ManagerScript : MonoBehaviour
 
 	string pendingScene;
 	bool bundlesProcessed;
-	bool settingUp;
 	bool profileLoaded, titleDataLoaded, timeLoaded;
 	bool pendingSave;
 	bool restarting;
@@ -243,22 +242,7 @@ public partial class ManagerScript : MonoBehaviour
 
 	void Start()
 	{
-		SceneManager.sceneLoaded += OnSceneLoaded;
 		StartCoroutine(Setup());
-	}
-
-	void OnDestroy()
-	{
-		SceneManager.sceneLoaded -= OnSceneLoaded;
-	}
-
-	// Back on the main menu after a reset, the player signs in and loads again.
-	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
-	{
-		if (scene.name == "MainMenu" && inGame && !setupComplete && !settingUp)
-		{
-			StartCoroutine(Setup());
-		}
 	}
 
 	void Update()
@@ -293,12 +277,10 @@ public partial class ManagerScript : MonoBehaviour
 	#region Sign-in and load
 	IEnumerator Setup()
 	{
-		settingUp = true;
 		yield return StartCoroutine(ProcessAssetBundles());
 		if (!inGame)
 		{
 			setupComplete = true;
-			settingUp = false;
 			yield break;
 		}
 
@@ -362,7 +344,6 @@ public partial class ManagerScript : MonoBehaviour
 		offerManager.LoadLegacyOfferRecordersFromPlayerPref();
 		avatarGenerator.Setup();
 		setupComplete = true;
-		settingUp = false;
 
 		// LoginMenuScript opens its start gate and sets Starting: then the game starts on the world map
 		while (!Starting)
@@ -743,18 +724,9 @@ public partial class ManagerScript : MonoBehaviour
 		};
 		CloudStorageDataManager.UpdateUserData(values, () =>
 		{
+			// the game starts over as a launch does: the first-run tutorial or the main menu, which signs in and loads again
 			PlayerPrefs.SetInt("TutorialDone", skipTutorial ? 1 : 0);
-			setupComplete = false;
-			Starting = false;
-			if (skipTutorial)
-			{
-				ChangeScene("MainMenu");
-				return;
-			}
-			// the first-run tutorial runs without this manager; the main menu brings a new one
-			SceneManager.LoadScene("DedicatedTutorial");
-			S = null;
-			Destroy(gameObject);
+			ChangeScene(string.Empty);
 		}, (error) => Debug.LogError("Profile reset failed: " + error), false);
 	}
 
