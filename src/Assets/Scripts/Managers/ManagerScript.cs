@@ -177,7 +177,6 @@ public partial class ManagerScript : MonoBehaviour
 
 	string pendingScene;
 	bool bundlesProcessed;
-	bool settingUp;
 	bool profileLoaded, titleDataLoaded, timeLoaded;
 	bool pendingSave;
 	bool restarting;
@@ -243,22 +242,7 @@ public partial class ManagerScript : MonoBehaviour
 
 	void Start()
 	{
-		SceneManager.sceneLoaded += OnSceneLoaded;
 		StartCoroutine(Setup());
-	}
-
-	void OnDestroy()
-	{
-		SceneManager.sceneLoaded -= OnSceneLoaded;
-	}
-
-	// Back on the main menu after a reset, the player signs in and loads again.
-	void OnSceneLoaded(Scene scene, LoadSceneMode mode)
-	{
-		if (scene.name == "MainMenu" && inGame && !setupComplete && !settingUp)
-		{
-			StartCoroutine(Setup());
-		}
 	}
 
 	void Update()
@@ -295,12 +279,10 @@ public partial class ManagerScript : MonoBehaviour
 	#region Sign-in and load
 	IEnumerator Setup()
 	{
-		settingUp = true;
 		yield return StartCoroutine(ProcessAssetBundles());
 		if (!inGame)
 		{
 			setupComplete = true;
-			settingUp = false;
 			yield break;
 		}
 
@@ -364,7 +346,6 @@ public partial class ManagerScript : MonoBehaviour
 		offerManager.LoadLegacyOfferRecordersFromPlayerPref();
 		avatarGenerator.Setup();
 		setupComplete = true;
-		settingUp = false;
 
 		// LoginMenuScript opens its start gate and sets Starting: then the game starts on the world map
 		while (!Starting)
@@ -745,18 +726,9 @@ public partial class ManagerScript : MonoBehaviour
 		};
 		CloudStorageDataManager.UpdateUserData(values, () =>
 		{
+			// the game starts over as a launch does: the first-run tutorial or the main menu, which signs in and loads again
 			PlayerPrefs.SetInt("TutorialDone", skipTutorial ? 1 : 0);
-			setupComplete = false;
-			Starting = false;
-			if (skipTutorial)
-			{
-				ChangeScene("MainMenu");
-				return;
-			}
-			// the first-run tutorial runs without this manager; the main menu brings a new one
-			SceneManager.LoadScene("DedicatedTutorial");
-			S = null;
-			Destroy(gameObject);
+			ChangeScene(string.Empty);
 		}, (error) => Debug.LogError("Profile reset failed: " + error), false);
 	}
 
@@ -951,9 +923,12 @@ public partial class ManagerScript : MonoBehaviour
 		fileManager.WriteJSON(path, name, city.WriteJSON(name));
 	}
 
+	// A saved neighborhood joins the loaded ones (DeleteNeighborhood takes it out again): the tool numbers a new one past them.
 	public void Save(string path, string name, Neighborhood neighborhood)
 	{
 		fileManager.WriteJSON(path, name, neighborhood.WriteJSON(name));
+		NeighborhoodNames[name] = neighborhood.NeighborhoodID;
+		Neighborhoods[neighborhood.NeighborhoodID] = neighborhood;
 	}
 
 	// The tech tree as the "techTree" sheet holds it: a list of serialized abilities.
