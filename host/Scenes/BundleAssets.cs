@@ -70,6 +70,7 @@ public static partial class Scenes
                 SceneKit.Path(city, "Locked/Sign");
                 SceneKit.At<Image>(city, "Name").sprite = Resources.Load<Sprite>("UI/Sprites/Cities/" + cities[i]);
                 SceneKit.Path(city, "Name/Mission");
+                if (i > 0) SceneKit.Path(city, "Truck").SetActive(false);   // the moving truck the city's unlock shows
             }
             return map;
         });

@@ -101,30 +101,14 @@ public static partial class Scenes
         // world anchor (TutorialIconUIScript).
         GameObject Ui(string path, bool active = true) { GameObject go = SceneKit.Path(canvas, path); go.SetActive(active); return go; }
         int placed = 0;
-        HFAnimUIObjectScript Anim(GameObject go)
-        {
-            SceneKit.Path(go, "Base/Content");
-            HFAnimUIObjectScript anim = SceneKit.Add<HFAnimUIObjectScript>(go);
-            anim.currentAnimator = SceneKit.Add<Animator>(go);
-            typeof(HFAnimUIObjectScript).GetField("currentAppearType", Fields).SetValue(anim, HFAnimUIObjectScript.AppearType.Panel_Pop);
-            typeof(HFAnimUIObjectScript).GetField("currentDisappearType", Fields).SetValue(anim, HFAnimUIObjectScript.DisappearType.Panel_Pop);
-            return anim;
-        }
+        HFAnimUIObjectScript Anim(GameObject go) { return SceneKit.Anim(go); }
         GameObject Event(GameObject go)
         {
-            SceneKit.Add<Image>(go);
-            SceneKit.Add<TutorialButtonEvent>(go);
-            go.transform.position = new Vector3(60f + 50f * (placed % 24), 60f + 50f * (placed / 24 % 12), 0f);
+            TutorialEvent(go).transform.position = new Vector3(60f + 50f * (placed % 24), 60f + 50f * (placed / 24 % 12), 0f);
             placed++;
             return go;
         }
-        TutorialIconUIScript Locator(GameObject go)
-        {
-            TutorialIconUIScript locator = SceneKit.Add<TutorialIconUIScript>(go);
-            locator.iconRect = (RectTransform)go.transform;
-            locator.canvasRectTransform = (RectTransform)canvas.transform;
-            return locator;
-        }
+        TutorialIconUIScript Locator(GameObject go) { return TutorialLocator(go, canvas); }
         // What the inspector holds for the fields still unassigned: a child of `under` named after the field, of its type.
         void Fill(MonoBehaviour owner, GameObject under)
         {
@@ -158,16 +142,7 @@ public static partial class Scenes
         MS_Offer offer = Milestone<MS_Offer>(15);
         MS_Achievement achievement = Milestone<MS_Achievement>(15);
         main.mileStones = new TutorialMilestone[] { title, buy, checkList, paint, goToKitchen, staging, listHouse, offer, achievement };
-        // One object several milestone fields name: each field gets the object or its component of the field's type.
-        void Share(GameObject go, params string[] names)
-        {
-            foreach (TutorialMilestone m in main.mileStones)
-                foreach (string name in names)
-                {
-                    FieldInfo f = m.GetType().GetField(name, Fields);
-                    if (f != null) f.SetValue(m, f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : (object)go.GetComponent(f.FieldType));
-                }
-        }
+        void Share(GameObject go, params string[] names) { ShareWith(main.mileStones, go, names); }
 
         // the house's parts
         Share(kitchen.gameObject, "kitchenFloor");
@@ -188,22 +163,13 @@ public static partial class Scenes
         typeof(MS_GotoKitchen).GetField("newCounterMaterial", Fields).SetValue(goToKitchen, new Material(Shader.Find("Standard")) { name = "Butcherblock" });
 
         // the widgets every milestone shares
-        GameObject tapRect = Ui("TapRect", false);
-        SceneKit.Add<Image>(tapRect);
-        SceneKit.Add<Button>(tapRect).onClick.AddListener(SceneKit.Add<TutorialTapEvent>(tapRect).IncreaseMilestoneStep);
-        Share(tapRect, "tapRect");
-        GameObject hint = Anim(Ui("Hint", false)).gameObject;
-        Share(hint, "HintPanelAnimObject");
-        Share(SceneKit.At<HFTextUIHelper>(hint, "Base/Content/Text").gameObject, "HintText");
-        GameObject Hand(string name, Type icon) { GameObject go = Anim(Ui(name, false)).gameObject; go.AddComponent(icon); Locator(go); return go; }
+        GameObject Hand(string name, Type icon) { return TutorialHand(canvas, name, icon, canvas); }
         Share(Hand("HandTap", typeof(TutorialHandTapIcon)), "HandTapIndicator", "HandTapIndicatorLocator", "handTapIcon", "handTapIconLocator");
         Share(Hand("HandTapFlipped", typeof(TutorialHandTapFlippedIcon)), "handTapFlippedIcon", "handTapFlippedIconLocator");
         Share(Hand("HandHold", typeof(TutorialHandHoldIcon)), "handHoldIcon", "handHoldIconLocator");
         Share(Hand("TimeHoverHand", typeof(TutorialHandTapIcon)), "TimeHoverRenovationHandTouchIcon", "TimeHoverBloodTapIcon");
         Share(Event(Hand("HiddenButton", typeof(TutorialHiddenButtonIcon))), "hiddenButton", "hiddenButtonEvent", "hiddenButtonLocator");
-        GameObject block = Ui("BlockPanel", false);
-        SceneKit.Add<Image>(block);
-        Share(SceneKit.Add<TutorialBlockPanel>(block).gameObject, "blockPanel", "BlockPanel");
+        TutorialWidgets(canvas, main.mileStones);
         GameObject fanfare = Ui("BuyListSellFanfare", false);
         SceneKit.Add<Animator>(fanfare);
         Share(SceneKit.Add<TutorialBuyListSellFanfareScript>(fanfare).gameObject, "BuyListSellFanfareGO");
@@ -238,12 +204,6 @@ public static partial class Scenes
         foreach (Animator counter in new[] { hud.sweatAnimator, hud.bloodAnimator, hud.currencyAnimator }) SceneKit.Path(counter.gameObject, "Icon");
         Share(hud.mainPanel.gameObject, "currencyHUD", "currencyBar");
         achievement.currencyBar = hud;
-        TutorialDialogueSystem dialogue = SceneKit.At<TutorialDialogueSystem>(canvas, "Dialogue");
-        Fill(dialogue, dialogue.gameObject);
-        dialogue.mainPanel.SetActive(false);
-        SceneKit.Add<Image>(dialogue.skipPanel);
-        SceneKit.Add<Button>(dialogue.skipPanel).onClick.AddListener(dialogue.SkipDialogue);
-        dialogue.skipPanel.SetActive(false);
 
         // the renovation timer over the house: its collect button (the time hover icon) and its hearts rush bar
         GameObject timeHoverObject = Ui("TimeHover", false);
@@ -293,6 +253,70 @@ public static partial class Scenes
             achievement.Store, achievement.BuyPopUp, staging.StagingPanel, staging.ConstructionPanel })
             hidden.SetActive(false);
         Canvas.ForceUpdateCanvases();
+    }
+
+    // ---- what both tutorials' milestones share (this scene's canvas; the HUD's in-game tutorial panel), made under `parent`
+
+    // The block panel, the tap rectangle that moves a speech on, the hint and its text, and the dialogue (a tap on its skip
+    // panel completes the rolling text), hidden, each handed to the milestone fields that name it.
+    static void TutorialWidgets(GameObject parent, System.Collections.Generic.IEnumerable<TutorialMilestone> milestones)
+    {
+        GameObject Hidden(string name) { GameObject go = SceneKit.Path(parent, name); go.SetActive(false); return go; }
+        GameObject block = Hidden("BlockPanel");
+        SceneKit.Add<Image>(block);
+        ShareWith(milestones, SceneKit.Add<TutorialBlockPanel>(block).gameObject, "blockPanel", "BlockPanel");
+        GameObject tapRect = Hidden("TapRect");
+        SceneKit.Add<Image>(tapRect);
+        SceneKit.Add<Button>(tapRect).onClick.AddListener(SceneKit.Add<TutorialTapEvent>(tapRect).IncreaseMilestoneStep);
+        ShareWith(milestones, tapRect, "tapRect");
+        GameObject hint = SceneKit.Anim(Hidden("Hint")).gameObject;
+        ShareWith(milestones, hint, "HintPanelAnimObject");
+        ShareWith(milestones, SceneKit.At<HFTextUIHelper>(hint, "Base/Content/Text").gameObject, "HintText");
+        TutorialDialogueSystem dialogue = SceneKit.At<TutorialDialogueSystem>(parent, "Dialogue");
+        SceneKit.Fill(dialogue, dialogue.gameObject);
+        dialogue.mainPanel.SetActive(false);
+        SceneKit.Add<Image>(dialogue.skipPanel);
+        SceneKit.Add<Button>(dialogue.skipPanel).onClick.AddListener(dialogue.SkipDialogue);
+        dialogue.skipPanel.SetActive(false);
+    }
+
+    // A hand (its icon script: tap, flipped, hold, or the hidden button's hit area), hidden, popping in, following an anchor.
+    static GameObject TutorialHand(GameObject parent, string name, Type icon, GameObject canvas)
+    {
+        GameObject go = SceneKit.Path(parent, name);
+        go.SetActive(false);
+        SceneKit.Anim(go);
+        go.AddComponent(icon);
+        TutorialLocator(go, canvas);
+        return go;
+    }
+
+    // A follower of a world anchor (TutorialIconUIScript), laid out on the canvas.
+    static TutorialIconUIScript TutorialLocator(GameObject go, GameObject canvas)
+    {
+        TutorialIconUIScript locator = SceneKit.Add<TutorialIconUIScript>(go);
+        locator.iconRect = (RectTransform)go.transform;
+        locator.canvasRectTransform = (RectTransform)canvas.transform;
+        return locator;
+    }
+
+    // A button that is a TutorialButtonEvent: the milestone it is handed takes its click.
+    static GameObject TutorialEvent(GameObject go)
+    {
+        SceneKit.Add<Image>(go);
+        SceneKit.Add<TutorialButtonEvent>(go);
+        return go;
+    }
+
+    // One object several milestone fields name: each field gets the object or its component of the field's type.
+    static void ShareWith(System.Collections.Generic.IEnumerable<TutorialMilestone> milestones, GameObject go, params string[] names)
+    {
+        foreach (TutorialMilestone m in milestones)
+            foreach (string name in names)
+            {
+                FieldInfo f = m.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null) f.SetValue(m, f.FieldType == typeof(GameObject) ? go : typeof(Transform).IsAssignableFrom(f.FieldType) ? go.transform : (object)go.GetComponent(f.FieldType));
+            }
     }
 
     // The effects the time hover leaves where a finished job earned its star (the same the game's timer uses).

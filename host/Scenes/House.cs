@@ -116,6 +116,17 @@ public static partial class Scenes
         House_Offers(canvas, ui);
         House_Renovations(ui);
 
+        // what the in-game tutorial finds here: the view button, whose back-to-neighborhood face (two levels under it) goes
+        // back (IG_MS_GoBackToNeighborhood); the city's magnolia tree behind the house, named as an instance of the
+        // furniture is, under the city's index (IG_MS_CollectTree; a tap on it collects, GameManagerScript.Click)
+        SceneKit.At<Button>(canvas, "ViewButton").onClick.AddListener(ui.Back);
+        SceneKit.Path(canvas, "ViewButton/Base/ViewButton/ExteriorToNeighborhood");
+        GameObject yard = SceneKit.Path((Transform)null, "Yard/" + ManagerScript.S.CurrentCityID);
+        yard.transform.position = new Vector3(-4f, 0f, 8f);
+        GameObject tree = WorldMapTree(yard);
+        tree.name += "(Clone)";
+        tree.transform.localPosition = Vector3.zero;
+
         // the gestures, as the scene's EasyTouch triggers hand them to PlayerInterfaceScript
         PlayerInterfaceScript player = SceneKit.At<PlayerInterfaceScript>(canvas, "Input");
         foreach (string pair in new[] { "TouchStart:FingerTouchStart", "SimpleTap", "LongTap", "DoubleTap", "Drag", "DragEnd", "Swipe", "SwipeEnd", "Pinch",

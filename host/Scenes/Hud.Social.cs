@@ -28,6 +28,7 @@ public static partial class Scenes
         friends.allFriendsListScrollRect = Scroll(friends.allFriendsPanel, "List");
         friends.allFriendsListPanel = friends.allFriendsListScrollRect.content;
         friends.facebookButton = SceneKit.At<Button>(list, "Facebook");
+        friends.facebookButton.onClick.AddListener(friends.FacebookButtonPressed);
         SceneKit.At<HFTextUIHelper>(list, "Facebook/Text");
 
         // the player's own request: the "ask" panel, or the request under way with its timer, rush and finish buttons

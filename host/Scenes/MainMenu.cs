@@ -1,7 +1,7 @@
 // What the MainMenu scene holds: the loading screen (LoginMenuScript, its start gate), and the game's persistent
 // objects: "Manager" (ManagerScript, which signs in and loads; DontDestroyOnLoad keeps it and its child "UI", the
-// ManagerUIScript HUD every later scene uses, with the in-game tutorial manager under it), the ads and notification
-// managers. Only the parts of the HUD its Awake/Start/Update and the loading path read are built.
+// ManagerUIScript HUD every later scene uses, scaled from the tutorials' 2208 by 1242, with the in-game tutorial under
+// it), the ads and notification managers. Only the parts of the HUD its Awake/Start/Update and the loading path read are built.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,13 +24,15 @@ public static partial class Scenes
         GameObject manager = SceneKit.Path((Transform)null, "Manager");
         manager.AddComponent<ManagerScript>();
         BuildHud(SceneKit.Path(manager, "UI"));
-        SceneKit.At<InGameTutorialMainManager>(manager, "UI/InGameTutorial").mileStones = new System.Collections.Generic.List<InGameTutorialMilestone>();
     }
 
     // The HUD: ManagerUIScript and the parts of it the loading path and the world map read.
     static void BuildHud(GameObject ui)
     {
         ui.AddComponent<Canvas>();
+        CanvasScaler scaler = ui.AddComponent<CanvasScaler>();
+        scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+        scaler.referenceResolution = new Vector2(2208f, 1242f);
         ManagerUIScript hud = ui.AddComponent<ManagerUIScript>();
         GameObject Obj(string path) { return SceneKit.Path(ui, path); }
         GameObject Anim(string path) { GameObject go = Obj(path + "/Frame/Content").transform.parent.parent.gameObject; SceneKit.Add<HFAnimUIObjectScript>(go).currentAnimator = SceneKit.Add<Animator>(go); return go; }
@@ -72,6 +74,7 @@ public static partial class Scenes
         Hud_Progress(ui, hud);
         Hud_Social(ui, hud);
         Hud_Checklist(ui, hud);
+        Hud_InGameTutorial(ui, hud);
     }
 
     // The popup ShowGuidePurchasePanel fills: out of a currency, a skill needed, lost connection (the server errors), maintenance, errors, Facebook.

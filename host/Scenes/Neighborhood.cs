@@ -1,7 +1,9 @@
 // What the Neighborhood scene holds: the camera (with the camera manager and the rigidbody it moves), and
-// NeighborhoodManagerScript (EasyTouch's taps go to its Click) with its canvas: the open-house, friend-house and owned-house cards, the landmark card, the
-// hearts landmark's gift window, the capital-restored notice, the new-city icon, the open-house signs over the lots, the
-// error line, the neighborhood stats popout (NeighborhoodStatsMainUIScript) and the market index (NeighborhoodUIScript).
+// NeighborhoodManagerScript (EasyTouch's taps go to its Click) with its canvas "UI": the open-house card (its close button,
+// which IG_MS_VisitHouse finds), the friend-house and owned-house cards, the landmark card, the hearts landmark's gift
+// window (SponsorshipLandmark, as IG_MS_Landmark finds it), the capital-restored notice, the new-city icon, the open-house
+// signs over the lots, the error line, the neighborhood stats popout (NeighborhoodStatsMainUIScript) and the market index
+// (NeighborhoodUIScript).
 // The map itself comes from the neighborhoodmaps bundle (registered below), built as SetupNeighborhood reads it.
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
@@ -15,7 +17,7 @@ public static partial class Scenes
         SceneKit.Add<Rigidbody>(camera).useGravity = false;
         SceneKit.Add<CameraManagerScript>(camera);
 
-        GameObject canvas = SceneKit.Path((Transform)null, "NeighborhoodUI");
+        GameObject canvas = SceneKit.Path((Transform)null, "UI");
         GameObject Obj(string path, bool active = true) { GameObject go = SceneKit.Path(canvas, path); go.SetActive(active); return go; }
         HFTextUIHelper Text(string path) { return SceneKit.At<HFTextUIHelper>(canvas, path); }
         Image Img(string path) { return SceneKit.At<Image>(canvas, path); }
@@ -37,6 +39,7 @@ public static partial class Scenes
         manager.openHouseUIFamilyText = Text("OpenHouse/Family/Text");
         manager.viewButton = SceneKit.At<Button>(canvas, "OpenHouse/View");
         manager.viewButton.onClick.AddListener(manager.DoGoto);
+        SceneKit.At<Button>(canvas, "OpenHouse/Panel/Background/Close").onClick.AddListener(manager.Cancel);
         manager.friendHouseUI = Obj("FriendHouse");
         manager.friendHouseUINameText = Text("FriendHouse/Name");
         manager.friendHouseUIAvatarImage = Img("FriendHouse/Avatar");
@@ -50,13 +53,14 @@ public static partial class Scenes
         manager.capitalRestoredUI = Obj("CapitalRestored", false);
         Anim(manager.capitalRestoredUI);
 
-        // The hearts landmark's window: seven daily cards and the weekly one.
-        manager.sponsorshipLandmarkUI = Obj("HeartsLandmark", false);
-        manager.sponsorshipLandmarkAnimUIScript = Anim(manager.sponsorshipLandmarkUI);
+        // The hearts landmark's window: seven daily cards and the weekly one, and its cancel.
+        manager.sponsorshipLandmarkUI = Obj("SponsorshipLandmark", false);
+        manager.sponsorshipLandmarkAnimUIScript = Anim(Obj("SponsorshipLandmark/SponsorshipLandmarkAnimUIObject"));
+        SceneKit.At<Button>(canvas, "SponsorshipLandmark/SponsorshipLandmarkAnimUIObject/Base/Background/Cancel").onClick.AddListener(manager.Cancel);
         SponsorshipLandmarkUIScript gifts = manager.sponsorshipLandmarkUI.AddComponent<SponsorshipLandmarkUIScript>();
         for (int i = 0; i < gifts.rewardCards.Length; i++)
         {
-            gifts.rewardCards[i] = Obj("HeartsLandmark/Card" + i);
+            gifts.rewardCards[i] = Obj("SponsorshipLandmark/Card" + i);
             SceneKit.Add<Button>(gifts.rewardCards[i]);
             SceneKit.At<Text>(gifts.rewardCards[i], "Amount");
             SceneKit.Path(gifts.rewardCards[i], "Collected");

@@ -32,7 +32,7 @@ public static partial class Scenes
     // The magnolia tree of a world-map city (its child "Collectible_Tree", as OverworldManagerScript reads it): the tap
     // target (tag SpecialStructure, above the city's own collider) with MagnoliaTreeOverworldCollectScript, and the tree
     // model under it with the leaf and beam effects the script switches.
-    static void WorldMapTree(GameObject city)
+    static GameObject WorldMapTree(GameObject city)
     {
         GameObject tree = SceneKit.Path(city, "Collectible_Tree");
         tree.transform.localPosition = new Vector3(10f, 10f, -1f);
@@ -43,5 +43,6 @@ public static partial class Scenes
         tree.AddComponent<MagnoliaTreeOverworldCollectScript>();
         SceneKit.Path(tree, "Collectible_Tree/FX_Leaf_1");
         SceneKit.Path(tree, "Collectible_Tree/FX_Tree_BeamGlow_1");
+        return tree;
     }
 }

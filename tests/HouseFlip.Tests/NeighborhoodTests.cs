@@ -55,6 +55,8 @@ public class NeighborhoodTests
         Assert.Equal(2, ManagerScript.S.NeighborhoodLvl);
         Assert.Equal(1, PlayerPrefs.GetInt("NewCityUnlocked"));
         Assert.True(EngineHost.RunUntil(() => account.Hearts == hearts + 25));
+        // the in-game tutorial (IG_MS_NewCityUnlocked) hands the unlock on to the world map's unlock animation
+        Assert.True(EngineHost.RunUntil(() => PlayerPrefs.GetInt("EnteredNewCity") == 1 && PlayerPrefs.GetInt("NewCityUnlocked") == 0));
         Tap(City(1));
         Assert.Equal(1, ManagerScript.S.CurrentCityID);
         Assert.Equal(4, ManagerScript.S.CurrentNeighborhoodID);
