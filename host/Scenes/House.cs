@@ -52,6 +52,7 @@ public static partial class Scenes
         ui.selectionUI = SceneKit.Anim(SceneKit.Path(canvas, "SelectionUI")).gameObject;
         GameSelectionUIScript selection = ui.gameSelectionUIScript = SceneKit.At<GameSelectionUIScript>(ui.selectionUI, "Base/Content");
         ui.confirmStyleUI = selection.confirmStyleUIScript = SceneKit.At<ConfirmStyleUIScript>(selection.gameObject, "Confirm/Style");
+        SceneKit.At<Button>(ui.confirmStyleUI.gameObject, "Accept").onClick.AddListener(ui.confirmStyleUI.Accept);  // confirms a breakable wall's pick
         selection.renoSelectionList = (RectTransform)SceneKit.At<VerticalLayoutGroup>(selection.gameObject, "renoSelectionScrollPanel/List").transform;
         SceneKit.At<Button>(selection.gameObject, "exitButton").onClick.AddListener(ui.Cancel);
         selection.confirmButton = SceneKit.Anim(SceneKit.Path(selection.renoSelectionList.gameObject, "ConfirmRow/Confirm")).gameObject;
@@ -195,13 +196,13 @@ public static partial class Scenes
     }
 
     // The mid-renovation event's panel (ConfirmRenovationUIScript): the pitfall or fortune pops in, its texts, and the
-    // pitfall's continue (its penalty) or the fortune's pick.
+    // pitfall's continue (Cancel: its penalty, then the menus close) or the fortune's pick.
     static void House_Renovations(GameUIScript ui)
     {
         ConfirmRenovationUIScript confirm = ui.confirmRenovationUI;
         SceneKit.Anim(confirm.fortunePitfall);
         foreach (Text text in new[] { confirm.titleText, confirm.descriptionText, confirm.penaltyAmount }) SceneKit.Add<HFTextUIHelper>(text.gameObject);
-        confirm.continuePitfallButton.onClick.AddListener(confirm.Continue);
+        confirm.continuePitfallButton.onClick.AddListener(confirm.Cancel);
         confirm.continueFortuneButtons.onClick.AddListener(confirm.Accept);
         confirm.gameObject.SetActive(false);
     }

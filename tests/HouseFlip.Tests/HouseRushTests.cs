@@ -8,14 +8,14 @@ using Xunit;
 
 public class HouseRushTests
 {
-    // In the owned house, the kitchen's paint under way (an hour), played at before (gamesPlayed) by a player who knows the game;
+    // In the owned house, the kitchen's floor under way (an hour), played at before (gamesPlayed) by a player who knows the game;
     // in the kitchen, the renovation's timer opens the rush panel.
     static RenovationRushUIScript RenovatingKitchen(int gamesPlayed)
     {
         ManagerScript m = ManagerScript.S;
         m.HouseRushTutorialDone = true;
         TestGame.EnterOwnedHouse(3);
-        m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 3600, -1, -1, false, -1, false);
+        m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.floors, -1, 1, 100, 10, 3600, -1, -1, false, -1, false);
         m.Renovations[0].GamesPlayed = gamesPlayed;
         GameUIScript.S.CurrentRoom = 1;
         GameManagerScript.S.DirectToRoom();
@@ -83,7 +83,7 @@ public class HouseRushTests
         ManagerScript m = ManagerScript.S;
         HouseRushController game = OpenHouseRush(RenovatingKitchen(1));
         Play(game, 0, 1, 2, 3, 4, 5, 6, 7, 10, 11, 12, 15);
-        Assert.True(EngineHost.RunUntil(() => game.Speed2xOutro.activeSelf));
+        Assert.True(EngineHost.RunUntil(() => game.Speed2xOutro.activeSelf && account.Claimed.Any(c => c.StartsWith("houseRush:"))));
         Assert.StartsWith("houseRush:1x:2:", account.Claimed.Single(c => c.StartsWith("houseRush:")));
         ulong left = m.Deadlines[0] - m.CurrentTime;
         game.Speed2xOutro.GetComponentInChildren<UnityEngine.UI.Button>().Press();
@@ -127,7 +127,7 @@ public class HouseRushTests
         HouseRushController game = OpenHouseRush(RenovatingKitchen(1));
         ulong deadline = m.Deadlines[0];
         Play(game, 0, 1, 2, 5, 6, 7, 10, 11, 12, 15, 16, 17);
-        Assert.True(EngineHost.RunUntil(() => game.niceTry.activeSelf));
+        Assert.True(EngineHost.RunUntil(() => game.niceTry.activeSelf && account.Claimed.Any(c => c.StartsWith("houseRush:"))));
         Assert.StartsWith("houseRush:loss:2:", account.Claimed.Single(c => c.StartsWith("houseRush:")));
         Assert.Equal((deadline, 1, 1), (m.Deadlines[0], m.Renovations[0].Multiplier, m.Renovations[0].HouseRushLosses));
         int cost = m.AppraiseManagerGetRenoBlood(deadline) / 10, hearts = account.Hearts;

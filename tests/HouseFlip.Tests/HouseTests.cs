@@ -1,5 +1,6 @@
 // Jobs 7-9 and 12: visit a house and look around, buy it, renovate a room, the checklist, problem areas and house value.
 using System.Collections.Generic;
+using System.Linq;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -150,18 +151,24 @@ public class HouseTests
         Assert.Empty(TestGame.Thrown);
     }
 
-    // Job 9: the player confirms the kitchen's new paint: a worker takes the job, and its capital and elbow grease are
-    // charged in the game and on the server.
-    [Fact]
-    public void RenovateRoom()
+    // Job 9: the player confirms the kitchen's new paint, floor or cabinets (their first style): a worker takes the job at
+    // the style's RCtoBC price (times the neighborhood's modifier), and its capital and elbow grease are charged in the game
+    // and on the server.
+    [Theory]
+    [InlineData(0, RenovationManager.RenovationType.Wall, "SmallPaintBasic")]
+    [InlineData(1, RenovationManager.RenovationType.Floor, "SmallTileBasic")]
+    [InlineData(2, RenovationManager.RenovationType.Furniture, "MediumCabinetryBasic")]
+    public void RenovateRoom(int tap, RenovationManager.RenovationType type, string style)
     {
         GameServer.Account account = TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
         TestGame.Thrown.Clear();
-        GameSelectionUIScript selection = TestGame.PickKitchenPaint();
+        GameSelectionUIScript selection = TestGame.PickInKitchen(new[] { TestGame.KitchenWall, TestGame.KitchenFloor, TestGame.KitchenCabinets }[tap]);
         int capital = ManagerScript.S.CapitalCurrency, sweat = ManagerScript.S.Sweat;
         selection.confirmRenoButton.Press();
         RenovationInProgress job = ManagerScript.S.Renovations[0];
-        Assert.Equal((1, 3, (int)RenovationManager.RenovationType.Wall), (job.Room, job.House, job.Type));
+        Assert.Equal((1, 3, (int)type), (job.Room, job.House, job.Type));
+        Assert.Equal((int)(m.TableRCToBC[style].CapitalCurrency * m.TableNeighborhoodLevels[m.Neighborhoods[1].Level].Modifier), job.Cost);
         Assert.True(ManagerScript.S.Deadlines[0] > ManagerScript.S.CurrentTime);
         Assert.True(EngineHost.RunUntil(() => account.Capital < capital));
         Assert.Equal(ManagerScript.S.CapitalCurrency, account.Capital);
@@ -170,8 +177,9 @@ public class HouseTests
         Assert.Empty(TestGame.Thrown);
     }
 
-    // A breakable wall (a skill the player has): tapping its marker offers the rooms it opens into; the pick shows them, and once
-    // confirmed and done the kitchen and the bedroom are the open kitchen and bedroom, the wall open, when the house loads (the
+    // A breakable wall (a skill the player has, in a house with a pitfall for it): tapping its marker offers the rooms it opens
+    // into; the pick shows them, and once confirmed (the style panel's accept) and done, with no event, the worker is free
+    // again and the kitchen and the bedroom are the open kitchen and bedroom, the wall open, when the house loads (the
     // kitchen's cabinets, a problem area, gone with the kitchen).
     [Fact]
     public void RenovateRoom_BreakableWallConvertsTheRooms()
@@ -183,16 +191,16 @@ public class HouseTests
         m.NextLevel.Add(0);
         TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
+        m.SaveState.PitfallsSkillIDs = new List<string> { "SPE03" };   // none of the tables' events is the wall's
         TestGame.GotoRoom(2);
         GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(GameManagerScript.S.Breakables[0].transform.position));
         EngineHost.Run(10);
         GameUIScript.S.gameSelectionUIScript.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
-        GameUIScript.S.confirmStyleUI.Accept();
+        GameUIScript.S.confirmStyleUI.GetComponentInChildren<Button>().Press();
         int slot = m.Renovations.FindIndex(x => x.Type == 4);
         Assert.Equal(2, m.Renovations[slot].Room);
-        m.RenovationManagerRushRenovation(slot, true);
-        Assert.True(EngineHost.RunUntil(() => m.SaveState.ConvertedRoom.Count == 2));
+        Assert.True(EngineHost.RunUntil(() => m.Renovations[slot].Neighborhood == -1));
         Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 3) }, m.SaveState.ConvertedRoom);
         TestGame.EnterOwnedHouse(3);
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
@@ -211,7 +219,7 @@ public class HouseTests
             m.Deadlines[i] = m.CurrentTime + 600000;
         }
         int capital = account.Capital;
-        TestGame.PickKitchenPaint().confirmRenoButton.Press();
+        TestGame.PickInKitchen(TestGame.KitchenWall).confirmRenoButton.Press();
         EngineHost.RunFor(1f);
         Assert.True(ManagerUIScript.S.guideWarningPanel.activeInHierarchy);
         Assert.DoesNotContain(m.Renovations, x => x.Room == 1);
@@ -219,7 +227,8 @@ public class HouseTests
     }
 
     // Job 12: the house's problem area (the kitchen's paint, forced as the tutorial does) is counted when the house loads; the
-    // HUD's button opens the checklist with its card, and the card takes the player to the kitchen's paint jobs.
+    // HUD's button opens the checklist with its card, and the card takes the player to the kitchen's paint jobs. No card, in
+    // this house or another, names a room that opens only when a wall is broken.
     [Fact]
     public void Checklist_ProblemAreaCardGoesToItsRenovation()
     {
@@ -236,11 +245,18 @@ public class HouseTests
         ChecklistCardScript card = checklist.problemAreaContentPanel.GetComponentInChildren<ChecklistCardScript>();
         Assert.Equal("Kitchen", card.roomText.text);
         Assert.Equal("0/1", checklist.problemAreaContentPanel.transform.parent.parent.parent.Find("Background/Num").GetComponent<HFTextUIHelper>().text);
+        Assert.All(checklist.GetComponentsInChildren<ChecklistCardScript>(), c => Assert.DoesNotContain("Open", c.roomText.text));
         card.gotoButton.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => GameUIScript.S.GameSelectionUIActive()));
         Assert.Equal((1, (int)CollectionToolUIScript.CollectionType.walls), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentCollectionType));
         Assert.True(EngineHost.RunUntil(() => !checklist.gameObject.activeSelf));
         Assert.Empty(TestGame.Thrown);
+        for (int house = 0; house < ManagerScript.S.Cities[ManagerScript.S.Neighborhoods[1].NeighborhoodCityName].Houses.Count; house++)
+        {
+            SaveState generated = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(1, house);
+            Template template = ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, generated.Template, false);
+            Assert.All(generated.ProblemAreas.Concat(generated.NeedsImprovements), a => Assert.True(a.x == 0 || template.RoomTypes[(int)a.x - 1].IsActive));
+        }
     }
 
     // Job 12, the house value: the bar fills with the share of the house's jobs done (their elbow-grease price), full when all are.

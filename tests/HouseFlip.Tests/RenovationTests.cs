@@ -20,25 +20,25 @@ public class RenovationTests
 
     static string Skill(string tree) { return ManagerScript.S.UnlockedAbilities.Find(x => x.StartsWith(tree)); }    // "PAM01002": tree and level
 
-    // Job 10: the kitchen's new paint (in a house with a pitfall for paint) shows its timer; halfway the pitfall turns up, the
-    // timer's tap shows it and going on pays its penalty; the next tap opens the rush panel, whose hearts finish the job (the
-    // house has its paint). Back in the kitchen later, collecting frees the worker and its exp levels the paint skill up.
-    // Another job cancelled frees its worker and gives its capital back. Each charge is the server's too.
+    // Job 10: the kitchen's new floor (in a house with a pitfall for floors) shows its timer; halfway the pitfall turns up, the
+    // timer's tap shows it and going on pays its penalty and closes the panel; the next tap opens the rush panel, whose hearts
+    // finish the job (the house has its floor). Back in the kitchen later, collecting frees the worker and its exp levels the
+    // floor skill up. Another job cancelled frees its worker and gives its capital back. Each charge is the server's too.
     [Fact]
     public void FollowRenovation_EventRushCollectCancel()
     {
         GameServer.Account account = TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
         TestGame.Thrown.Clear();
-        GameSelectionUIScript selection = TestGame.PickKitchenPaint();
-        (m.SaveState.PitfallsSkillIDs, m.SaveState.FortunesSkillIDs) = (new List<string> { "PAM01" }, new List<string>());
+        GameSelectionUIScript selection = TestGame.PickInKitchen(TestGame.KitchenFloor);
+        (m.SaveState.PitfallsSkillIDs, m.SaveState.FortunesSkillIDs) = (new List<string> { "TIL01" }, new List<string>());
         Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.GameSelectionAnimating()));
         selection.confirmRenoButton.Press();
         selection.exitButton.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.selectionUI.activeSelf));
         TimeHoverUIScript timer = Timer(0);
         Assert.True(timer.gameObject.activeInHierarchy);
-        Assert.StartsWith("9m ", timer.progressTimer.text);     // of the 10 minutes the paint takes
+        Assert.StartsWith("9m ", timer.progressTimer.text);     // of the 10 minutes the floor takes
 
         Wait(m.RenovationTime[0] / 2000f + 1);
         Assert.Equal("Event!", timer.progressTimer.text);
@@ -48,6 +48,7 @@ public class RenovationTests
         Assert.True(EngineHost.RunUntil(() => pitfall.continuePitfallButton.gameObject.activeInHierarchy));
         pitfall.continuePitfallButton.Press();
         Assert.Equal(2ul, m.HadEvents[0]);
+        Assert.True(EngineHost.RunUntil(() => !m.InMenu && !pitfall.gameObject.activeSelf));     // taps in the house count again
         Assert.True(m.SaveState.Investment > 0);
         Assert.True(EngineHost.RunUntil(() => account.Capital == capital - m.SaveState.Investment));
         Assert.Equal(account.Capital, m.CapitalCurrency);
@@ -57,16 +58,16 @@ public class RenovationTests
         GameUIScript.S.renoRushUI.bloodButton.Press();
         Assert.True(EngineHost.RunUntil(() => m.Deadlines[0] == 0 && account.Hearts < hearts));
         Assert.Equal(account.Hearts, m.Blood);
-        Assert.True(m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2).Renovated);
+        Assert.True(m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 3).Renovated);
 
-        string skill = Skill("PAM01");
+        string skill = Skill("TIL01");
         TestGame.EnterOwnedHouse(3);
         TestGame.GotoRoom(1);
         Timer(0).collectButton.Press();
         Assert.True(EngineHost.RunUntil(() => m.Renovations[0].Neighborhood == -1));
         Assert.Equal(0, m.ExpEscrow[0]);
-        Assert.True(string.CompareOrdinal(Skill("PAM01"), skill) > 0);
-        Assert.True(EngineHost.RunUntil(() => account.UserData["skillTree"].ToJsonString().Contains(Skill("PAM01"))));
+        Assert.True(string.CompareOrdinal(Skill("TIL01"), skill) > 0);
+        Assert.True(EngineHost.RunUntil(() => account.UserData["skillTree"].ToJsonString().Contains(Skill("TIL01"))));
 
         capital = account.Capital;
         m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
@@ -75,6 +76,37 @@ public class RenovationTests
         Assert.Equal(-1, m.Renovations[0].Neighborhood);
         Assert.True(EngineHost.RunUntil(() => account.Capital == capital));
         Assert.Equal(capital, m.CapitalCurrency);
+        Assert.Empty(TestGame.Thrown);
+    }
+
+    // A fortune (in a house with one for paint) turns up halfway through the kitchen's paint: its pick offers the next level's
+    // styles (the job's own is locked); the one picked takes the job's place for the time left and is the kitchen's paint once done.
+    [Fact]
+    public void FollowRenovation_FortuneOffersTheNextLevel()
+    {
+        TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        TestGame.Thrown.Clear();
+        GameSelectionUIScript selection = TestGame.PickInKitchen(TestGame.KitchenWall);
+        (m.SaveState.PitfallsSkillIDs, m.SaveState.FortunesSkillIDs) = (new List<string>(), new List<string> { "PAM01" });
+        selection.confirmRenoButton.Press();
+        selection.exitButton.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.selectionUI.activeSelf));
+        Wait(m.RenovationTime[0] / 2000f + 1);
+        Timer(0).collectButton.Press();
+        ConfirmRenovationUIScript fortune = GameUIScript.S.confirmRenovationUI;
+        Assert.True(EngineHost.RunUntil(() => fortune.continueFortuneButtons.gameObject.activeInHierarchy));
+        fortune.continueFortuneButtons.Press();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Material && !GameUIScript.S.GameSelectionAnimating()));
+        SelectionButtonScript[] styles = selection.renoSelectionList.GetComponentsInChildren<SelectionButtonScript>();
+        Assert.Equal((false, true), (styles[0].GetComponent<Button>().interactable, styles[1].GetComponent<Button>().interactable));
+        styles[1].ClickButton();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Color && selection.confirmRenoButton.interactable));
+        selection.confirmRenoButton.Press();
+        Assert.Equal(1, m.Renovations[0].Collection / 100);
+        Wait(m.RenovationTime[0] / 1000f + 1);
+        Renovation paint = m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2);
+        Assert.Equal((true, m.Renovations[0].Collection), (paint.Renovated, paint.Collection));
         Assert.Empty(TestGame.Thrown);
     }
 

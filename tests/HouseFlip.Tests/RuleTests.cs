@@ -77,6 +77,7 @@ public partial class RuleTests
         Assert.Equal(Rc("Medium", "Tile", "Premium").GetProperty("CC").GetInt32() * modifier,
             ms.AppraiseManagerGetRenoPrice("TIL01002", RenovationType.Size.Medium, "Tile", "Premium"), 2);
         Assert.Equal(0f, ms.AppraiseManagerGetRenoPrice("TIL01002", RenovationType.Size.Medium, "Tile", "Gold"));   // no row: no price
+        Assert.Null(ms.AppraiseManagerGetRenoPreferences(RenovationType.Size.Medium, "Tile", "Gold"));
     }
 
     [Fact]

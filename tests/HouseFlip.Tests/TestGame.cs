@@ -61,18 +61,26 @@ public static class TestGame
         EngineHost.Run(2);
     }
 
-    // In the kitchen the player taps a wall and picks the paint's material: the colour card and the confirm button come up.
-    public static GameSelectionUIScript PickKitchenPaint()
+    // In the kitchen the player taps what is at a point (a wall, the floor, the cabinets) and picks each level's first card
+    // (collection, material): the colour card and the confirm button come up.
+    public static GameSelectionUIScript PickInKitchen(Vector3 at)
     {
         EnterOwnedHouse(3);
         GotoRoom(1);
-        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(new Vector3(3f, 1f, 2f)));
+        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(at));
         EngineHost.Run(10);
         GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
         Assert.True(GameUIScript.S.GameSelectionUIActive());
-        Assert.Equal(GameSelectionUIScript.RenovationUILevel.Material, selection.Level);
-        selection.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
-        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Color && selection.confirmRenoButton.interactable));
+        while (selection.Level != GameSelectionUIScript.RenovationUILevel.Color)
+        {
+            GameSelectionUIScript.RenovationUILevel level = selection.Level;
+            selection.renoSelectionList.GetComponentInChildren<SelectionButtonScript>().ClickButton();
+            Assert.True(EngineHost.RunUntil(() => selection.Level != level && !GameUIScript.S.GameSelectionAnimating()));
+        }
+        Assert.True(EngineHost.RunUntil(() => selection.confirmRenoButton.interactable));
         return selection;
     }
+
+    // Points of the kitchen: a wall, the floor, the cabinets.
+    public static readonly Vector3 KitchenWall = new Vector3(3f, 1f, 2f), KitchenFloor = new Vector3(0.5f, 0.05f, 0.5f), KitchenCabinets = new Vector3(1f, 0.5f, 3f);
 }

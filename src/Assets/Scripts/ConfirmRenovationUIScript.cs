@@ -248,12 +248,12 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
     }
 
     public void Cancel() {
-        Continue();
-
         fortunePitfall.GetComponent<HFAnimUIObjectScript>().PlayObjectDisappearAnim(() => {
             GameUIScript.S.Cancel();
             return;
         }, 2f);
+
+        Continue();
     }
 
     public void Continue() {

@@ -11,21 +11,21 @@ public class AppraiseManager
 	const float STAGING_SOFT_RATE = 0.5f;		// staging takes half the elbow grease of construction
 	const float BONUS_VALUE = 1.25f;			// a fortune's bonus renovation is worth a quarter more
 
-	// Capital price: the RCtoBC price of the material for that size, times the Renovationtimers modifier of the neighborhood's level.
+	// Capital price: the RCtoBC price of the material for that size, times the Renovationtimers modifier of the neighborhood's level;
+	// none (0) for a material the table lacks, as the offer simulator's material lists expect.
 	public float GetRenoPrice(string requiredUnlockedID, RenovationType.Size size, string renoCapability, string material)
 	{
-		return GetRenoPreferences(size, renoCapability, material).CapitalCurrency * NeighborhoodLevel(ManagerScript.S.CurrentNeighborhoodID).Modifier;
+		RCToBCRow row = GetRenoPreferences(size, renoCapability, material);
+		return row != null ? row.CapitalCurrency * NeighborhoodLevel(ManagerScript.S.CurrentNeighborhoodID).Modifier : 0f;
 	}
 
-	// The RCtoBC row (name, price, buyers' liking) of a material; a bare row named after the material when the table lacks it.
+	// The RCtoBC row (name, price, buyers' liking) of a material; null when the table lacks it (GameManagerScript.CurrentCollectionInRoom
+	// and GetRoomValue leave it out, Offer's appraisal logs it).
 	public RCToBCRow GetRenoPreferences(RenovationType.Size size, string renoCapability, string material)
 	{
 		RCToBCRow row;
-		if (ManagerScript.S.TableRCToBC.TryGetValue(size.ToString() + renoCapability + material, out row))
-		{
-			return row;
-		}
-		return new RCToBCRow { Size = size.ToString(), RenoCapability = renoCapability, Material = material, Name = material };
+		ManagerScript.S.TableRCToBC.TryGetValue(size.ToString() + renoCapability + material, out row);
+		return row;
 	}
 
 	// The rows of the base collections of a room type a breakable wall can make (furniture sets, wall, floor), and which are staging.

@@ -6,7 +6,8 @@ using WyrmTale;
 // The work on the player's house. Each worker is a slot of ManagerScript's parallel lists (Renovations, Deadlines ms,
 // RenovationTime ms, HadEvents, EventIDs, ExpEscrow, CapitalCostEscrow, NumRenoAdsWatched); slot -1 is the
 // ConsultedRenovation (Consulted* fields). HadEvents: 0 none yet, 1 pitfall/fortune waiting for the player, 2 handled or
-// finished. A finished slot has Deadline 0 and stays until collected (HadEvents back to 0), then frees and pays its exp.
+// finished. A finished slot has Deadline 0 and stays until collected (HadEvents back to 0), then frees and pays its exp; a
+// broken wall's slot frees when it is done (its rooms are closed while the wall comes down: it has no timer to collect from).
 // ManagerScript adds one to its own GameObject as RenovationManagerInstance and forwards its RenovationManagerX calls.
 public class RenovationManager : MonoBehaviour
 {
@@ -302,6 +303,10 @@ public class RenovationManager : MonoBehaviour
 				ms.EventIDs[i] = string.Empty;
 				changed = true;
 				Finish(renovation);
+				if (renovation.Type == 4)
+				{
+					FreeSlot(i);
+				}
 			}
 		}
 
@@ -331,7 +336,8 @@ public class RenovationManager : MonoBehaviour
 		}
 	}
 
-	// Puts a finished renovation into its house's save state and shows it when the player is there.
+	// Puts a finished renovation into its house's save state and shows it when the player is there (a house still loading
+	// builds it from the save state).
 	void Finish(RenovationInProgress renovation)
 	{
 		ManagerScript ms = ManagerScript.S;
@@ -375,7 +381,7 @@ public class RenovationManager : MonoBehaviour
 			ms.MissionManagerCheckMissionProgress(MissionManager.Triggers.renovation, requiredID + "," + requiredID, 1f, 0f);
 		}
 
-		if (renovation.Type != 4 && GameManagerScript.S != null && !ms.VisitingFriend &&
+		if (renovation.Type != 4 && GameManagerScript.S != null && GameManagerScript.S.doneLoading && !ms.VisitingFriend &&
 			renovation.Neighborhood == ms.CurrentNeighborhoodID && renovation.House == ms.CurrentHouseID)
 		{
 			StartCoroutine(ShowFinished(renovation));
@@ -498,7 +504,8 @@ public class RenovationManager : MonoBehaviour
 		return unlocked != null ? int.Parse(unlocked.Substring(5, 3)) : 0;
 	}
 
-	// A pitfall or fortune of the house's skill lists (used once) for the renovation's skill; "" when none.
+	// A pitfall ("P_TIL01") or fortune ("F_TIL01") of the house's skill lists (used once) for the renovation's skill; "" when none
+	// (ConfirmRenovationUIScript tells them apart by the first letter and shows it for the renovation's own skill).
 	string PickEvent(SaveState saveState, string tree)
 	{
 		if (saveState.PitfallsSkillIDs.Remove(tree))
@@ -514,12 +521,7 @@ public class RenovationManager : MonoBehaviour
 
 	string PickID(List<string> ids, string tree)
 	{
-		ids.RemoveAll(x => x == string.Empty);
-		List<string> forTree = ids.FindAll(x => x.Contains(tree));
-		if (forTree.Count > 0)
-		{
-			ids = forTree;
-		}
+		ids = ids.FindAll(x => x.Contains(tree));
 		return ids.Count > 0 ? ids[Random.Range(0, ids.Count)] : string.Empty;
 	}
 
