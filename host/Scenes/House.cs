@@ -111,6 +111,25 @@ public static partial class Scenes
         foreach (MonoBehaviour panel in new MonoBehaviour[] { selection, ui.buyHouseUIScript, ui.renoRushUI, ui.listHouseUIScript, ui.offerUIScript })
             SceneKit.Fill(panel, panel.gameObject);
         ui.renoRushUI.houseRushButton.onClick.AddListener(ui.renoRushUI.OpenHouseRush);
+        // the room's renovation and staging choice (ShowRoomTech's int overload: Construction 1, Staging 2), the floors, the view
+        // panel; the selection's consultation switch, its staging tab and the confirm row's donation, consultation and collect (the
+        // job's timer collects it, or shows its event); the consultation confirmation's cancel
+        ui.setRenovationButton.onClick.AddListener(() => ui.ShowRoomTech(1));
+        ui.setStagingButton.onClick.AddListener(() => ui.ShowRoomTech(2));
+        ui.moveUpFloor.onClick.AddListener(() => manager.MoveToFloor(1));
+        ui.moveDownFloor.onClick.AddListener(() => manager.MoveToFloor(-1));
+        ui.viewButtonBase.GetComponent<Button>().onClick.AddListener(ui.ToggleViewPanel);
+        selection.consultationButton.onClick.AddListener(() => selection.ConsultationSwitch(-1));
+        selection.stagingButton.onClick.AddListener(() => selection.DoSetupTechSelection(2));
+        selection.confirmDonationButton.onClick.AddListener(selection.confirmStyleUIScript.Accept);
+        selection.confirmConsultationButton.onClick.AddListener(selection.GetHelp);
+        selection.confirmCollectButton.onClick.AddListener(() =>
+        {
+            ManagerScript m = ManagerScript.S;
+            int slot = m.Renovations.FindIndex(x => x.Type == ui.CurrentCollectionType && x.Neighborhood == m.CurrentNeighborhoodID && x.House == m.CurrentHouseID && x.Room == ui.CurrentRoom && x.Set == ui.CurrentSetType);
+            manager.HoveringTimers[slot > -1 ? slot : manager.HoveringTimers.Count - 1].GetComponent<TimeHoverUIScript>().CollectRenovation();
+        });
+        SceneKit.At<Button>(consultation, "Cancel").onClick.AddListener(ui.confirmConsultationUI.Cancel);
         ui.buyHouseButton = ui.buyHouseUIScript.buyButton;
         ui.buyHouseButton.onClick.AddListener(ui.ConfirmedPurchasing);
         SceneKit.At<Button>(ui.previewButton.gameObject, "Base/Content").onClick.AddListener(ui.BuyHouseButtonClicked);    // a house for sale's buy button

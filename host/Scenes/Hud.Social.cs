@@ -66,6 +66,9 @@ public static partial class Scenes
         Scroll(houses, "Scroll");
         houses.AddComponent<HouseListUIScript>();
         SceneKit.Fill(friends, list);     // the rest: the all-friends button, the error, no-requests and loading notes
+        friends.allFriendsPanelButton.onClick.AddListener(friends.ShowAllFriendsList);
+        friends.currentConsultationRushButton.GetComponent<Button>().onClick.AddListener(friends.RushButtonPressed);
+        friends.currentConsultationFinishButton.GetComponent<Button>().onClick.AddListener(friends.FinishButtonPressed);
 
         // the player's requests in this house (a remove button each), and the picks friends gave one (accept or decline each)
         GameObject requests = Obj(ui, "ReceiveConsultations", false);

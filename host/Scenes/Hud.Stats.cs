@@ -1,6 +1,7 @@
 // The HUD's stats and city panels: the player's stats (PlayerStatsUIScript, by child index), a friend's stats card
 // (FriendStatsUIScript: seven lines) and the city picker (CitySelectUIScript: a scroll view of postcards, each with its
 // lock at child 0 and its owned-houses count at child 1/0/0, and the back button group).
+using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,6 +45,7 @@ public static partial class Scenes
         CitySelectUIScript select = cities.AddComponent<CitySelectUIScript>();
         select.backButtonGroup = SceneKit.Path(cities, "Back");
         hud.citySelectUIScript = select;
+        EasyTouch.On_SwipeEnd += g => { if (select && select.gameObject.activeInHierarchy) select.Swipe(g); };    // the scene's swipe trigger, while the picker is open
         SceneKit.At<Button>(ui, "CitySelectButton").onClick.AddListener(() => { hud.ToggleMenu(); select.Setup(); });
     }
 }

@@ -63,7 +63,7 @@ public class FriendsTests : IDisposable
         ManagerUIScript.S.ToggleSocial();
         FriendsListUIScript list = ManagerUIScript.S.friendsListUIScript;
         Assert.True(list.gameObject.activeInHierarchy);
-        list.ShowAllFriendsList();
+        list.allFriendsPanelButton.Press();
         FriendButtonScript button = list.allFriendsListPanel.GetComponentsInChildren<FriendButtonScript>().Single();
         Assert.Equal(friend.PlayerId, button.PlayerID);
 
@@ -99,19 +99,37 @@ public class FriendsTests : IDisposable
         EngineHost.Run(5);
     }
 
-    // Job 25: in the player's house, a request to friends about a room's floor is confirmed: it is saved for friends to
-    // read and the friends list shows it under way; the house's list of requests withdraws it.
+    // The player, signed in to Facebook with a friend who plays, in the player's own house; returns the player's account.
+    static GameServer.Account InOwnHouseWithAFriend()
+    {
+        GameServer.Account player = TestGame.StartToOverworld();
+        RelaunchWithFacebookFriend(player, Friend("fb-fran"), "Fran");
+        EnterOwnHouse();
+        return player;
+    }
+
+    // Job 25: in the player's house, a request to friends about the kitchen's floor (the room's renovation button, the
+    // consultation switch, the floor's tab and style, the confirm row's request) is saved for friends to read and the friends
+    // list shows it under way; the house's list of requests withdraws it. A request's confirmation cancelled asks nothing.
     [Fact]
     public void Consultation_ARequestIsSavedShownAndWithdrawn()
     {
-        GameServer.Account player = TestGame.StartToOverworld(), friend = Friend("fb-fran");
-        RelaunchWithFacebookFriend(player, friend, "Fran");
+        GameServer.Account player = InOwnHouseWithAFriend();
         ManagerScript ms = ManagerScript.S;
-        EnterOwnHouse();
-        GameUIScript.S.CurrentRoom = 1;
+        TestGame.GotoRoom(1);
         GameUIScript.S.Consultation(CollectionToolUIScript.CollectionType.floors);
-        GameUIScript.S.confirmConsultationUI.Accept();
-        Assert.Single(ms.Consultations);
+        GameUIScript.S.confirmConsultationUI.transform.Find("Panel/Cancel").GetComponent<Button>().Press();
+        Assert.False(GameUIScript.S.confirmConsultationUI.gameObject.activeSelf);
+        GameUIScript.S.setRenovationButton.Press();
+        GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
+        Assert.True(EngineHost.RunUntil(() => selection.GetComponentsInChildren<SelectionTabScript>().Length > 0 && !GameUIScript.S.GameSelectionAnimating()));
+        selection.consultationButton.Press();
+        selection.GetComponentsInChildren<SelectionTabScript>().Single(t => t.Selection == CollectionToolUIScript.CollectionType.floors).GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Material && !GameUIScript.S.GameSelectionAnimating() && !GameUIScript.S.ChoosingTech));
+        Assert.Empty(ms.Consultations);
+        TestGame.PickToColour().confirmConsultationButton.Press();
+        RenovationInProgress asked = Assert.Single(ms.Consultations);
+        Assert.Equal((1, (int)CollectionToolUIScript.CollectionType.floors), (asked.Room, asked.Type));
         Assert.True(EngineHost.RunUntil(() => Saved(player).Consultations.Count == 1));
 
         ManagerUIScript.S.ToggleSocial();
@@ -131,9 +149,32 @@ public class FriendsTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => Saved(player).Consultations.Count == 0));
     }
 
-    // Donations: visiting a friend's house, the player gives the friend's request a pick for its elbow grease (taken on the
-    // server); it goes into the friend's request and is held in escrow, so one request gets one pick, and no more than
-    // MAX_CONSULTATIONS picks are held at once. On the friend's device the friend's game has the pick; declined, the
+    // The player's request that a friend's pick turned into a job under way (as a saved game holds it): the friends list
+    // shows it with its rush, whose hearts finish it (on the server too); then its finish button takes the player to its room.
+    [Fact]
+    public void Consultation_AJobUnderWayIsRushedThenFinishedInItsRoom()
+    {
+        GameServer.Account player = InOwnHouseWithAFriend();
+        ManagerScript ms = ManagerScript.S;
+        ms.ConsultedRenovation = new RenovationInProgress(1, 3, 1, (int)CollectionToolUIScript.CollectionType.floors, -1, 0, false, 1, 100, 600, -1);
+        (ms.ConsultedTemplate, ms.ConsultedDeadline) = (ms.SaveState.Template, ms.CurrentTime + 600000);
+        int hearts = player.Hearts;
+        ManagerUIScript.S.ToggleSocial();
+        FriendsListUIScript list = ManagerUIScript.S.friendsListUIScript;
+        EngineHost.Step();
+        list.currentConsultationRushButton.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => player.Hearts < hearts && ms.ConsultedHadEvent == 2));
+        Assert.Equal(player.Hearts, ms.Blood);
+        EngineHost.Step();
+        list.currentConsultationFinishButton.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
+        Assert.Equal((1, GameUIScript.UIState.Room), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentUIState));
+    }
+
+    // Donations: visiting a friend's house, the player opens the friend's request (its timer in the room) and gives it a pick
+    // (the style down to its colour, the confirm row's donation) for its elbow grease (taken on the server); it goes into the
+    // friend's request and is held in escrow, so one request gets one pick, and no more than MAX_CONSULTATIONS picks are held
+    // at once. On the friend's device the friend's game has the pick; declined, the
     // player gets the elbow grease back.
     [Theory]
     [InlineData(0, 1)]
@@ -159,13 +200,13 @@ public class FriendsTests : IDisposable
         ms.VisitFriendHome(0);
         WaitForHouse();
         int sweat = ms.Sweat;
-        for (int tries = 0; tries < 2; tries++)
-        {
-            GameUIScript.S.CurrentRoom = 1;
-            GameUIScript.S.ShowRenovationResult(CollectionToolUIScript.CollectionType.floors, 100, 0, softCost, softCost, 0, false, "Tile", null, ConfirmConsultationUIScript.ConfirmState.donation);
-            GameUIScript.S.confirmConsultationUI.Accept();
-            EngineHost.RunFor(1f);
-        }
+        TestGame.GotoRoom(1);
+        TimeHoverUIScript request = GameManagerScript.S.HoveringTimers[0].GetComponent<TimeHoverUIScript>();
+        request.collectButton.Press();
+        TestGame.PickToColour().confirmDonationButton.Press();
+        EngineHost.RunFor(1f);
+        TestGame.GotoRoom(1);
+        Assert.Equal(given == 0, request.gameObject.activeInHierarchy);     // a request with a pick held has no more to take
         Assert.Equal(given, Saved(friend).Donations[0].List.Count);
         Assert.Equal((sweat - given * softCost, ms.Sweat), (ms.Sweat, player.Sweat));
         Assert.Equal(heldBefore + given, ms.Escrows.Count);
@@ -175,7 +216,7 @@ public class FriendsTests : IDisposable
         FB.LogOut();
         TestGame.OnDevice(friend.DeviceId);
         ms = ManagerScript.S;
-        Assert.Equal((100, player.PlayerId), (ms.Donations[0].List.Single(), ms.Donators[0].List.Single()));
+        Assert.Equal((0, player.PlayerId), (ms.Donations[0].List.Single(), ms.Donators[0].List.Single()));     // the first style
         EnterOwnHouse();
         Transform picks = ManagerUIScript.S.transform.Find("ReceiveDonations");
         picks.gameObject.SetActive(true);

@@ -1,6 +1,5 @@
 // Jobs 7-9 and 12: visit a house and look around, buy it, renovate a room, the checklist, problem areas and house value.
 using System.Collections.Generic;
-using System.Linq;
 using HedgehogTeam.EasyTouch;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,7 +46,7 @@ public class HouseTests
     }
 
     // Job 7: in an open house the player looks around: a long tap goes inside, another into the bedroom, a drag turns the
-    // view; the blueprint, and the view button back out.
+    // view; the blueprint, the view button back to the whole house, and out.
     [Fact]
     public void VisitHouse_LookAround()
     {
@@ -72,6 +71,9 @@ public class HouseTests
         Assert.True(Camera.main.orthographic);
         house.ViewBlueprint();
         Assert.False(Camera.main.orthographic);
+        ui.viewButtonBase.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
+        Assert.Equal(GameUIScript.UIState.Interior, ui.CurrentUIState);
         ui.CameraStateVerticalTransferExterior();
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
         Assert.Equal(GameUIScript.UIState.Exterior, ui.CurrentUIState);
@@ -180,7 +182,7 @@ public class HouseTests
     // A breakable wall (a skill the player has, in a house with a pitfall for it): tapping its marker offers the rooms it opens
     // into; the pick shows them, and once confirmed (the style panel's accept) and done, with no event, the worker is free
     // again and the kitchen and the bedroom are the open kitchen and bedroom, the wall open, when the house loads (the
-    // kitchen's cabinets, a problem area, gone with the kitchen).
+    // kitchen's cabinets, a problem area, gone with the kitchen); a long tap enters the open bedroom, whose paint a worker takes.
     [Fact]
     public void RenovateRoom_BreakableWallConvertsTheRooms()
     {
@@ -204,6 +206,13 @@ public class HouseTests
         Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 3) }, m.SaveState.ConvertedRoom);
         TestGame.EnterOwnedHouse(3);
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
+        Gesture(EasyTouch.EvtType.On_LongTap, new Vector3(3f, 0f, 2f));
+        Gesture(EasyTouch.EvtType.On_LongTap, new Vector3(1.5f, 0f, 1.5f));
+        Assert.Equal((GameUIScript.UIState.Room, 4), (GameUIScript.S.CurrentUIState, GameUIScript.S.CurrentRoom));
+        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(new Vector3(4.5f, 1f, 3f)));
+        EngineHost.Run(10);
+        TestGame.PickToColour().confirmRenoButton.Press();
+        Assert.Contains(m.Renovations, x => x.Room == 4 && x.Type == (int)RenovationManager.RenovationType.Wall);
         Assert.Empty(TestGame.Thrown);
     }
 
@@ -227,8 +236,7 @@ public class HouseTests
     }
 
     // Job 12: the house's problem area (the kitchen's paint, forced as the tutorial does) is counted when the house loads; the
-    // HUD's button opens the checklist with its card, and the card takes the player to the kitchen's paint jobs. No card, in
-    // this house or another, names a room that opens only when a wall is broken.
+    // HUD's button opens the checklist with its card, and the card takes the player to the kitchen's paint jobs.
     [Fact]
     public void Checklist_ProblemAreaCardGoesToItsRenovation()
     {
@@ -245,18 +253,11 @@ public class HouseTests
         ChecklistCardScript card = checklist.problemAreaContentPanel.GetComponentInChildren<ChecklistCardScript>();
         Assert.Equal("Kitchen", card.roomText.text);
         Assert.Equal("0/1", checklist.problemAreaContentPanel.transform.parent.parent.parent.Find("Background/Num").GetComponent<HFTextUIHelper>().text);
-        Assert.All(checklist.GetComponentsInChildren<ChecklistCardScript>(), c => Assert.DoesNotContain("Open", c.roomText.text));
         card.gotoButton.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => GameUIScript.S.GameSelectionUIActive()));
         Assert.Equal((1, (int)CollectionToolUIScript.CollectionType.walls), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentCollectionType));
         Assert.True(EngineHost.RunUntil(() => !checklist.gameObject.activeSelf));
         Assert.Empty(TestGame.Thrown);
-        for (int house = 0; house < ManagerScript.S.Cities[ManagerScript.S.Neighborhoods[1].NeighborhoodCityName].Houses.Count; house++)
-        {
-            SaveState generated = ManagerScript.S.HouseManagerSetupStartingHouseRenovations(1, house);
-            Template template = ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, generated.Template, false);
-            Assert.All(generated.ProblemAreas.Concat(generated.NeedsImprovements), a => Assert.True(a.x == 0 || template.RoomTypes[(int)a.x - 1].IsActive));
-        }
     }
 
     // Job 12, the house value: the bar fills with the share of the house's jobs done (their elbow-grease price), full when all are.

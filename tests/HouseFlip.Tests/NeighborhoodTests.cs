@@ -22,18 +22,22 @@ public class NeighborhoodTests
         Assert.Equal("Waco, Texas", ManagerScript.S.CurrentCity);
     }
 
-    // Job 6: the HUD's city picker: its button sets it up on the first city; the city's postcard enters its first neighborhood.
+    // Job 6: the HUD's city picker: its button sets it up on the first city; a swipe to the left brings the next city (Dallas,
+    // unlocked), whose postcard enters its first neighborhood.
     [Fact]
     public void PickCity_TheHudPickerEntersTheCitysNeighborhood()
     {
         TestGame.StartToOverworld();
+        ManagerScript.S.NeighborhoodLvl = 2;
         EngineHost.RunFor(1.5f);
         GameObject.Find("UI/CitySelectButton").GetComponent<UnityEngine.UI.Button>().Press();
         EngineHost.Run(2);
         CitySelectUIScript picker = ManagerUIScript.S.citySelectUIScript;
         Assert.True(picker.gameObject.activeInHierarchy);
-        picker.transform.Find("Scroll/Content/Postcard").GetComponent<UnityEngine.UI.Button>().Press();
-        Assert.Equal(1, ManagerScript.S.CurrentNeighborhoodID);
+        EasyTouch.Feed(EasyTouch.EvtType.On_SwipeEnd, new Gesture { startPosition = new Vector2(Screen.width * 0.8f, 300f), position = new Vector2(Screen.width * 0.2f, 300f), touchCount = 1 });
+        EngineHost.RunFor(1f);
+        picker.transform.Find("Scroll/Content/Postcard(Clone)").GetComponent<UnityEngine.UI.Button>().Press();
+        Assert.Equal((1, 4), (ManagerScript.S.CurrentCityID, ManagerScript.S.CurrentNeighborhoodID));
         Assert.True(EngineHost.RunUntil(() => NeighborhoodManagerScript.S != null && NeighborhoodManagerScript.S.Market != null));
         Assert.False(picker.gameObject.activeInHierarchy);
     }

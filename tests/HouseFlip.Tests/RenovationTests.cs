@@ -22,8 +22,10 @@ public class RenovationTests
 
     // Job 10: the kitchen's new floor (in a house with a pitfall for floors) shows its timer; halfway the pitfall turns up, the
     // timer's tap shows it and going on pays its penalty and closes the panel; the next tap opens the rush panel, whose hearts
-    // finish the job (the house has its floor). Back in the kitchen later, collecting frees the worker and its exp levels the
-    // floor skill up. Another job cancelled frees its worker and gives its capital back. Each charge is the server's too.
+    // finish the job (the house has its floor). Back in the kitchen later, collecting (the floor's style, the confirm row's
+    // collect) frees the worker and its exp levels the floor skill up. The cabinets next, in the same visit (on the collected
+    // job's timer): halfway their pitfall's tap shows it; cancelled, the job frees its worker and gives its capital back. Each
+    // charge is the server's too.
     [Fact]
     public void FollowRenovation_EventRushCollectCancel()
     {
@@ -61,17 +63,23 @@ public class RenovationTests
         Assert.True(m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 3).Renovated);
 
         string skill = Skill("TIL01");
-        TestGame.EnterOwnedHouse(3);
-        TestGame.GotoRoom(1);
-        Timer(0).collectButton.Press();
-        Assert.True(EngineHost.RunUntil(() => m.Renovations[0].Neighborhood == -1));
+        TestGame.PickInKitchen(TestGame.KitchenFloor).confirmCollectButton.Press();
+        Assert.True(EngineHost.RunUntil(() => m.Renovations[0].Neighborhood == -1 && !GameUIScript.S.selectionUI.activeSelf));
         Assert.Equal(0, m.ExpEscrow[0]);
         Assert.True(string.CompareOrdinal(Skill("TIL01"), skill) > 0);
         Assert.True(EngineHost.RunUntil(() => account.UserData["skillTree"].ToJsonString().Contains(Skill("TIL01"))));
 
         capital = account.Capital;
-        m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
-        Assert.True(EngineHost.RunUntil(() => account.Capital == capital - 100));
+        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(TestGame.KitchenCabinets));
+        EngineHost.Run(10);
+        selection = TestGame.PickToColour();
+        m.SaveState.PitfallsSkillIDs = new List<string> { "CAR01" };
+        selection.confirmRenoButton.Press();
+        selection.exitButton.GetComponent<Button>().Press();
+        Assert.True(EngineHost.RunUntil(() => account.Capital == capital - m.Renovations[0].Cost && !GameUIScript.S.selectionUI.activeSelf));
+        Wait(m.RenovationTime[0] / 2000f + 1);
+        Timer(0).collectButton.Press();
+        Assert.True(EngineHost.RunUntil(() => GameUIScript.S.confirmRenovationUI.continuePitfallButton.gameObject.activeInHierarchy));
         m.RenovationManagerCancelRenovation(0);
         Assert.Equal(-1, m.Renovations[0].Neighborhood);
         Assert.True(EngineHost.RunUntil(() => account.Capital == capital));
@@ -107,6 +115,21 @@ public class RenovationTests
         Wait(m.RenovationTime[0] / 1000f + 1);
         Renovation paint = m.SaveState.Renovations.Find(x => x.Room == 1 && x.Type == 2);
         Assert.Equal((true, m.Renovations[0].Collection), (paint.Renovated, paint.Collection));
+        Assert.Empty(TestGame.Thrown);
+    }
+
+    // A broken wall's job shows its timer in its room as any job does, and the timers after it show too.
+    [Fact]
+    public void FollowRenovation_ABrokenWallsJobShowsItsTimer()
+    {
+        TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        TestGame.EnterOwnedHouse(3);
+        TestGame.Thrown.Clear();
+        m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.breakable, -1, 0, 100, 10, 600, -1, -1, false, -1, false);
+        m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
+        TestGame.GotoRoom(2);
+        Assert.True(Timer(0).gameObject.activeInHierarchy && Timer(1).gameObject.activeInHierarchy);
         Assert.Empty(TestGame.Thrown);
     }
 
@@ -164,7 +187,7 @@ public class RenovationTests
         Assert.Equal(!fill, ManagerUIScript.S.guideErrorPanel.activeInHierarchy);
     }
 
-    // Job 11: in the bedroom the player opens staging: only the bed's staging skill is offered (not the room's paint or floor).
+    // Job 11: in the bedroom the player opens staging (the room's staging button): only the bed's staging skill is offered (not the room's paint or floor).
     // Its first style and colour confirmed, a worker stages the bed for staging's elbow grease (half construction's) and the
     // style's capital, charged in the game and on the server, with a staging notice; once done, the house's bed is staged.
     [Fact]
@@ -176,7 +199,7 @@ public class RenovationTests
         TestGame.Thrown.Clear();
         TestGame.EnterOwnedHouse(3);
         TestGame.GotoRoom(2);
-        GameUIScript.S.ShowRoomTech(GameSelectionUIScript.ConstructionState.Staging);
+        GameUIScript.S.setStagingButton.Press();
         GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
         Assert.True(EngineHost.RunUntil(() => selection.Level == GameSelectionUIScript.RenovationUILevel.Tech));
         EngineHost.Run(2);

@@ -79,14 +79,20 @@ public static class TestGame
         EngineHost.Run(2);
     }
 
-    // In the kitchen the player taps what is at a point (a wall, the floor, the cabinets) and picks each level's first card
-    // (collection, material): the colour card and the confirm button come up.
+    // In the kitchen the player taps what is at a point (a wall, the floor, the cabinets) and picks its style down to the colour.
     public static GameSelectionUIScript PickInKitchen(Vector3 at)
     {
         EnterOwnedHouse(3);
         GotoRoom(1);
         GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(at));
         EngineHost.Run(10);
+        return PickToColour();
+    }
+
+    // In the renovation selection the player picks each level's first card (collection, material): the colour card and the
+    // confirm button come up.
+    public static GameSelectionUIScript PickToColour()
+    {
         GameSelectionUIScript selection = GameUIScript.S.gameSelectionUIScript;
         Assert.True(GameUIScript.S.GameSelectionUIActive());
         while (selection.Level != GameSelectionUIScript.RenovationUILevel.Color)

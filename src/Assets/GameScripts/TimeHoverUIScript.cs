@@ -305,6 +305,7 @@ public class TimeHoverUIScript : MonoBehaviour
         previouslyComplete = true;
         complete = false;
         expBar.SetActive(false);
+        collectButton.gameObject.SetActive(true);
         this.tree = tree;
 
         Sprite tempSprite = null;

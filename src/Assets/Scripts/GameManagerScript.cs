@@ -182,6 +182,7 @@ public partial class GameManagerScript : MonoBehaviour
 						}
 						id = metaData.requiredUnlockedID.Substring(0, 5);
 					}
+					if (renovation2.Type == 4) { id = "SPE03"; }	// a broken wall's job: the skill it needs
 					if (renovation2.Room > 0 && (GameUIScript.S.CurrentUIState == GameUIScript.UIState.Room || GameUIScript.S.CurrentUIState == GameUIScript.UIState.Room_Inner))
 					{
 						if (renovation2.Room == GameUIScript.S.CurrentRoom)
