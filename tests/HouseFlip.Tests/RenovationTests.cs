@@ -75,6 +75,7 @@ public class RenovationTests
         selection = TestGame.PickToColour();
         m.SaveState.PitfallsSkillIDs = new List<string> { "CAR01" };
         selection.confirmRenoButton.Press();
+        Assert.Equal((1, (int)RenovationManager.RenovationType.Furniture, "CAR01"), (m.Renovations[0].Room, m.Renovations[0].Type, m.Renovations[0].Tree));
         selection.exitButton.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => account.Capital == capital - m.Renovations[0].Cost && !GameUIScript.S.selectionUI.activeSelf));
         Wait(m.RenovationTime[0] / 2000f + 1);
