@@ -150,7 +150,8 @@ public class FriendsTests : IDisposable
     }
 
     // The player's request that a friend's pick turned into a job under way (as a saved game holds it): the friends list
-    // shows it with its rush, whose hearts finish it (on the server too); then its finish button takes the player to its room.
+    // shows it with its rush, whose hearts finish it (on the server too); then its finish button takes the player to its room,
+    // where its timer shows.
     [Fact]
     public void Consultation_AJobUnderWayIsRushedThenFinishedInItsRoom()
     {
@@ -166,15 +167,18 @@ public class FriendsTests : IDisposable
         Assert.True(EngineHost.RunUntil(() => player.Hearts < hearts && ms.ConsultedHadEvent == 2));
         Assert.Equal(player.Hearts, ms.Blood);
         EngineHost.Step();
+        TestGame.Thrown.Clear();
         list.currentConsultationFinishButton.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
         Assert.Equal((1, GameUIScript.UIState.Room), (GameUIScript.S.CurrentRoom, GameUIScript.S.CurrentUIState));
+        EngineHost.Run(5);
+        Assert.Empty(TestGame.Thrown);     // its timer set up
     }
 
     // Donations: visiting a friend's house, the player opens the friend's request (its timer in the room) and gives it a pick
     // (the style down to its colour, the confirm row's donation) for its elbow grease (taken on the server); it goes into the
     // friend's request and is held in escrow, so one request gets one pick, and no more than MAX_CONSULTATIONS picks are held
-    // at once. On the friend's device the friend's game has the pick; declined, the
+    // at once. On the friend's device the friend's game has the pick, on its style's card in the room; declined, the
     // player gets the elbow grease back.
     [Theory]
     [InlineData(0, 1)]
@@ -218,6 +222,13 @@ public class FriendsTests : IDisposable
         ms = ManagerScript.S;
         Assert.Equal((0, player.PlayerId), (ms.Donations[0].List.Single(), ms.Donators[0].List.Single()));     // the first style
         EnterOwnHouse();
+        TestGame.Thrown.Clear();
+        TestGame.GotoRoom(1);
+        GameManagerScript.S.Click(Camera.main.WorldToScreenPoint(TestGame.KitchenFloor));
+        EngineHost.Run(10);
+        SelectionButtonScript card = GameUIScript.S.gameSelectionUIScript.renoSelectionList.GetComponentInChildren<SelectionButtonScript>();
+        Assert.True(card.friendAvatar.gameObject.activeSelf);     // the pick on its style's card, the friend's picture to come
+        Assert.Empty(TestGame.Thrown);
         Transform picks = ManagerUIScript.S.transform.Find("ReceiveDonations");
         picks.gameObject.SetActive(true);
         picks.GetComponent<ReceiveDonationListUIScript>().Setup(0);

@@ -74,7 +74,7 @@ public class HouseTests
         ui.viewButtonBase.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
         Assert.Equal(GameUIScript.UIState.Interior, ui.CurrentUIState);
-        ui.CameraStateVerticalTransferExterior();
+        ui.viewButtonBase.GetComponent<Button>().Press();
         Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove));
         Assert.Equal(GameUIScript.UIState.Exterior, ui.CurrentUIState);
         Assert.Empty(TestGame.Thrown);

@@ -321,7 +321,7 @@ public class TimeHoverUIScript : MonoBehaviour
         }
 
         renovationIndex = index;
-        ManagerScript.S.Renovations[renovationIndex].Tree = tree;
+        (renovationIndex == -1 ? ManagerScript.S.ConsultedRenovation : ManagerScript.S.Renovations[renovationIndex]).Tree = tree;
         Focus();
 
         float temp1 = ManagerScript.S.TableProgression[ManagerScript.S.HouseLvl].RenovationHandicap;

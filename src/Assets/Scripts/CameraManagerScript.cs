@@ -14,6 +14,17 @@ public class CameraManagerScript : TutorialCameraManagerScript
         S = this;
     }
 
+    // A camera move ended: the view button that the move turned off (GameUIScript.ToggleViewPanel, GameManagerScript.MoveCameraBetweenFloors) is on again.
+    public new void UpdateCamera()
+    {
+        bool moving = IsAutoMove;
+        base.UpdateCamera();
+        if (moving && !IsAutoMove && GameUIScript.S != null)
+        {
+            GameUIScript.S.HideViewButtons(false);
+        }
+    }
+
     public void FlyThrough(List<Vector3> positions, List<Quaternion> rotations)
     {
         StopAllCoroutines();

@@ -147,6 +147,8 @@ public partial class ManagerScript : MonoBehaviour
 	public string CurrentlyViewedFriendID = string.Empty;
 	readonly Dictionary<string, string> friendFacebookIDs = new Dictionary<string, string>();
 	readonly Dictionary<string, Sprite> friendAvatars = new Dictionary<string, Sprite>();
+	readonly HashSet<string> avatarDownloads = new HashSet<string>();
+	Sprite avatarPlaceholder;
 	readonly Dictionary<int, SaveState> friendHouses = new Dictionary<int, SaveState>();
 
 	// Server tables and store
@@ -1108,7 +1110,8 @@ public partial class ManagerScript : MonoBehaviour
 		}
 	}
 
-	// The friend's Facebook picture: returns the one known, and sets FriendProfilePic when it has it.
+	// The friend's Facebook picture: returns the one known, and sets FriendProfilePic when it has it. Until then, a blank
+	// placeholder under the name that the cards wait on to ask again (SelectionButtonScript.Update); one download at a time.
 	public Sprite GetFriendAvatar(string id)
 	{
 		Sprite avatar;
@@ -1117,8 +1120,13 @@ public partial class ManagerScript : MonoBehaviour
 			FriendProfilePic = avatar;
 			return avatar;
 		}
-		StartCoroutine(DownloadAvatar(id));
-		return null;
+		if (avatarDownloads.Add(id)) StartCoroutine(DownloadAvatar(id));
+		if (avatarPlaceholder == null)
+		{
+			avatarPlaceholder = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+			avatarPlaceholder.name = "icon_reno_techCheck";
+		}
+		return avatarPlaceholder;
 	}
 
 	IEnumerator DownloadAvatar(string id)
@@ -1153,6 +1161,7 @@ public partial class ManagerScript : MonoBehaviour
 		Sprite avatar = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		if (!string.IsNullOrEmpty(url)) friendAvatars[id] = avatar;
 		FriendProfilePic = avatar;
+		avatarDownloads.Remove(id);
 	}
 	#endregion
 
