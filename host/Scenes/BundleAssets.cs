@@ -29,7 +29,7 @@ public static partial class Scenes
                 GameObject wall = new GameObject(name) { tag = "Wall" };
                 Wall w = wall.AddComponent<Wall>();
                 wall.AddComponent<RenovationType>();
-                w.Wallpaper = new[] { SceneKit.At<MeshRenderer>(wall, "Front"), SceneKit.At<MeshRenderer>(wall, "Back") };
+                w.Wallpaper = new[] { Mesh(wall, "Front"), Mesh(wall, "Back") };
                 SceneKit.Path(wall, "extension");
                 Mesh(wall, "ghost/Mesh").transform.parent.gameObject.SetActive(false);
                 wall.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 0.1f);
@@ -97,7 +97,7 @@ public static partial class Scenes
             prop.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { name = name.ToLower() };
             prop.AddComponent<BoxCollider>();
             SceneKit.Path(prop, "Anchor");
-            if (part != null) SceneKit.At<MeshRenderer>(prop, part);
+            if (part != null) Mesh(prop, part);
             return prop;
         });
     }

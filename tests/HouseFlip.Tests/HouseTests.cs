@@ -181,14 +181,15 @@ public class HouseTests
 
     // A breakable wall (a skill the player has, in a house with a pitfall for it): tapping its marker offers the rooms it opens
     // into; the pick shows them, and once confirmed (the style panel's accept) and done, with no event, the worker is free
-    // again and the kitchen and the bedroom are the open kitchen and bedroom, the wall open, when the house loads (the
-    // kitchen's cabinets, a problem area, gone with the kitchen); a long tap enters the open bedroom, whose paint a worker takes.
+    // again (back in the kitchen, its problem areas, the walls with the open one and the cabinets, glow) and the kitchen and the
+    // bedroom are the open kitchen and bedroom, the wall open, when the house loads (the kitchen's problem areas gone with the
+    // kitchen); a long tap enters the open bedroom, whose paint a worker takes.
     [Fact]
     public void RenovateRoom_BreakableWallConvertsTheRooms()
     {
         TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
-        m.ForceProblemAreas = new List<string> { "CAR01" };
+        m.ForceProblemAreas = new List<string> { "CAR01", "PAM01" };
         m.UnlockedAbilities.Add("SPE03001");
         m.NextLevel.Add(0);
         TestGame.Thrown.Clear();
@@ -203,6 +204,10 @@ public class HouseTests
         int slot = m.Renovations.FindIndex(x => x.Type == 4);
         Assert.Equal(2, m.Renovations[slot].Room);
         Assert.True(EngineHost.RunUntil(() => m.Renovations[slot].Neighborhood == -1));
+        TestGame.GotoRoom(1);
+        Assert.True(EngineHost.RunUntil(() => !GameUIScript.S.GameSelectionUIActive()));
+        EngineHost.Run(2);
+        Assert.Empty(TestGame.Thrown);
         Assert.Equal(new[] { new Vector2(1, 2), new Vector2(2, 3) }, m.SaveState.ConvertedRoom);
         TestGame.EnterOwnedHouse(3);
         Assert.StartsWith("wall_open", GameManagerScript.S.WallObjects[10].name);
