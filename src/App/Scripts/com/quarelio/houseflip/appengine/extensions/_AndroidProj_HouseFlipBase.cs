@@ -9,12 +9,16 @@ namespace com.quarelio.houseflip.appengine.extensions
 
 		public HouseFlipBase ()
 		{
-			restObjectFactory = new RestFactory();
 		}
 
 		public RestFactory RestObjectFactory
 		{
-			get{ return restObjectFactory; }
+			get
+			{
+				if (restObjectFactory == null)
+					restObjectFactory = gameObject.AddComponent<RestFactory>();
+				return restObjectFactory;
+			}
 		}
 		
 		
