@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using WyrmTale;
 
@@ -29,9 +30,9 @@ public class ProblemAreasScalingRow
 		}
 		result ["T"] = techCanBeProblem;
 		result ["M"] = problemAreasScalingRow.MaxProblemAreas;
-		result ["C"] = problemAreasScalingRow.Chance;
+		result ["C"] = problemAreasScalingRow.Chance / 100f;
 		result ["I"] = problemAreasScalingRow.MaxImprovements;
-		result ["P"] = problemAreasScalingRow.ConstructionPenalty + "," + problemAreasScalingRow.StagingPenalty;
+		result ["P"] = problemAreasScalingRow.ConstructionPenalty.ToString (CultureInfo.InvariantCulture) + "," + problemAreasScalingRow.StagingPenalty.ToString (CultureInfo.InvariantCulture);
 		result ["A"] = problemAreasScalingRow.MaxPitfallProblemAreas;
 		return result;
 	}
@@ -47,8 +48,8 @@ public class ProblemAreasScalingRow
 		result.Chance = (int)((value.ToFloat ("C")) * 100f);
 		string penalties = value.ToString ("P");
 		string [] map = penalties.Split (new char[] {','});
-		result.ConstructionPenalty = float.Parse(map[0]);
-		result.StagingPenalty = float.Parse(map[1]);
+		result.ConstructionPenalty = float.Parse(map[0], CultureInfo.InvariantCulture);
+		result.StagingPenalty = float.Parse(map[1], CultureInfo.InvariantCulture);
 		result.MaxPitfallProblemAreas = value.ToInt ("A");
 		return result;
 	}

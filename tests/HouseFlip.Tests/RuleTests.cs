@@ -138,5 +138,10 @@ public partial class RuleTests
         ms.AppraiseManagerGetRoomValue(new System.Collections.Generic.List<RCToBCRow> { paint, ms.AppraiseManagerGetRenoPreferences(RenovationType.Size.Medium, "Tile", "Premium") },
             new System.Collections.Generic.List<bool> { false, true }, out int roomValue);
         Assert.Equal((int)Math.Round(Rc("Medium", "Paint", "Basic").GetProperty("CC").GetInt32() * modifier * construction + price * staging), roomValue);
+
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");     // where a comma marks decimals, the penalties read the same
+        try { Assert.Equal((float)staging, ((ProblemAreasScalingRow)new WyrmTale.JSON { serialized = Row("Problemareasscaling", r => r.GetProperty("N").GetInt32() == ms.CurrentNeighborhoodID).GetRawText() }).StagingPenalty); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
     }
 }
