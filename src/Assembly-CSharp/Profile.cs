@@ -88,6 +88,7 @@ public class Profile
 		houseLvl = profile.HouseLvl;
 		numTotalAdsWatched = profile.NumTotalAdsWatched;
 		numOfferAdsWatched = profile.NumOfferAdsWatched;
+		numConsultationRenoAdsWatched = profile.NumConsultationRenoAdsWatched;
 		numRenoAdsWatched = profile.NumRenoAdsWatched;
 		deadLines = profile.Deadlines;
 		renovationTime = profile.RenovationTime;
