@@ -223,7 +223,7 @@ public class TimeHoverUIScript : MonoBehaviour
     IEnumerator SpeedTimer(){ 
         speedTimerRunning = true;
 
-        int multiplier = ManagerScript.S.Renovations[renovationIndex].Multiplier;
+        int multiplier = (renovationIndex == -1 ? ManagerScript.S.ConsultedRenovation : ManagerScript.S.Renovations[renovationIndex]).Multiplier;
 
         Debug.Log(DebugInfo.ColorString("SpeedTimer started!!", Color.yellow));
 
@@ -258,13 +258,13 @@ public class TimeHoverUIScript : MonoBehaviour
         }
 
         ulong fastTime = 0;
-        fastTime = (ManagerScript.S.Deadlines[renovationIndex]-ManagerScript.S.CurrentTime)*(ulong)multiplier;
+        fastTime = ((renovationIndex > -1 ? ManagerScript.S.Deadlines[renovationIndex] : ManagerScript.S.ConsultedDeadline)-ManagerScript.S.CurrentTime)*(ulong)multiplier;
         TimeSpan time = TimeSpan.FromMilliseconds(fastTime);
         while(hasTime){
             time = time.Subtract(spanSecond);
             progressTimer.text = ManagerUIScript.S.FormatTimeWithSeconds(time);
 
-            if(fastTime <= 0){
+            if(time <= TimeSpan.Zero){
                 hasTime = false;
                 fastTime = 0;
             }
