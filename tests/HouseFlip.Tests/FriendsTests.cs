@@ -72,6 +72,9 @@ public class FriendsTests : IDisposable
         Assert.Equal("3", list.numHousesFlipped.GetComponent<HFTextUIHelper>().text);
         Assert.Single(list.renovationDisplayPanel.GetChild(0).GetComponentsInChildren<Image>(), i => i.name == "Icon");     // Paint
         Assert.Single(list.stagingDisplayPanel.GetChild(0).GetComponentsInChildren<Image>(), i => i.name == "Icon");        // Classic Staging
+        list.ShowFriendProfile(button.PlayerID, "Fran", null);      // opened again: the skills show once
+        EngineHost.RunFor(1f);
+        Assert.Equal((1, 1), (list.renovationDisplayPanel.childCount, list.stagingDisplayPanel.childCount));
         HouseButtonScript visit = list.profilePanel.GetComponentsInChildren<HouseButtonScript>().Single();
         EngineHost.Step();
         visit.transform.GetChild(1).GetComponent<Button>().Press();

@@ -219,6 +219,7 @@ public class FriendsListUIScript : MonoBehaviour {
                             Debug.LogError("Cancelling invalid consultation");
                             ManagerScript.S.CancelledConsultation();
                             SetupCurrentConsultation();
+                            return;
                         }
 
                         ManagerScript.S.GetTechTreeIcons(tempMetaType.requiredIDs[0].Substring(0, 5), out techTreeIcon);
@@ -233,6 +234,7 @@ public class FriendsListUIScript : MonoBehaviour {
                             Debug.LogError("Cancelling invalid consultation");
                             ManagerScript.S.CancelledConsultation();
                             SetupCurrentConsultation();
+                            return;
                         }
 
                         ManagerScript.S.GetTechTreeIcons(tempMetaType.requiredIDs[0].Substring(0, 5), out techTreeIcon);
@@ -247,6 +249,7 @@ public class FriendsListUIScript : MonoBehaviour {
                             Debug.LogError("Canceling invalid consultation");
                             ManagerScript.S.CancelledConsultation();
                             SetupCurrentConsultation();
+                            return;
                         }
 
                         ManagerScript.S.GetTechTreeIcons(tempMetaType.requiredIDs[0].Substring(0, 5), out techTreeIcon);
@@ -465,7 +468,7 @@ public class FriendsListUIScript : MonoBehaviour {
 
         if(consultationData.Deadlines.Count > 0 &&
             consultationData.Deadlines[0] > ManagerScript.S.CurrentTime &&
-            consultationData.Donations[0].List.Count < ManagerScript.MAX_DONATIONS) { //Room is under construction
+            (consultationData.Donations.Count == 0 || consultationData.Donations[0].List.Count < ManagerScript.MAX_DONATIONS)) { //Room is under construction
             processing = true;
         }
 
@@ -563,6 +566,12 @@ public class FriendsListUIScript : MonoBehaviour {
         largestProfit.gameObject.GetComponent<HFTextUIHelper>().text = ManagerScript.S.FriendProfile.LargestProfit.ToString("C0");
         highestSale.gameObject.GetComponent<HFTextUIHelper>().text = ManagerScript.S.FriendProfile.HighestHouseValue.ToString("C0");
 
+        foreach(Transform child in renovationDisplayPanel) {
+            Destroy(child.gameObject);
+        }
+        foreach(Transform child in stagingDisplayPanel) {
+            Destroy(child.gameObject);
+        }
         int numPanels = 0;
         // Show friend ability which sorted according to tech tree classification
         GameObject currentRenoPanel = null;
@@ -782,6 +791,10 @@ public class FriendsListUIScript : MonoBehaviour {
             abilityID = "SPE03001";
         }
         requiredUnlockedID = abilityID;
+        if(abilityID == string.Empty) {
+            unlocked = true;
+            return;
+        }
         ManagerScript.S.GetTechTreeIcons(abilityID.Substring(0, 5), out techTreeSprite);
         unlocked = ManagerScript.S.UnlockedAbilities.FindIndex(x => (x.Substring(0, 5) == abilityID.Substring(0, 5) &&
             Int32.Parse(x.Substring(5, 3)) >= Int32.Parse(abilityID.Substring(5, 3)))) > -1;
