@@ -8,6 +8,7 @@ public class SelectionHouseButtonScript : MonoBehaviour
     int neighborhoodID = -1;
     int houseID = -1;
     int index = -1;
+    SaveState saveState;
 
     Image city; 
 
@@ -72,6 +73,7 @@ public class SelectionHouseButtonScript : MonoBehaviour
         houseTypeText.text = ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, saveState.Template, false).Style;
 
         this.index = index;
+        this.saveState = saveState;
     }
 
     public void CheckStatus()
@@ -82,7 +84,7 @@ public class SelectionHouseButtonScript : MonoBehaviour
         listStatsPanel.SetActive(false);
         listHouseButton.SetActive(false);
 
-        if (!ManagerScript.S.SaveState.IsSelling)
+        if (!saveState.IsSelling)
         {
             renovationInProgressText.transform.parent.gameObject.SetActive(true);
 
@@ -99,7 +101,7 @@ public class SelectionHouseButtonScript : MonoBehaviour
             if (highDead.Count == 0)
             {
                 renovationInProgressText.text = "No Renovations ";
-                if (ManagerScript.S.SaveState.Renovated)
+                if (saveState.Renovated)
                 {
                     listHouseButton.SetActive(true);
                 }
@@ -130,7 +132,7 @@ public class SelectionHouseButtonScript : MonoBehaviour
             // Is this house selling?
             listPricePanel.SetActive(true);
             listStatsPanel.SetActive(true);
-            SaveState ss = ManagerScript.S.SaveState;
+            SaveState ss = saveState;
 
             houseListPriceText.text = (ss.Investment + ss.PredictedGain).ToString("C0");
             offersText.text = ss.Offers.Count + " Offers!";
