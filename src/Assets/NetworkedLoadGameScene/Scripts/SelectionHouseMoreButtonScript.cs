@@ -105,6 +105,7 @@ public class SelectionHouseMoreButtonScript : MonoBehaviour
     void UpdateRenovationTimers()
     {
         ulong currentTime = ManagerScript.S.CurrentTime;
+        bool removed = false;
 
         #region RenovationTimers
 
@@ -155,6 +156,7 @@ public class SelectionHouseMoreButtonScript : MonoBehaviour
                 renovationsTimer1.fillAmount = 0;
                 renovations.RemoveAt(0);
                 renovationsChanged = true;
+                removed = true;
             }
         }
         else
@@ -209,6 +211,7 @@ public class SelectionHouseMoreButtonScript : MonoBehaviour
                 renovationsTimer2.fillAmount = 0;
                 renovations.RemoveAt(1);
                 renovationsChanged = true;
+                removed = true;
             }
         }
         else
@@ -227,7 +230,7 @@ public class SelectionHouseMoreButtonScript : MonoBehaviour
         #endregion
 
         if (renovationsChanged)
-            renovationsChanged = false;
+            renovationsChanged = removed;
     }
 
     void RetrieveCollectionInfo(RenovationInProgress renovation, out string collectionName, out string collectionType)
