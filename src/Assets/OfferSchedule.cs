@@ -243,7 +243,7 @@ public class OfferSchedule
 			}
 				
 			int index = (int)(totalTimePast / timeInterval);
-			float temp = (float)(totalTimePast / timeInterval);
+			float temp = (float)totalTimePast / (float)timeInterval;
 			float leftover = temp - (float)(index);
 
             ulong adjustTime = 0;
