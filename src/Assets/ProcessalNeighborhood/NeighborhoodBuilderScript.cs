@@ -243,6 +243,7 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 					int houseID = houses.FindIndex (x => x.MapPosition == hitobj.transform.position);
 					houseObjs.RemoveAt (houseObjs.FindIndex (x => x == hitobj));
 					houses.RemoveAt (houseID);
+                    RemoveHouseLabel(houseID);
                     Destroy(hitobj);
                 }
             } else if (editMode == EditMode.assign) {
@@ -344,6 +345,23 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
     }
 
     /// <summary>
+    /// Destroy the label of a removed house and shift the labels of the following houses down by one.
+    /// </summary>
+    /// <param name="houseID"></param>
+    private void RemoveHouseLabel(int houseID) {
+        GameObject label = null;
+        if (houseLabels.TryGetValue(houseID, out label)) {
+            Destroy(label);
+            houseLabels.Remove(houseID);
+        }
+        Dictionary<int, GameObject> shifted = new Dictionary<int, GameObject>();
+        foreach (KeyValuePair<int, GameObject> pair in houseLabels) {
+            shifted.Add(pair.Key > houseID ? pair.Key - 1 : pair.Key, pair.Value);
+        }
+        houseLabels = shifted;
+    }
+
+    /// <summary>
     /// Called by UI selection to switch maps.
     /// Also instantiate and enable all lot objects and save them into the array.
     /// </summary>
@@ -439,6 +457,9 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 
         // CLear out all containers.
         houseLabels.Clear();
+        foreach (GameObject obj in houseObjs) {
+            Destroy(obj);
+        }
         houseObjs.Clear();
         houses.Clear();
         neighborhoodNames.Clear();
@@ -448,6 +469,8 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 
         // Reset all miscellaneous info.
         neighborhoodName = string.Empty;
+        cityName = string.Empty;
+        cityFileName = string.Empty;
         mapType = string.Empty;
         currentNeighborhoodID = -1;
         currentNeighborhoodFilename = string.Empty;
@@ -494,6 +517,24 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 		c.Houses = houses;
 
         int prevID = ManagerScript.S.CurrentNeighborhoodID;
+        string prevCurrentNeighborhood = ManagerScript.S.CurrentNeighborhood;
+        string prevNeighborhoodName = neighborhoodName;
+        int[] prevCharFamilySize = charFamilySize;
+        int[] prevCharJob = charJob;
+        int[] prevCharLifestyle = charLifestyle;
+        int[] prevCharAesthetics = charAesthetics;
+        int prevSchoolRating = schoolRating;
+        int prevAvgIncomeRating = avgIncomeRating;
+        int prevGrowthRating = growthRating;
+        int prevMinHousePrice = minHousePrice;
+        int prevMaxHousePrice = maxHousePrice;
+        string prevArchitecture = architecture;
+        string prevNeighborhoodType = neighborhoodType;
+        string prevMedianRange = medianRange;
+        int prevSecondPerOffer = secondPerOffer;
+        string prevNeighborhoodFilename = currentNeighborhoodFilename;
+        string prevCurrentNeighborhoodName = currentNeighborhoodName;
+        string prevLevel = level;
         
         // Save each individual neighborhood house positions by loading the filename, and editing and saving it back into the file.
         for (int i = 0; i < neighborhoodNames.Count;i ++)
@@ -504,6 +545,24 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
         }
 
         ManagerScript.S.CurrentNeighborhoodID = prevID;
+        ManagerScript.S.CurrentNeighborhood = prevCurrentNeighborhood;
+        neighborhoodName = prevNeighborhoodName;
+        charFamilySize = prevCharFamilySize;
+        charJob = prevCharJob;
+        charLifestyle = prevCharLifestyle;
+        charAesthetics = prevCharAesthetics;
+        schoolRating = prevSchoolRating;
+        avgIncomeRating = prevAvgIncomeRating;
+        growthRating = prevGrowthRating;
+        minHousePrice = prevMinHousePrice;
+        maxHousePrice = prevMaxHousePrice;
+        architecture = prevArchitecture;
+        neighborhoodType = prevNeighborhoodType;
+        medianRange = prevMedianRange;
+        secondPerOffer = prevSecondPerOffer;
+        currentNeighborhoodFilename = prevNeighborhoodFilename;
+        currentNeighborhoodName = prevCurrentNeighborhoodName;
+        level = prevLevel;
         ManagerScript.S.Save(path, filename, c);
         fileNameText.text = filename;
         cityFileName = filename;
@@ -603,6 +662,9 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
         neighborhoodNames.Clear();
         neighborhoodFileNames.Clear();
         neighborhoodIDs.Clear();
+        foreach (GameObject obj in houseObjs) {
+            Destroy(obj);
+        }
         houseObjs.Clear();
 
         // Load the city.
@@ -741,7 +803,6 @@ public class NeighborhoodBuilderScript : MonoBehaviour {
 			foreach (House h in houses) {
 				if (h.NeighborhoodID == currentNeighborhoodID) {
 					h.NeighborhoodID = -1;
-					h.LotTypeID = string.Empty;
 					h.HouseName = string.Empty;
 					h.HouseTemplateFileName = string.Empty;
 				}
