@@ -7,6 +7,7 @@ public class ReceiveDonationListUIScript : MonoBehaviour {
 
 	ScrollRect scrollRect;
 	RectTransform donationList;
+	int currentIndex;
 	
 	void Awake () {
 		scrollRect = transform.GetChild(1).GetComponent<ScrollRect>();
@@ -15,6 +16,7 @@ public class ReceiveDonationListUIScript : MonoBehaviour {
 
 	public void Setup(int index) {
 		int count = 0;
+		currentIndex = index;
 		RenovationInProgress ren = ManagerScript.S.Consultations[index];
 		List<int> list = ManagerScript.S.Donations[index].List;
 		List<string> names = ManagerScript.S.Donators[index].List;
@@ -33,7 +35,7 @@ public class ReceiveDonationListUIScript : MonoBehaviour {
 	}
 
 	public void AcceptDonation(int id, int room, int collection) {
-		RenovationInProgress ren = ManagerScript.S.Consultations[0];
+		RenovationInProgress ren = ManagerScript.S.Consultations[currentIndex];
 		GameUIScript.S.CurrentRoom = room;
 		int softPrice = 0;
 		int hardPrice = 0;
