@@ -116,7 +116,7 @@ public class RenovationProgressUIScript : MonoBehaviour {
 
 	public void ConfirmRush() {
 		AudioManager.S.PlayUISound(AudioManager.UISoundType.SELECT_ALT);
-		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood &&
+		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood ||
 		    ManagerScript.S.CurrentHouseID != ManagerScript.S.Renovations[index].House)) {
 			ManagerUIScript.S.QuickGotoRoom(ManagerScript.S.Renovations[index].Neighborhood, ManagerScript.S.Renovations[index].House, 
 			                              renovation.Room, -1, -1, false);
@@ -207,7 +207,7 @@ public class RenovationProgressUIScript : MonoBehaviour {
 
 	public void CollectRenovation() {
 		AudioManager.S.PlayUISound(AudioManager.UISoundType.SELECT_ALT);
-		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood &&
+		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood ||
 		                            ManagerScript.S.CurrentHouseID != ManagerScript.S.Renovations[index].House)) {
 			ManagerUIScript.S.QuickGotoRoom(ManagerScript.S.Renovations[index].Neighborhood, ManagerScript.S.Renovations[index].House, 
 			                              renovation.Room, -1, -1, false);
@@ -221,7 +221,7 @@ public class RenovationProgressUIScript : MonoBehaviour {
 
 	public void ViewEvent() {
 		AudioManager.S.PlayUISound(AudioManager.UISoundType.SELECT_ALT);
-		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood &&
+		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood ||
 		                            ManagerScript.S.CurrentHouseID != ManagerScript.S.Renovations[index].House)) {
 			ManagerUIScript.S.QuickGotoRoom(ManagerScript.S.Renovations[index].Neighborhood, ManagerScript.S.Renovations[index].House, 
 			                              renovation.Room, -1, -1, false);
@@ -235,8 +235,8 @@ public class RenovationProgressUIScript : MonoBehaviour {
 
 	public void ViewConsultation() {
 		AudioManager.S.PlayUISound(AudioManager.UISoundType.SELECT_ALT);
-		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Renovations[index].Neighborhood &&
-		                            ManagerScript.S.CurrentHouseID != ManagerScript.S.Renovations[index].House)) {
+		if(GameUIScript.S==null || (ManagerScript.S.CurrentNeighborhoodID != ManagerScript.S.Consultations[index].Neighborhood ||
+		                            ManagerScript.S.CurrentHouseID != ManagerScript.S.Consultations[index].House)) {
 			ManagerUIScript.S.QuickGotoRoom(ManagerScript.S.Consultations[index].Neighborhood, ManagerScript.S.Consultations[index].House, 
 			                              renovation.Room, -1, -1, false);
 			return;
