@@ -114,6 +114,7 @@ public class CloudStorageDataManagerUserData : CloudStorageDataManager
                                                         Debug.LogError("Failed to update user data with UDID check with UDID " + UDIDCheck);
                                                         ManagerUIScript.S.ShowGuidePurchasePanel("Disconnect", "104");
                                                         Debug.Log("Update Player Data Failed: UDID mismatch");
+                                                        return;
                                                     }
                                                     successCallback();
                                                 },
