@@ -41,6 +41,13 @@ public class MagnoliaTreeOverworldCollectScript : MonoBehaviour
         }
         if (!collected)
         {
+            if (uiParticleEmitter == null)
+            {
+                uiParticleEmitter = (GameObject)Instantiate(Resources.Load("UI/FriendOpenHouseIcon"), Vector3.zero, Quaternion.identity);
+                uiParticleEmitter.transform.SetParent(OverworldManagerScript.S.CollectionIconManager.transform, false);
+                uiParticleEmitter.transform.Find("Icon").GetComponent<Image>().enabled = false;
+                uiParticleEmitter.GetComponent<SoftCurrencyCollectIconScript>().SetObj(gameObject);
+            }
             int lastSweat = ManagerScript.S.Sweat;
             int lastBlood = ManagerScript.S.Blood;
 
