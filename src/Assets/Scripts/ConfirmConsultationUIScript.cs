@@ -137,14 +137,18 @@ public class ConfirmConsultationUIScript : MonoBehaviour {
         if (currentCollections.Count > 0) {
             for (int i = 0; i < currentCollections.Count; i++) {
                 if (currentCollections[i] != null) {
-                    ManagerScript.S.AppraiseManagerGetRoomValue(currentCollections[i], staging[i], out currentRoomAppraisal);
+                    int roomAppraisal;
+                    ManagerScript.S.AppraiseManagerGetRoomValue(currentCollections[i], staging[i], out roomAppraisal);
+                    currentRoomAppraisal += roomAppraisal;
                 }
             }
         }
         if (dataNew.Count > 0) {
             for (int i = 0; i < dataNew.Count; i++) {
                 if (dataNew[i] != null) {
-                    ManagerScript.S.AppraiseManagerGetRoomValue(dataNew[i], staging[i], out newRoomAppraisal);
+                    int roomAppraisal;
+                    ManagerScript.S.AppraiseManagerGetRoomValue(dataNew[i], staging[i], out roomAppraisal);
+                    newRoomAppraisal += roomAppraisal;
                 }
             }
         }
