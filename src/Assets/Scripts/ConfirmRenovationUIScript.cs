@@ -88,7 +88,7 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
 
             RenovationClassRow renoClassRow;
             if (ManagerScript.S.TableRenoClasses.TryGetValue(renoType.requiredUnlockedID.Substring(0,5), out renoClassRow)) {
-                List<Room> rooms = new List<Room>(ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, saveState.Template, false).RoomTypes);
+                List<Room> rooms = new List<Room>(ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, saveState != null ? saveState.Template : ManagerScript.S.CurrentTemplate, false).RoomTypes);
                 rooms.RemoveAll(x => x.IsActive && x.LinkedToRoom.Count == 0);
 
                 if (renoClassRow.RenoClass == 2) {
@@ -110,7 +110,7 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
 
             // if there is an original collection, get that for the original base path (the "no changes" one)
             if (level == 0) {
-                Renovation originalRenovation = saveState.Renovations.Find(x => x.Room == renovation.Room && x.Type == renovation.Type && x.Set == renovation.Set);
+                Renovation originalRenovation = saveState != null ? saveState.Renovations.Find(x => x.Room == renovation.Room && x.Type == renovation.Type && x.Set == renovation.Set) : null;
                 if (originalRenovation != null) {
                     if (originalRenovation.OriginalCollection >= 10000) {
                         collection = Mathf.FloorToInt(originalRenovation.OriginalCollection / 10000);
@@ -289,7 +289,9 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
             }
 
             ManagerScript.S.CapitalCurrency -= penaltyCost;
-            saveState.Investment += penaltyCost;
+            if (saveState != null) {
+                saveState.Investment += penaltyCost;
+            }
         }
 
         ManagerScript.S.HadEvents[workingRenovationID] = 2;
