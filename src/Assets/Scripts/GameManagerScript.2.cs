@@ -50,6 +50,7 @@ public partial class GameManagerScript : MonoBehaviour{
 		numActiveRooms = 0;
 		numKitchens = 0;
 		numBathrooms = 0;
+		numBedrooms = 0;
 		maxFloors = 0;
 		totalProblemAreas.Clear();
 		currentProblemAreas.Clear();
@@ -715,6 +716,8 @@ public partial class GameManagerScript : MonoBehaviour{
 		totalProblemAreas.Clear();
 		currentProblemAreas.Clear();
 
+		totalProblemAreasTreeID.Clear();
+		currentProblemAreasTreeID.Clear();
 		foreach(Vector4 problem in currentSaveState.ProblemAreas)
 		{
 			int indice = 0;
