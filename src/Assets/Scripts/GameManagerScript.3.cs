@@ -7,7 +7,7 @@ public partial class GameManagerScript : MonoBehaviour {
         Bounds groupWall = clickObject.GetComponentInParent<BoxCollider>().bounds;
         foreach (Transform child in clickObject.transform.parent)
         {
-            if (siblingIndex > 0)
+            if (siblingIndex >= 0)
             {
                 groupWall.Encapsulate(child.GetComponentInParent<BoxCollider>().bounds);
             }
@@ -391,7 +391,7 @@ public partial class GameManagerScript : MonoBehaviour {
         max = rightTop_Room;
         center = (min + max) / 2;
 
-        center.y *= 1.5f;
+        center.y = min.y + (center.y - min.y) * 1.5f;
 
         left_Room_Inner.x = min.x;
         left_Room_Inner.y = center.y;
