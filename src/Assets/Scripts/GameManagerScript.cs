@@ -238,7 +238,7 @@ public partial class GameManagerScript : MonoBehaviour
 					}
 					if (badConsultation)
 					{
-						yield return null;
+						yield break;
 					}
 					id = metaData2.requiredUnlockedID.Substring(0, 5);
 				}
@@ -260,7 +260,7 @@ public partial class GameManagerScript : MonoBehaviour
 					}
 					if (badConsultation)
 					{
-						yield return null;
+						yield break;
 					}
 					id = metaData2.requiredUnlockedID.Substring(0, 5);
 				}
@@ -282,7 +282,7 @@ public partial class GameManagerScript : MonoBehaviour
 					}
 					if (badConsultation)
 					{
-						yield return null;
+						yield break;
 					}
 					id = metaData2.requiredUnlockedID.Substring(0, 5);
 				}
