@@ -33,12 +33,13 @@ public class LeaderboardUIScript : MonoBehaviour
         Vector3 position = entry.transform.localPosition - y;
         for (int i = 2; i <= MAX_ENTRIES; i++)
         {
-            entry.transform.parent = contentPanel.transform;
-            entry.transform.localPosition = position;
+            GameObject copy = (GameObject)Instantiate(entry);
+            copy.transform.parent = contentPanel.transform;
+            copy.transform.localPosition = position;
             position -= y;
-            entry.transform.GetChild(0).GetComponent<Text>().text = "#" + i;
-            usernames.Add(entry.transform.GetChild(1).GetComponent<HFTextUIHelper>());
-            scores.Add(entry.transform.GetChild(2).GetComponent<HFTextUIHelper>());
+            copy.transform.GetChild(0).GetComponent<Text>().text = "#" + i;
+            usernames.Add(copy.transform.GetChild(1).GetComponent<HFTextUIHelper>());
+            scores.Add(copy.transform.GetChild(2).GetComponent<HFTextUIHelper>());
         }
     }
 
