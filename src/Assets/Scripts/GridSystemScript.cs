@@ -583,6 +583,7 @@ public class GridSystemScript : MonoBehaviour
                             currentObject = 0;
                             if (objects[currentCollectionRoom][currentSetType] != null)
                             {
+                                ClearFurnitureSlot(currentCollectionRoom, currentSetType);
                                 Destroy(objects[currentCollectionRoom][currentSetType]); //cleanup
                             }
                             objectID[currentCollectionRoom][currentSetType] = currentObjectType;
@@ -794,14 +795,18 @@ public class GridSystemScript : MonoBehaviour
         {
             currentFloor = 0;
         }
-        if (currentFloor > TEMPLATE_MAX_FLOORS)
+        if (currentFloor > TEMPLATE_MAX_FLOORS - 1)
         {
-            currentFloor = TEMPLATE_MAX_FLOORS;
+            currentFloor = TEMPLATE_MAX_FLOORS - 1;
         }
         grid.transform.position = new Vector3(0, (currentFloor * 3) + 1, 0);
         //manage wall visibility
         for (int i = 0; i < wallObjects.Count; ++i)
         {
+            if (wallObjects[i] == null)
+            {
+                continue;
+            }
             int floorLevel = Mathf.FloorToInt(wallObjects[i].transform.position.y / 3);
             if ((floorLevel <= currentFloor && !hideLowerFloors) || floorLevel == currentFloor)
             {
@@ -883,7 +888,7 @@ public class GridSystemScript : MonoBehaviour
         if (editMode == EditMode.placing || editMode == EditMode.walling || editMode == EditMode.marking || editMode == EditMode.waypointing || editMode == EditMode.previewWaypointing)
         {
             //Add new was where we were in the furniture array... in all layers? just removed that.
-            if (currentObject == -1) //new to workspace, destroy gameobject
+            if (currentObject == -1 && movingObj.x == -1) //new to workspace, destroy gameobject
             {
                 Destroy(currentPlacingObj);
             }
@@ -1242,6 +1247,7 @@ public class GridSystemScript : MonoBehaviour
                             currentObject = 0;
                             if (objects[currentCollectionRoom][currentSetType] != null)
                             {
+                                ClearFurnitureSlot(currentCollectionRoom, currentSetType);
                                 Destroy(objects[currentCollectionRoom][currentSetType]); //cleanup
                             }
                             objectID[currentCollectionRoom][currentSetType] = currentObjectType;
@@ -1363,6 +1369,10 @@ public class GridSystemScript : MonoBehaviour
             //go through all the walls, if it's part of this set.. change the mat
             foreach (GameObject obj in wallObjects)
             {
+                if (obj == null)
+                {
+                    continue;
+                }
                 MeshRenderer[] mats = obj.GetComponent<Wall>().Wallpaper;
                 MeshRenderer[] mats2 = obj.GetComponent<Wall>().wallpaperHalf;
                 for (int i = 0; i < mats.Length; ++i)
@@ -1468,6 +1478,10 @@ public class GridSystemScript : MonoBehaviour
         //go through all walls and replace all associations - shift down numbers for any above current removing id
         foreach (GameObject obj in wallObjects)
         {
+            if (obj == null)
+            {
+                continue;
+            }
             Wall wall = obj.GetComponent<Wall>();
             for (int i = 0; i < wall.ConnectedRooms.Length; ++i)
             {
@@ -1569,6 +1583,23 @@ public class GridSystemScript : MonoBehaviour
         objectLocations[(int)theIndex.x][(int)theIndex.y] = new Vector3(-1, -1, -1);
         furnitureGrid[(int)pos.x, (int)pos.y, (int)pos.z] = new Vector3(-1, -1, -1);
         editMode = EditMode.none;
+    }
+
+    private void ClearFurnitureSlot(int room, int set)
+    {
+        Vector3 loc = objectLocations[room][set];
+        if (loc.x < 0)
+        {
+            return;
+        }
+        for (int i = 0; i < TEMPLATE_MAX_FURNITURE_SLOTS_PER_FLOOR; ++i)
+        {
+            Vector3 slot = furnitureGrid[(int)loc.x, (int)loc.y, i];
+            if ((int)slot.x == room && (int)slot.y == set)
+            {
+                furnitureGrid[(int)loc.x, (int)loc.y, i] = new Vector3(-1, -1, -1);
+            }
+        }
     }
 
     /// <summary>Destroys pointers</summary>
@@ -1702,8 +1733,7 @@ public class GridSystemScript : MonoBehaviour
         objectID[room].RemoveAt(setIndex);
         Destroy(objects[room][setIndex]);
         objects[room].RemoveAt(setIndex);
-        Vector3 val = objectLocations[room][setIndex];
-        furnitureGrid[(int)val.x, (int)val.y, (int)val.z] = new Vector3(-1, -1, -1);
+        ClearFurnitureSlot(room, setIndex);
         objectLocations[room].RemoveAt(setIndex);
         props[room].RemoveAt(setIndex);
         currentFurnitureCollectionSets[room].RemoveAt(setIndex);
@@ -1739,13 +1769,11 @@ public class GridSystemScript : MonoBehaviour
                 }
                 else
                 {
-                    for(int i = 0; i < objects[currentCollectionRoom].Count; ++i)
-                    {
-                        Destroy(objects[currentCollectionRoom][i]);
-                    }
-                    objects[currentCollectionRoom].Clear();
-                    objectLocations[currentCollectionRoom].Clear();
-                    objectID[currentCollectionRoom].Clear();
+                    ClearFurnitureSlot(currentCollectionRoom, currentSetType);
+                    Destroy(objects[currentCollectionRoom][currentSetType]);
+                    objects[currentCollectionRoom][currentSetType] = null;
+                    objectLocations[currentCollectionRoom][currentSetType] = new Vector3(0, 0, 0);
+                    objectID[currentCollectionRoom][currentSetType] = string.Empty;
                 }
             }
             else if (type == CollectionToolUIScript.CollectionType.walls)
@@ -2079,6 +2107,7 @@ public class GridSystemScript : MonoBehaviour
         }
         wallObjects.Clear();
         //furnitures
+        roofs.Clear();
         for(int i = 0; i < objects.Count; ++i)
         {
             for(int j = 0; j < objects[i].Count; ++j)
@@ -2401,6 +2430,7 @@ public class GridSystemScript : MonoBehaviour
         }
         wallObjects.Clear();
         //furnitures
+        roofs.Clear();
         for (int i = 0; i < objects.Count; ++i)
         {
             for (int j = 0; j < objects[i].Count; ++j)
@@ -2539,7 +2569,7 @@ public class GridSystemScript : MonoBehaviour
             wallObjects.Add(go);
         }
         //windows and doors after to save references - needs wall locations
-        for (int i = 1; i < template.Rooms.Count; ++i)
+        for (int i = 0; i < template.Rooms.Count; ++i)
         {
             for (int j = 0; j < template.Rooms[i].WindowLocations.Count; ++j)
             {
@@ -2632,6 +2662,7 @@ public class GridSystemScript : MonoBehaviour
     private void LoadFurnitureCollection(int room, int set, FurnitureCollection collection)
     {
         //clear old stuff
+        roofs.Remove(objects[room][set]);
         objectID[room][set] = string.Empty;
         Destroy(objects[room][set]);
         objects[room][set] = null;
@@ -2639,10 +2670,8 @@ public class GridSystemScript : MonoBehaviour
         if (collection.FurnitureIndex != string.Empty)
         {
             //clear last pos in array
-            Vector3 lastPos = objectLocations[room][set];
-            furnitureGrid[(int)lastPos.x, (int)lastPos.y, (int)lastPos.z] = new Vector3(-1, -1, -1);
+            ClearFurnitureSlot(room, set);
             objectLocations[room][set] = new Vector3(0, 0, 0);
-            bool setRoofs = false;
             objectLocations[room][set] = collection.FurnitureLocation;
             //took out the roof stun - random bedroom layer change was found to be culprit and is fixed in save room
             for (int i = 0; i < TEMPLATE_MAX_FURNITURE_SLOTS_PER_FLOOR; ++i)
@@ -2673,11 +2702,6 @@ public class GridSystemScript : MonoBehaviour
             objects[room][set] = go;
             if (room == 0 && go.GetComponent<RenovationType>().RenoCapabilityString == "Roofing")
             {
-                if (!setRoofs)
-                {
-                    roofs.Clear();
-                    setRoofs = true;
-                }
                 roofs.Add(go);
             }
             currentCollectionPrefab = go;
