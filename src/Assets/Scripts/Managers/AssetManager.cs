@@ -511,7 +511,7 @@ public class AssetManager : MonoBehaviour {
                                     break;
                                 default:
                                     if(!ManagerScript.S.inGame)
-                                        return;
+                                        break;
 
                                     if (te.name.ToLower().Contains(GameTextManager._instance.CurrentLanguage.ToLower()))
                                     {
@@ -917,6 +917,7 @@ public class AssetManager : MonoBehaviour {
             {
                 Debug.LogError("Asset " + name + " pulled from bundle " + bundleIndex + " out of " + AssetBundleLoader.S.assetBundles.Length + " is null but Contains() says it's " + AssetBundleLoader.S.assetBundles[bundleIndex].Contains(name) + "!");
                 Debug.LogError("Asset loaded: " + AssetBundleLoader.S.assetBundles[bundleIndex].LoadAsset<GameObject>(name));
+                return false;
             }
 
             gameObjectPool.Add(go);
@@ -1112,6 +1113,7 @@ public class AssetManager : MonoBehaviour {
             {
                 Debug.LogError("Asset " + name + " pulled from bundle " + bundleIndex + " out of " + AssetBundleLoader.S.assetBundles.Length + " is null but Contains() says it's " + AssetBundleLoader.S.assetBundles[bundleIndex].Contains(name) + "!");
                 Debug.Log(AssetBundleLoader.S.assetBundles[bundleIndex].LoadAsset(name));
+                return false;
             }
 
             spritePool.Add(sprite);
