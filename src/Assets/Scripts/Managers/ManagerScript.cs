@@ -295,37 +295,44 @@ public partial class ManagerScript : MonoBehaviour
 		}
 		CloudStorageDataManager.Init();
 		bool signedIn = false;
-		CloudStorageDataManager.LoginWithIOSDevice(() =>
+		Action signIn = null;
+		signIn = () => CloudStorageDataManager.LoginWithIOSDevice(() =>
 		{
 			CloudStorageDataManager.GetAccountInfomation(true, (CloudStorageUserAccountInfo info) =>
 			{
 				PlayerPlayfabID = info.PlayfabId;
 				signedIn = true;
-			}, (error) => Debug.LogError("Sign-in failed: " + error));
-		}, (error) => Debug.LogError("Device login failed: " + error));
+			}, (error) => { Debug.LogError("Sign-in failed: " + error); StartCoroutine(RetryAfter(signIn)); });
+		}, (error) => { Debug.LogError("Device login failed: " + error); StartCoroutine(RetryAfter(signIn)); });
+		signIn();
 		while (!signedIn)
 		{
 			yield return null;
 		}
 		PlayerPrefs.SetInt("CheckUserData", 1);
 
-		CloudStorageDataManager.GetCurrentServerTime((ulong time) =>
+		Action requestTime = null;
+		requestTime = () => CloudStorageDataManager.GetCurrentServerTime((ulong time) =>
 		{
 			SyncTime(time);
 			timeLoaded = true;
 			if (ManagerUIScript.S != null) ManagerUIScript.S.IsTimeLoaded = true;
-		}, (error) => Debug.LogError("Server time failed: " + error));
-		CloudStorageDataManager.GetTitleWideUserData(new List<string>(), (Dictionary<string, string> data) =>
+		}, (error) => { Debug.LogError("Server time failed: " + error); StartCoroutine(RetryAfter(requestTime)); });
+		requestTime();
+		Action requestTitleData = null;
+		requestTitleData = () => CloudStorageDataManager.GetTitleWideUserData(new List<string>(), (Dictionary<string, string> data) =>
 		{
 			ApplyTitleData(data);
 			titleDataLoaded = true;
-		}, (error) => Debug.LogError("Title data failed: " + error));
+		}, (error) => { Debug.LogError("Title data failed: " + error); StartCoroutine(RetryAfter(requestTitleData)); });
+		requestTitleData();
 		LoadFriends();
 		while (!timeLoaded)
 		{
 			yield return null;
 		}
-		CloudStorageDataManager.GetCombinedUserDataInfo((CloudStorageCombinedUserData result) =>
+		Action requestUserData = null;
+		requestUserData = () => CloudStorageDataManager.GetCombinedUserDataInfo((CloudStorageCombinedUserData result) =>
 		{
 			ApplyUserData(result.UserData);
 			CapitalCurrency = result.Capital;
@@ -333,7 +340,8 @@ public partial class ManagerScript : MonoBehaviour
 			Sweat = result.Sweat;
 			profileLoaded = true;
 			if (ManagerUIScript.S != null) ManagerUIScript.S.IsProfileLoaded = true;
-		}, (error) => Debug.LogError("User data failed: " + error));
+		}, (error) => { Debug.LogError("User data failed: " + error); StartCoroutine(RetryAfter(requestUserData)); });
+		requestUserData();
 		while (!profileLoaded || !titleDataLoaded)
 		{
 			yield return null;
@@ -358,6 +366,13 @@ public partial class ManagerScript : MonoBehaviour
 		{
 			ChangeScene("Overworld");
 		}
+	}
+
+	// Asks the server again after a pause.
+	IEnumerator RetryAfter(Action request)
+	{
+		yield return new WaitForSeconds(2f);
+		request();
 	}
 
 	// Reads the downloaded asset bundles into AssetManager and the tables (once).
