@@ -23,8 +23,9 @@ public class MissionDailyHouseFlip : MissionDaily
 			if (ManagerScript.S.TableDailyMission [key].Group != lastGroup) {
 				lastGroup = ManagerScript.S.TableDailyMission [key].Group;
 				cityGroups.Add (new Vector2(localCount, lastGroup));
-				localCount++;
 			}
+			localCount++;
+			cityGroups [cityGroups.Count - 1] = new Vector2(localCount, lastGroup);
 		}
 
 		if (highestCityUnlocked > cityGroups [cityGroups.Count - 1].y) {
