@@ -11,6 +11,10 @@ public class MissionDailyTech : MissionDaily
 		List<string> generatorKeys = new List<string>(ManagerScript.S.UnlockedAbilities);
 		generatorKeys.RemoveAll (x => x.Substring (3, 2) == "00");
 
+		if (generatorKeys.Count == 0) {
+			return false;
+		}
+
 		int randomIndex = Random.Range (0, generatorKeys.Count);
 
 		string generatedKey = "RTH" + generatorKeys [randomIndex].Substring(0, 5);
