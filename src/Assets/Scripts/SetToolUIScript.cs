@@ -81,6 +81,9 @@ public class SetToolUIScript : MonoBehaviour {
     }
 
     public void Delete() {
+        if(selected == -1) {
+            return;
+        }
         MainUIScript.S.ConfirmSetDelete(setList.transform.GetChild(selected).GetComponent<CollectionToolButtonScript>().Set.SetType, MainUIScript.S.CurrentRoom, selected);
         setName.text = string.Empty;
         Selected(-1);
