@@ -118,7 +118,10 @@ public class TechTreeToolUIScript : MonoBehaviour {
                 {
                     int parentIndex = techTree[a - 1].FindIndex(x => x.GetComponent<TechTreeButtonScript>().SelectedAbility.ID == techTree[a][b].GetComponent<TechTreeButtonScript>().SelectedAbility.ParentID);
                     Debug.Log("With index " + parentIndex + " at i " + a + " Parent " + techTree[a][b].GetComponent<TechTreeButtonScript>().SelectedAbility.ParentID + " id " + techTree[a][b].GetComponent<TechTreeButtonScript>().SelectedAbility.ID);
-                    techTree[a][b].GetComponent<TechTreeButtonScript>().DrawLine(techTree[a-1][parentIndex].transform.position);
+                    if (parentIndex != -1)
+                    {
+                        techTree[a][b].GetComponent<TechTreeButtonScript>().DrawLine(techTree[a-1][parentIndex].transform.position);
+                    }
                 }
             }
         }
@@ -312,7 +315,12 @@ public class TechTreeToolUIScript : MonoBehaviour {
         techTree[0].Add(abilityButton);
         Ability newAbility = new Ability();
         newAbility.AbilityName = "New Category";
-        newAbility.ID = techTree[0].Count.ToString();
+        int newID = techTree[0].Count;
+        while (abilities.FindIndex(x => x.ID == newID.ToString()) != -1)
+        {
+            newID++;
+        }
+        newAbility.ID = newID.ToString();
         newAbility.CategoryID = newAbility.ID;
         abilityButton.transform.GetComponent<TechTreeButtonScript>().Setup(newAbility);
         abilityButton.transform.SetParent(techTreePanel.transform, false);
@@ -360,8 +368,8 @@ public class TechTreeToolUIScript : MonoBehaviour {
             string checkID = new string(childID);
             if (abilities.FindIndex(x => x.ID == checkID) != -1)
             {
-                int id = 7;
-                while (id > 0)
+                int id = childID.Length - 1;
+                while (id >= 0)
                 {
                     if (childID[id] == (char)65535)
                     {
@@ -472,7 +480,10 @@ public class TechTreeToolUIScript : MonoBehaviour {
                 foreach (string unlock in unlockSelected)
                 {
                     Ability tempAbility = abilities.Find(x => x.ID == unlock);
-                    tempAbility.ParentID = abilityIDField.text;
+                    if (tempAbility.ParentID == currentAbility.ID)
+                    {
+                        tempAbility.ParentID = abilityIDField.text;
+                    }
                     int unlockIndex = tempAbility.PrereqsID.FindIndex(x => x == currentAbility.ID);
                     tempAbility.PrereqsID[unlockIndex] = abilityIDField.text;
                 }
@@ -484,9 +495,10 @@ public class TechTreeToolUIScript : MonoBehaviour {
                 }
                 if (currentAbility.Level == 0)
                 {
+                    string oldCategoryID = currentAbility.CategoryID;
                     foreach(Ability a in abilities)
                     {
-                        if(a.CategoryID == currentAbility.CategoryID)
+                        if(a.CategoryID == oldCategoryID)
                         {
                             a.CategoryID = abilityIDField.text;
                         }
