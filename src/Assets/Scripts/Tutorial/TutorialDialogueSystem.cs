@@ -69,6 +69,7 @@ public class TutorialDialogueSystem : MonoBehaviour {
 		JoSad.gameObject.SetActive(false);
 
 		dialogueText.text = string.Empty;
+		currentWordIndex = 0;
         dialogue = speech;
 		var time = 0f;
         
@@ -187,6 +188,7 @@ public class TutorialDialogueSystem : MonoBehaviour {
 
 		rollDialogue = true;
 
+		StopAllCoroutines();
 		StartCoroutine(RollDialogue(animationSpeedMultiplier));
         
         skipPanel.SetActive(true);
