@@ -213,6 +213,9 @@ public class TutorialCameraManagerScript : MonoBehaviour
             return;
         }
         isAutoMove = true;
+        autoMoveAngle = 0f;
+        autoMoveAngleVerticle = 0f;
+        autoMoveFOV = 0f;
         Ray ray = new Ray(LookAtPoint, cam.transform.forward);
         Plane p = new Plane(Vector3.up, -Y);
         Vector3 point = new Vector3();
@@ -320,9 +323,17 @@ public class TutorialCameraManagerScript : MonoBehaviour
         {
             point = ray.GetPoint(distance);
         }
+        else
+        {
+            return;
+        }
         if (p.Raycast(ray2, out distance))
         {
             point2 = ray2.GetPoint(distance);
+        }
+        else
+        {
+            return;
         }
 
         Vector3 diff = point2 - point;
@@ -381,9 +392,17 @@ public class TutorialCameraManagerScript : MonoBehaviour
         {
             point = ray.GetPoint(distance);
         }
+        else
+        {
+            return;
+        }
         if (p.Raycast(ray2, out distance))
         {
             point2 = ray2.GetPoint(distance);
+        }
+        else
+        {
+            return;
         }
         Vector3 diff = point2 - point;
         Vector3 speed = diff/lastDeltaTime;
