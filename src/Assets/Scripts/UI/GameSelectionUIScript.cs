@@ -1047,6 +1047,7 @@ public class GameSelectionUIScript : MonoBehaviour
 			{
 				this.returning = true;
 				this.SetupInitialSelection(this.roomID, this.isConsulting, this.isConstruction);
+				return;
 			}
 		}
 		
@@ -2646,7 +2647,7 @@ public class GameSelectionUIScript : MonoBehaviour
 		}
 
 		numObjects = ability.Count;
-		if (numObjects >= this.tabSize)
+		while (numObjects >= this.tabSize)
 		{
 			this.GrowTabPool();
 		}
