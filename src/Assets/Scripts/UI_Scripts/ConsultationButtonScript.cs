@@ -31,12 +31,12 @@ public class ConsultationButtonScript : MonoBehaviour
         Template template = ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, templateFileName);
         if (set > -1)
         {
-            text.text = template.RoomTypes[room - 1].RoomName + " - " + type + ", " +
+            text.text = (room > 0 ? template.RoomTypes[room - 1].RoomName : "Exterior") + " - " + type + ", " +
                 template.Rooms[room].Props[set].SetType;
         }
         else
         {
-            text.text = template.RoomTypes[room - 1].RoomName + " - " + type;
+            text.text = (room > 0 ? template.RoomTypes[room - 1].RoomName : "Exterior") + " - " + type;
         }
 
         this.room = room;
