@@ -123,6 +123,7 @@ public class ConfirmStyleUIScript : MonoBehaviour
 
         int firstCost = 0;
         int secondCost = 0;
+        int roomValue;
 
         if (currents.Count > 0)
         {
@@ -130,7 +131,8 @@ public class ConfirmStyleUIScript : MonoBehaviour
             {
                 if (currents[i] != null)
                 {
-                    ManagerScript.S.AppraiseManagerGetRoomValue(currents[i], staging[i], out firstCost);
+                    ManagerScript.S.AppraiseManagerGetRoomValue(currents[i], staging[i], out roomValue);
+                    firstCost += roomValue;
                 }
             }
         }
@@ -141,7 +143,8 @@ public class ConfirmStyleUIScript : MonoBehaviour
             {
                 if (dataNew[i] != null)
                 {
-                    ManagerScript.S.AppraiseManagerGetRoomValue(dataNew[i], staging[i], out secondCost);
+                    ManagerScript.S.AppraiseManagerGetRoomValue(dataNew[i], staging[i], out roomValue);
+                    secondCost += roomValue;
                 }
             }
         }
