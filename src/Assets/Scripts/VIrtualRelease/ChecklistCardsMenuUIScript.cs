@@ -92,6 +92,8 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
     private void OnDisable()
     {
+        animating = false;
+
         if (gameObject.activeSelf)
         {
             transform.parent.SetSiblingIndex(siblingIndex);
@@ -134,6 +136,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                 needsImprovementsIndex.Clear();
                 stagingIndex.Clear();
                 extraJobsIndex.Clear();
+                extraJobsVisible.Clear();
                 bool[] checklisted = new bool[saveState.Renovations.Count];
                 renovations = new List<Renovation>(saveState.Renovations);
                 template = ManagerScript.S.Load(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, saveState.Template, false);
@@ -254,6 +257,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                     }
                 }
 
+                numProblemAreas = saveState.ProblemAreas.Count;
                 List<int> cardPriority = new List<int>();
 
                 foreach (Vector4 problemArea in saveState.ProblemAreas)
@@ -280,7 +284,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
                     numPossibleRenovations++;
                 }
 
-                SortChecklist(cardPriority, "Problem Areas");
+                SortChecklist(cardPriority, "Problem Area");
 
                 if (cardPriority.Count > 0)
                 {
@@ -426,7 +430,7 @@ public class ChecklistCardsMenuUIScript : MonoBehaviour
 
                 for (int i = 0; i < problemAreaContentPanel.transform.childCount - 1; i++)
                 {
-                    Vector4 problemArea = saveState.ProblemAreas[i];
+                    Vector4 problemArea = saveState.ProblemAreas.Find(x => (int)x.x == problemAreas[i].Room && (int)x.y == problemAreas[i].Set && (int)Mathf.Abs(x.z) == problemAreas[i].Type);
                     Transform child = problemAreaContentPanel.transform.GetChild(i);
                     int foundReno = ManagerScript.S.Renovations.FindIndex(delegate (RenovationInProgress x) { if (x.Neighborhood == (int)saveState.HouseOwned.x && x.House == (int)saveState.HouseOwned.y && x.Room == problemAreas[i].Room && x.Set == problemAreas[i].Set) { return x.Type == problemAreas[i].Type; } else { return false; } });
 
