@@ -65,7 +65,7 @@ public partial class RuleTests
 
         ms.Mission.TierUnlocked = 2;
         ms.MissionManagerGenerateDailyMissions(now);
-        EngineHost.Run(2);
+        EngineHost.RunUntil(() => ms.Mission.DailyMission.DailyMissionProgress.Count == MissionManager.MAX_DAILY_MISSIONS);
         List<DailyMissionProgress> dealt = ms.Mission.DailyMission.DailyMissionProgress;
         Assert.Equal(MissionManager.MAX_DAILY_MISSIONS, dealt.Select(x => x.ID).Distinct().Count());
         Assert.Equal((now / Day + 1) * Day, ms.Mission.DailyMission.DailyDeadline);     // the next midnight

@@ -425,7 +425,7 @@ public class MissionManager : MonoBehaviour {
 				case "City Based":
 					dailyMissionCategories.Remove ("City Based");
 					List<string> cityBased = new List<string> () { "Renovation Tech", "House Style" };
-					rand1 = UnityEngine.Random.Range (0, cityBased.Count - 1);
+					rand1 = UnityEngine.Random.Range (0, cityBased.Count);
 					tempMission = cityBased [rand1];
 					UpdateChosenTracker (tempMission);
 					choseCityBased = true;
@@ -520,6 +520,7 @@ public class MissionManager : MonoBehaviour {
 						break;
 					}
 					Debug.Log (DebugInfo.ColorString ("Try to get mission of type = " + tempMission, Color.magenta));
+					yield return null;
 				}
 				changed = true;
 			}
@@ -541,7 +542,7 @@ public class MissionManager : MonoBehaviour {
 		dailyMissionCategories.Remove ("City Based");
 		// Choose a random type
 		List<string> cityBased = new List<string> { "Renovation Tech", "House Style" };
-		int rand = UnityEngine.Random.Range (0, cityBased.Count - 1);
+		int rand = UnityEngine.Random.Range (0, cityBased.Count);
 		string missionChoice = cityBased[rand];
 		switch (missionChoice) {
 		case "Renovation Tech":
