@@ -66,15 +66,18 @@ public class HelpshiftManager : MonoBehaviour
         {
             Debug.Log(DebugInfo.ColorString("CONTACT_US_ALWAYS Monetizer: " + ManagerScript.S.Monetizer, Color.green));
             configMapTemp.Add("enableContactUs", "always");
+            configMap["enableContactUs"] = "always";
         }
         else
         {
             Debug.Log(DebugInfo.ColorString("CONTACT_US_AFTER_VIEWING_FAQS Monetizer: " + ManagerScript.S.Monetizer, Color.green));
             configMapTemp.Add("enableContactUs", "after_viewing_faqs");
+            configMap["enableContactUs"] = "after_viewing_faqs";
         }
         configMapTemp.Add("Player Profile","http://players-admin.example/players/"+(HFServerClient.Instance.CurrentServerType== HFServerClient.ServerType.Dev ? "dev" : "production" )+"/"+ManagerScript.S.PlayerPlayfabID);
         configMapTemp.Add("Monetizer", ManagerScript.S.Monetizer ? "Monetizer" : "F2P");
         configMapTemp.Add ("showSearchOnNewConversation", "yes");
+        configMap["showSearchOnNewConversation"] = "yes";
         helpshift.updateMetaData(configMapTemp);
     }
 
