@@ -218,7 +218,11 @@ public class CloudStorageDataManagerReward : CloudStorageDataManager {
         string serializedData = serverCallParameter.serializedCompact;
 
         HFServerClient.Instance.MakeServerCall(HFServerCallType.ExecuteCloudscript, (result => {
-            successCallback(int.Parse(result.fields["currencyChange"].ToString()));
+            if (result.fields.ContainsKey("currencyChange")) {
+                successCallback(int.Parse(result.fields["currencyChange"].ToString()));
+            } else if (errorCallback != null) {
+                errorCallback(result.fields.ContainsKey("message") ? result.fields["message"].ToString() : "collectCurrency error: failed");
+            }
         }), (error => {
 
             DebugInfo.LogError("collectCurrency error: " + error.ToString(), Color.magenta);
