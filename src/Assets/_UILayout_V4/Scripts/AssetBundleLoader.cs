@@ -140,6 +140,7 @@ public class AssetBundleLoader : MonoBehaviour {
                         SplashScreenScript.Instance.ShowDisconnectPopup();
                     }
                 } else {
+                    manifestDownload.assetBundle.Unload(true);
                     fallback = true;
                     isDownloading = false;
                     AssetBundleInfo.Instance.SetAssetBundleURL(true);
