@@ -105,9 +105,9 @@ public class ChecklistCardScript : MonoBehaviour
 		}
 		else
 		{
-			rushAmount.text = (ManagerScript.S.AppraiseManagerGetRenoBlood(ManagerScript.S.ConsultedDeadline) * ManagerScript.S.Renovations[index].Multiplier).ToString();
+			rushAmount.text = ManagerScript.S.AppraiseManagerGetRenoBlood(ManagerScript.S.ConsultedDeadline).ToString();
 		}
-		if (ManagerScript.S.Renovations[index].Multiplier <= 1)
+		if (index < 0 || ManagerScript.S.Renovations[index].Multiplier <= 1)
 		{
 			statusText.text = " " + ManagerUIScript.S.FormatTime((float)time);
 		}
@@ -294,9 +294,9 @@ public class ChecklistCardScript : MonoBehaviour
 		TimeSpan time = TimeSpan.FromMilliseconds(fastTime);
 		while (hasTime)
 		{
-			time = time.Subtract(spanSecond);
+			time = (time > spanSecond) ? time.Subtract(spanSecond) : TimeSpan.Zero;
 			statusText.text = ManagerUIScript.S.FormatTime(time);
-			if (fastTime == 0)
+			if (time <= TimeSpan.Zero)
 			{
 				hasTime = false;
 				fastTime = 0uL;
