@@ -522,7 +522,7 @@ public class HFHouseSoldScript : MonoBehaviour
 		int targetMatchStyle = (int)newTargetStyle;
 		int familyMatchStyle = (int)newFamilyStyle;
 		
-		if(familyMatchStyle >= targetMatchStyle)
+		if(familyMatchStyle == targetMatchStyle)
 		{
 			checkStyle.gameObject.SetActive(true);
 			crossStyle.gameObject.SetActive(false);
