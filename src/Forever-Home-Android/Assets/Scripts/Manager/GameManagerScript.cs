@@ -207,7 +207,7 @@ public partial class GameManagerScript : MonoBehaviour
                                 {
                                     string matID2 = nonDil;
 
-                                    if(currentRoot.GetComponent<RenovationType>().requiredUnlockedID.Substring(0, 5) == "CAR02")
+                                    if(currentRoot.GetComponent<RenovationType>().requiredUnlockedID.StartsWith("CAR02", StringComparison.Ordinal))
                                     {
                                         matID2 = nonDil.Remove(11, 2);
                                     }
@@ -227,7 +227,7 @@ public partial class GameManagerScript : MonoBehaviour
                             case 1:
                                 string matID3 = nonDil;
 
-                                if (currentRoot.GetComponent<RenovationType>().requiredUnlockedID.Substring(0, 5) == "CAR02")
+                                if (currentRoot.GetComponent<RenovationType>().requiredUnlockedID.StartsWith("CAR02", StringComparison.Ordinal))
                                 {
                                     matID3 = nonDil.Remove(11, 2);
                                 }
@@ -585,7 +585,8 @@ public partial class GameManagerScript : MonoBehaviour
 
                     }
                 }
-                objects[0][i][j].SetActive(!hide);
+                else
+                    objects[0][i][j].SetActive(!hide);
             }
         }
 
@@ -678,7 +679,7 @@ public partial class GameManagerScript : MonoBehaviour
 
             isActive[rooms[i] + 1] = false;
 
-            breakables.Find(x => x.wallID == breakableWalls[rooms[i] + 1]).gameObject.SetActive(false);
+            breakables.Find(x => x.wallID == breakableWalls[rooms[i] + 1])?.gameObject.SetActive(false);
         }
     }
 
