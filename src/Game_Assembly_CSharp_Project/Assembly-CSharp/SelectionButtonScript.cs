@@ -197,7 +197,7 @@ public class SelectionButtonScript : MonoBehaviour
 
 	void Update()
 	{
-		if(consultationIndex > -1 && GameUIScript.S.GameSelectionLevel() == GameSelectionUIScript.RenovationUILevel.Material && friendAvatar.sprite.name == "icon_reno_techCheck")
+		if(consultationIndex > -1 && GameUIScript.S.GameSelectionLevel() == GameSelectionUIScript.RenovationUILevel.Material && (friendAvatar.sprite == null || friendAvatar.sprite.name == "icon_reno_techCheck"))
 		{
 			friendAvatar.sprite = ManagerScript.S.GetFriendAvatar(consultationDonatorID);
 		}
