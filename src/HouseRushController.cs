@@ -212,6 +212,7 @@ public class HouseRushController : MonoBehaviour
                 animationStage = AnimationStage.NONE;
                 break;
             case AnimationStage.LOSE:
+                animationStage = AnimationStage.NONE;
                 if (AudioManager.S != null) AudioManager.S.PlayUISound(AudioManager.UISoundType.OFFER_DECLINED);
                 StartCoroutine(CardsFallDown());
                 break;
@@ -550,7 +551,7 @@ public class HouseRushController : MonoBehaviour
                     currentWinRows.Add(i);
                     UpdateWinCount();
                     for (int a = 0; a < gridSize; a++) { ShowTileWinGlow(cards[i, a].transform); }
-                    if (currentWinRows.Count == 1)
+                    if (winCount < 2)
                     {
                         if (AudioManager.S != null) AudioManager.S.PlayUISound(AudioManager.UISoundType.FANFARE_GENERIC_01);
                         Debug.Log(DebugInfo.ColorString("1x Winner!!!!!: in Row " + i + " currentWinRows.Count: " + currentWinRows.Count, Color.green));
