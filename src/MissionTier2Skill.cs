@@ -13,6 +13,8 @@ public class MissionTier2Skill : Mission {
 		List<bool> checkedSkillLevel = new List<bool>();
 		foreach (string abilityPrereq in tier2SkillMissionAbility.PrereqsID) {
 			int nextLevelPosition = ManagerScript.S.UnlockedAbilities.FindIndex(x => x.Substring(0, 5) == abilityPrereq.Substring(0, 5) );
+			if (nextLevelPosition < 0)
+				continue;
 			string currentAbilityID = ManagerScript.S.UnlockedAbilities[nextLevelPosition];
 			int currentLevel = Int32.Parse(currentAbilityID.Substring(5, 3));
 			int abilityPrereqLevel = Int32.Parse(abilityPrereq.Substring(5, 3));
