@@ -40,7 +40,7 @@ public class MetaDataBuilderRow
             {
                 csvString += metaDataBuilderRow.ColorIDs[i][ii] + ",";
             }
-            csvString = csvString.Remove(csvString.Length - 1);
+            if (metaDataBuilderRow.ColorIDs[i].Count > 0) csvString = csvString.Remove(csvString.Length - 1);
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
@@ -53,7 +53,7 @@ public class MetaDataBuilderRow
             {
                 csvString += metaDataBuilderRow.Levels[i][ii] + ",";
             }
-            csvString = csvString.Remove(csvString.Length - 1);
+            if (metaDataBuilderRow.Levels[i].Count > 0) csvString = csvString.Remove(csvString.Length - 1);
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
@@ -66,7 +66,7 @@ public class MetaDataBuilderRow
             {
                 csvString += metaDataBuilderRow.MaterialIDs[i][ii] + ",";
             }
-            csvString = csvString.Remove(csvString.Length - 1);
+            if (metaDataBuilderRow.MaterialIDs[i].Count > 0) csvString = csvString.Remove(csvString.Length - 1);
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
@@ -192,7 +192,7 @@ public class MetaDataPropRow
                 {
                     csvString += metaDataPropRow.RenovationMaterialIDs[i][ii] + ",";
                 }
-                csvString = csvString.Remove(csvString.Length - 1);
+                if (metaDataPropRow.RenovationMaterialIDs[i].Count > 0) csvString = csvString.Remove(csvString.Length - 1);
                 csvString += "|";
             }
             csvString = csvString.Remove(csvString.Length - 1);
@@ -301,7 +301,7 @@ public class MetaDataStarterRow
                 {
                     csvString += metaDataStarterRow.Levels[i][ii] + ",";
                 }
-                csvString = csvString.Remove(csvString.Length - 1);
+                if (metaDataStarterRow.Levels[i].Count > 0) csvString = csvString.Remove(csvString.Length - 1);
                 csvString += "|";
             }
             csvString = csvString.Remove(csvString.Length - 1);
