@@ -81,6 +81,11 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : Single
 				}
 			}
 
+			if (instance == null)
+			{
+				state = State.Uninitialized;
+			}
+
 			SetInstance(instance, true);
 		}
 	}
@@ -143,6 +148,11 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : Single
 		{
 			T singleton = instance;
 
+			if (singleton == null)
+			{
+				return false;
+			}
+
 			singleton.enabled = true;
 
 			return true;
@@ -156,6 +166,11 @@ public abstract class SingletonMonoBehaviour<T> : MonoBehaviour where T : Single
 		if (accessible)
 		{
 			T singleton = instance;
+
+			if (singleton == null)
+			{
+				return false;
+			}
 
 			singleton.enabled = false;
 
