@@ -29,6 +29,7 @@ public class PreviewCameraSelectorUIScript : MonoBehaviour {
         previewCameraDropdown.Hide();
         previewCameraDropdown.options[0].text = index + " - " + GridSystemScript.S.PreviewCameras[index].name;
         previewCameraDropdown.value = 0;
+        previewCameraDropdown.RefreshShownValue();
         this.index = index;
     }
 }
