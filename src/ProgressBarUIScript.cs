@@ -50,7 +50,7 @@ public class ProgressBarUIScript : MonoBehaviour {
         float progressPercentage = AppraiseHouse(state, out bonusAmount);
         StartCoroutine(UpdateProgressBar(progressPercentage));
 
-        if (progressFill.fillAmount >= 1.0f) {
+        if (progressPercentage >= 1.0f) {
             ManagerScript.S.AchievementManagerCheckAchievements("FREN0", 0, string.Empty);
         }
     }
