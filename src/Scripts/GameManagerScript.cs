@@ -316,6 +316,7 @@ public partial class GameManagerScript : MonoBehaviour
 				else if (hitObj.tag == "Landmark")
 				{
 					hitObj.GetComponent<EasterEggScript>().Click();
+					return;
 				}
 
 				if (GameUIScript.S.CurrentUIState == GameUIScript.UIState.Room_Inner && roomIndex + 1 != currentCollectionRoom)
