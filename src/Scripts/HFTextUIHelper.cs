@@ -35,6 +35,7 @@ public class HFTextUIHelper : MonoBehaviour
 	public void SetTextSize(TextType newTextType)
 	{
 		currentTextType = newTextType;
+		customTextSize = string.Empty;
 		Format();
 	}
 
