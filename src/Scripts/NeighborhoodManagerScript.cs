@@ -814,6 +814,12 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 				categories.Remove ((availableLandmarkHouses[i] - ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD)/5);
 			} else {
 				categories.Sort ();
+				while (categories.Count > 0 && !HasOpenLandmark (categories [0], availableLandmarkHouses, true)) {
+					categories.RemoveAt (0);
+				}
+				if (categories.Count == 0) {
+					break;
+				}
 				int randomNum = UnityEngine.Random.Range (ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + categories [0] * 5, ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + (categories [0] + 1) * 5);
 				int houseNeighborhoodID = currentCity.Houses [randomNum].NeighborhoodID;
 				if (availableLandmarkHouses.FindIndex (x => x == randomNum) == -1 && ManagerScript.S.SaveStatesID.FindIndex (x => (int)x.x == houseNeighborhoodID && (int)x.y == randomNum) == -1 && currentCity.Houses[randomNum].HouseTemplateFileName != string.Empty) {
@@ -1257,6 +1263,16 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 		}
 	}
 	
+	private bool HasOpenLandmark (int category, List<int> taken, bool needTemplate) {
+		for (int h = ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + category * 5; h < ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + (category + 1) * 5; h++) {
+			int nID = currentCity.Houses [h].NeighborhoodID;
+			if (!taken.Contains (h) && ManagerScript.S.SaveStatesID.FindIndex (x => (int)x.x == nID && (int)x.y == h) == -1 && (!needTemplate || currentCity.Houses [h].HouseTemplateFileName != string.Empty)) {
+				return true;
+			}
+		}
+		return false;
+	}
+	
 	public void RefreshAvailableHouses () {
 		houseIDs.Clear ();
 		currentOpenHousePos.Clear();
@@ -1334,6 +1350,9 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 		
 		int skips = 0;
 		for (int i = availableLandmarkHouses.Count; i < 3; i++) {
+			if (!HasOpenLandmark (i, availableLandmarkHouses, false)) {
+				continue;
+			}
 			int randomNum = UnityEngine.Random.Range (ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + i * 5, ManagerScript.NUM_FRIEND_HOUSES_IN_NEIGHBORHOOD + (i + 1) * 5);
 			int neighborhoodID = currentCity.Houses [randomNum].NeighborhoodID;
 			if (availableLandmarkHouses.FindIndex (x => x == randomNum) == -1 && ManagerScript.S.SaveStatesID.FindIndex (x => (int)x.x == neighborhoodID && (int)x.y == randomNum) == -1) {
