@@ -61,6 +61,8 @@ public class ChecklistMenuUIScript : MonoBehaviour {
 	}
 
 	void OnDisable() {
+		animating = false;
+
 		if(gameObject.activeSelf) {
 			transform.parent.SetSiblingIndex(siblingIndex);
 		}
