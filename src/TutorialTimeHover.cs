@@ -17,6 +17,7 @@ public class TutorialTimeHover : MonoBehaviour {
 
     //for animation---------------------------------------
     public RectTransform expFilling;
+    private float expFillingFullWidth;
 
     //--------------------------------------------------------
 
@@ -70,6 +71,7 @@ public class TutorialTimeHover : MonoBehaviour {
 	// Use this for initialization
 	void Awake ()
     {
+        expFillingFullWidth = expFilling.sizeDelta.x;
 	}
 
     // 获得当前应显示的星星图标
@@ -296,8 +298,9 @@ public class TutorialTimeHover : MonoBehaviour {
         expText.text = "Level " + currentLevel; ;
 
         //for hotfix pixel not align problem
-        scalingVector.x = (finalExp / totalExp_Current) * expFilling.sizeDelta.x;
+        scalingVector.x = (finalExp / totalExp_Current) * expFillingFullWidth;
         scalingVector.y = expFilling.sizeDelta.y;
+        expFilling.sizeDelta = scalingVector;
 
         //---------------for animation---------------------------
         currentAnimator.Play("ExpBarSlideIn");
@@ -322,8 +325,9 @@ public class TutorialTimeHover : MonoBehaviour {
                 }
 
                 //for hotfix pixel not align problem
-                scalingVector.x = (finalExp / totalExp_Current) * expFilling.sizeDelta.x;
+                scalingVector.x = (finalExp / totalExp_Current) * expFillingFullWidth;
                 scalingVector.y = expFilling.sizeDelta.y;
+                expFilling.sizeDelta = scalingVector;
 
                 yield return new WaitForSeconds(0.01f);
             }
@@ -344,8 +348,9 @@ public class TutorialTimeHover : MonoBehaviour {
                     break;
                 }
                 //for hotfix pixel not align problem
-                scalingVector.x = (finalExp / totalExp_Current) * expFilling.sizeDelta.x;
+                scalingVector.x = (finalExp / totalExp_Current) * expFillingFullWidth;
                 scalingVector.y = expFilling.sizeDelta.y;
+                expFilling.sizeDelta = scalingVector;
 
                 yield return new WaitForSeconds(0.01f);
             }
@@ -370,8 +375,9 @@ public class TutorialTimeHover : MonoBehaviour {
                 }
 
                 //for hotfix pixel not align problem
-                scalingVector.x = (finalExp / totalExp_Next) * expFilling.sizeDelta.x;
+                scalingVector.x = (finalExp / totalExp_Next) * expFillingFullWidth;
                 scalingVector.y = expFilling.sizeDelta.y;
+                expFilling.sizeDelta = scalingVector;
 
                 yield return new WaitForSeconds(0.01f);
             }
