@@ -65,7 +65,7 @@ public class MissionProgress
                 Unclaimed = new List<string>(value.ToArray<string>("unclaimed")),
                 CurrentLinearTypes = new List<string>(value.ToArray<string>("linearCurrent")),
                 FinishedLinearTypes = new List<string>(value.ToArray<string>("linearDone")),
-                DailyMission = (DailyMission)value.ToJSON("dailyMission")
+                DailyMission = (DailyMission)value.ToJSON("dailyMission") ?? new DailyMission()
             };
         }
         catch
@@ -155,7 +155,11 @@ public class DailyMission
             
             foreach (WyrmTale.JSON i in missionProgress)
             {
-                dailyMission.DailyMissionProgress.Add((DailyMissionProgress)i);
+                DailyMissionProgress entry = (DailyMissionProgress)i;
+                if (entry != null)
+                {
+                    dailyMission.DailyMissionProgress.Add(entry);
+                }
             }
 
             return dailyMission;
