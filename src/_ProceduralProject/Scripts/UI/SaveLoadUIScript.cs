@@ -98,7 +98,8 @@ public class SaveLoadUIScript : MonoBehaviour {
                     Debug.Log(DebugInfo.ColorString("call Save : " + isSaving, DebugInfo.Orange));
                     GridSystemScript.S.CurrentHouseName = nameField.text;
                     GridSystemScript.S.CurrentHouseStyle = styleField.text != string.Empty ? styleField.text : GridSystemScript.S.CurrentHouseStyle;
-                    GridSystemScript.S.CurrentMinMaxStartingLevel = new Vector2(float.Parse(minStartingLevel.text), float.Parse(maxStartingLevel.text));
+                    float minLevel, maxLevel;
+                    GridSystemScript.S.CurrentMinMaxStartingLevel = float.TryParse(minStartingLevel.text, out minLevel) && float.TryParse(maxStartingLevel.text, out maxLevel) ? new Vector2(minLevel, maxLevel) : GridSystemScript.S.CurrentMinMaxStartingLevel;
                     GridSystemScript.S.SaveTemplate(ManagerScript.SAVE_TEMPLATE_FOLDER_PATH, fileNameField.text);
                 }
                 if (!ManagerScript.S.InGame)
@@ -114,7 +115,8 @@ public class SaveLoadUIScript : MonoBehaviour {
             {
                 if (isSaving)
                 {
-                    MainUIScript.S.ConfirmSaveLoad(ConfirmUIScript.SaveMode.save, fileNameField.text, nameField.text, styleField.text, new Vector2(float.Parse(minStartingLevel.text), float.Parse(maxStartingLevel.text)));
+                    float minLevel, maxLevel;
+                    MainUIScript.S.ConfirmSaveLoad(ConfirmUIScript.SaveMode.save, fileNameField.text, nameField.text, styleField.text, float.TryParse(minStartingLevel.text, out minLevel) && float.TryParse(maxStartingLevel.text, out maxLevel) ? new Vector2(minLevel, maxLevel) : GridSystemScript.S.CurrentMinMaxStartingLevel);
                 }
                 else
                 {
