@@ -162,6 +162,15 @@ public class FriendsTests : IDisposable
         ManagerScript ms = ManagerScript.S;
         ms.ConsultedRenovation = new RenovationInProgress(1, 3, 1, (int)CollectionToolUIScript.CollectionType.floors, -1, 0, false, 1, 100, 600, -1);
         (ms.ConsultedTemplate, ms.ConsultedDeadline) = (ms.SaveState.Template, ms.CurrentTime + 600000);
+        TestGame.GotoRoom(1);     // in its room, its timer opens the rush panel with its price
+        TimeHoverUIScript timer = GameManagerScript.S.HoveringTimers.Last().GetComponent<TimeHoverUIScript>();
+        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove && timer.gameObject.activeSelf));
+        TestGame.Thrown.Clear();
+        timer.collectButton.Press();
+        EngineHost.Step();
+        Assert.Equal(ms.AppraiseManagerGetRenoBlood(ms.ConsultedDeadline).ToString(), GameUIScript.S.renoRushUI.bloodCostText.text);
+        Assert.Empty(TestGame.Thrown);
+        GameUIScript.S.Cancel();
         int hearts = player.Hearts;
         ManagerUIScript.S.ToggleSocial();
         FriendsListUIScript list = ManagerUIScript.S.friendsListUIScript;

@@ -118,7 +118,7 @@ public class RenovationRushUIScript : MonoBehaviour
 					return;
 				}
 
-				GameManagerScript.S.HoveringTimers [index].transform.GetComponent<TimeHoverUIScript>().closeRushButton.interactable = false;
+				GameManagerScript.S.HoveringTimers [index > -1 ? index : GameManagerScript.S.HoveringTimers.Count - 1].transform.GetComponent<TimeHoverUIScript>().closeRushButton.interactable = false;
 				waitingForTimer = true;
 				AudioManager.S.PlayUISound (AudioManager.UISoundType.CLICK_EXTRA_02);
 
@@ -214,7 +214,7 @@ public class RenovationRushUIScript : MonoBehaviour
 		bloodButton.interactable = this.enabled;
 		houseRushButton.interactable = this.enabled;
 
-		bloodCost = ManagerScript.S.AppraiseManagerGetRenoBlood (deadline) * ManagerScript.S.Renovations [index].Multiplier;
+		bloodCost = ManagerScript.S.AppraiseManagerGetRenoBlood (deadline) * renovation.Multiplier;
 		bloodCostText.text = bloodCost.ToString ();
 
 		videosRemainingTextUIHelper.text =  AdvertisementManager.S.GetNumAdsLeftToWatch(index).ToString ();
@@ -298,10 +298,10 @@ public class RenovationRushUIScript : MonoBehaviour
 			}
 			timeText.text = ManagerUIScript.S.FormatTime ((float)time);
 
-			bloodCost = ManagerScript.S.AppraiseManagerGetRenoBlood (deadline) * ManagerScript.S.Renovations [index].Multiplier;
+			bloodCost = ManagerScript.S.AppraiseManagerGetRenoBlood (deadline) * renovation.Multiplier;
 			bloodCostText.text = bloodCost.ToString ();
 
-			houseRushCost = (ManagerScript.S.Renovations [index].GamesPlayed > 0) ? Mathf.Clamp (bloodCost / 10, 1, int.MaxValue) : 0;
+			houseRushCost = (renovation.GamesPlayed > 0) ? Mathf.Clamp (bloodCost / 10, 1, int.MaxValue) : 0;
 			if (houseRushCost == 0) {
 				houseRushCostText.text = GameTextManager._instance.GetText ( "freeText" , GameTextManager.GameTextType.game , "FREE");
 				sheenVFX.SetActive (true);
@@ -468,7 +468,9 @@ public class RenovationRushUIScript : MonoBehaviour
 
 
 
-		ManagerScript.S.GetTechTreeIcons (techID.Substring(0,5), out techTreeSprite);
+		if (techID.Length >= 5) {
+			ManagerScript.S.GetTechTreeIcons (techID.Substring(0,5), out techTreeSprite);
+		}
 	}
 
 
