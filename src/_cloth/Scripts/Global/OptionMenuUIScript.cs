@@ -98,7 +98,7 @@ public class OptionMenuUIScript : MonoBehaviour {
 		}
 
 		foreach (AnimationClip animClip in anim.runtimeAnimatorController.animationClips) {
-			if (animClip.name == "PopIn") {
+			if (animClip.name == "PopIn" && !animClip.events.Any (e => e.functionName == "PlayAnimationWithSound")) {
 				AnimationEvent animEvent = new AnimationEvent ();
 				animEvent.functionName = "PlayAnimationWithSound";
 				animEvent.intParameter = 9;
@@ -109,7 +109,7 @@ public class OptionMenuUIScript : MonoBehaviour {
 		}
 		Animator creditAnim = creditsPanel.GetComponent<Animator> (); 
 		foreach (AnimationClip animClip in creditAnim.runtimeAnimatorController.animationClips) {
-			if (animClip.name == "RollCredits") {
+			if (animClip.name == "RollCredits" && !animClip.events.Any (e => e.functionName == "PlayAnimationWithSound")) {
 				AnimationEvent animEvent = new AnimationEvent ();
 				animEvent.functionName = "PlayAnimationWithSound";
 				animEvent.intParameter = 3;
