@@ -209,7 +209,7 @@ public class Offer
 				currentCharWeight += charWeight;
 				if(charWeight == 0)
 				{
-					characteristicsList.Add(-1);
+					characteristicsList.Add(currentCharWeight);
 				}
 				else
 				{
