@@ -958,6 +958,7 @@ public class OfferUIScript : MonoBehaviour {
 					if(result == "false")
 					{
 						Debug.Log("Offer Reject return false");
+						ResetButtons();
 						return;
 					}
 
@@ -1029,6 +1030,9 @@ public class OfferUIScript : MonoBehaviour {
 					if(success == "false")
 					{
 						Debug.Log("Could not accept offer!");
+						transform.Find("OfferCards").gameObject.SetActive(true);
+						newOfferPanel.SetActive(true);
+						ResetButtons();
 						return;
 					}
 
