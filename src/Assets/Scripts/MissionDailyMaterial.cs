@@ -10,6 +10,9 @@ public class MissionDailyMaterial : MissionDaily
 	public override bool GenerateMission (bool choseCityBased) {
 		List<string> generatorKeys = new List<string>(ManagerScript.S.UnlockedAbilities);
 		generatorKeys.RemoveAll (x => ((x.Substring (3, 2) == "00"    ||    x.Substring (0, 3) == "SCL")    ||    x.Substring (0, 3) == "SCO"));
+		if (generatorKeys.Count == 0) {
+			return false;
+		}
 
 		int randomIndex = Random.Range (0, generatorKeys.Count);
 		
