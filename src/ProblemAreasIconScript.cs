@@ -86,7 +86,7 @@ public class ProblemAreasIconScript : MonoBehaviour {
             if (index > -1) {
                 rushAmount.text = (ManagerScript.S.AppraiseManagerGetRenoBlood(ManagerScript.S.Deadlines[index]) * ManagerScript.S.Renovations[index].Multiplier).ToString();
             } else {
-                rushAmount.text = (ManagerScript.S.AppraiseManagerGetRenoBlood(ManagerScript.S.ConsultedDeadline) * ManagerScript.S.Renovations[index].Multiplier).ToString();
+                rushAmount.text = ManagerScript.S.AppraiseManagerGetRenoBlood(ManagerScript.S.ConsultedDeadline).ToString();
             }
 
             //Update our amount of time left
