@@ -27,6 +27,7 @@ public class TourCameraSelectorUIScript : MonoBehaviour {
         tourCameraDropdown.Hide();
         tourCameraDropdown.options[0].text = index + " - " + GridSystemScript.S.CameraWaypoints[index].name;
         tourCameraDropdown.value = 0;
+        tourCameraDropdown.RefreshShownValue();
         this.index = index;
     }
 }
