@@ -25,13 +25,13 @@ public class MetaDataBuilderRow
     {
         WyrmTale.JSON value = new WyrmTale.JSON();
 
-        value["ID"] = (string)metaDataBuilderRow.ID;
-        value["BaseLevel"] = (int)metaDataBuilderRow.BaseLevel;
-        value["RenoCapability"] = (string)metaDataBuilderRow.RenoCapability;
-        value["BaseMaterial"] = (string)metaDataBuilderRow.BaseMaterial;
-        value["BaseRequiredID"] = (string)metaDataBuilderRow.BaseRequiredID;
-        value["MaterialTypes"] = (List<string>)metaDataBuilderRow.MaterialTypes;
-        value["RequiredIDs"] = (List<string>)metaDataBuilderRow.RequiredIDs;
+        value["ID"] = metaDataBuilderRow.ID;
+        value["BaseLevel"] = metaDataBuilderRow.BaseLevel;
+        value["RenoCapability"] = metaDataBuilderRow.RenoCapability;
+        value["BaseMaterial"] = metaDataBuilderRow.BaseMaterial;
+        value["BaseRequiredID"] = metaDataBuilderRow.BaseRequiredID;
+        value["MaterialTypes"] = metaDataBuilderRow.MaterialTypes;
+        value["RequiredIDs"] = metaDataBuilderRow.RequiredIDs;
 
         string csvString = string.Empty;
         for (int i = 0, length = metaDataBuilderRow.ColorIDs.Count; i < length; i++)
@@ -44,7 +44,7 @@ public class MetaDataBuilderRow
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
-        value["ColorIDs"] = (string)csvString;
+        value["ColorIDs"] = csvString;
 
         csvString = string.Empty;
         for (int i = 0, length = metaDataBuilderRow.Levels.Count; i < length; i++)
@@ -57,7 +57,7 @@ public class MetaDataBuilderRow
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
-        value["Levels"] = (string)csvString;
+        value["Levels"] = csvString;
 
         csvString = string.Empty;
         for (int i = 0, length = metaDataBuilderRow.MaterialIDs.Count; i < length; i++)
@@ -70,9 +70,9 @@ public class MetaDataBuilderRow
             csvString += "|";
         }
         if (csvString.Length > 0) csvString = csvString.Remove(csvString.Length - 1);
-        value["MaterialIDs"] = (string)csvString;
+        value["MaterialIDs"] = csvString;
 
-        value["SuiteName"] = (string)metaDataBuilderRow.SuiteName;
+        value["SuiteName"] = metaDataBuilderRow.SuiteName;
 
         return value;
     }
@@ -180,8 +180,8 @@ public class MetaDataPropRow
     {
         WyrmTale.JSON value = new WyrmTale.JSON();
 
-        value["ID"] = (string)metaDataPropRow.ID;
-        value["Mesh"] = (string)metaDataPropRow.Mesh;
+        value["ID"] = metaDataPropRow.ID;
+        value["Mesh"] = metaDataPropRow.Mesh;
 
         string csvString = string.Empty;
         if (metaDataPropRow.RenovationMaterialIDs.Count > 0)
@@ -197,7 +197,7 @@ public class MetaDataPropRow
             }
             csvString = csvString.Remove(csvString.Length - 1);
         }
-        value["RenovationMaterialIDs"] = (string)csvString;
+        value["RenovationMaterialIDs"] = csvString;
 
         return value;
     }
@@ -277,20 +277,20 @@ public class MetaDataStarterRow
     {
         WyrmTale.JSON value = new WyrmTale.JSON();
 
-        value["ID"] = (string)metaDataStarterRow.ID;
-        value["Level"] = (int)metaDataStarterRow.Level;
-        value["MetaID"] = (string)metaDataStarterRow.MetaID;
-        value["PieceMeal"] = (string)metaDataStarterRow.PieceMeal.ToString();
-        value["IsStaging"] = (string)metaDataStarterRow.IsStaging.ToString();
-        value["ReplaceFirst"] = (string)metaDataStarterRow.ReplaceFirst.ToString();
-        value["Size"] = (string)metaDataStarterRow.Size.ToString();
-        value["RenoCapability"] = (string)metaDataStarterRow.RenoCapability;
-        value["BaseMaterial"] = (string)metaDataStarterRow.BaseMaterial;
-        value["RequiredUnlockedID"] = (string)metaDataStarterRow.RequiredUnlockedID;
-        value["AssetBundle"] = (string)metaDataStarterRow.AssetBundle;
+        value["ID"] = metaDataStarterRow.ID;
+        value["Level"] = metaDataStarterRow.Level;
+        value["MetaID"] = metaDataStarterRow.MetaID;
+        value["PieceMeal"] = metaDataStarterRow.PieceMeal.ToString();
+        value["IsStaging"] = metaDataStarterRow.IsStaging.ToString();
+        value["ReplaceFirst"] = metaDataStarterRow.ReplaceFirst.ToString();
+        value["Size"] = metaDataStarterRow.Size.ToString();
+        value["RenoCapability"] = metaDataStarterRow.RenoCapability;
+        value["BaseMaterial"] = metaDataStarterRow.BaseMaterial;
+        value["RequiredUnlockedID"] = metaDataStarterRow.RequiredUnlockedID;
+        value["AssetBundle"] = metaDataStarterRow.AssetBundle;
 
-        value["FortuneID"] = (List<string>)metaDataStarterRow.FortuneIDs;
-        value["PitfallID"] = (List<string>)metaDataStarterRow.PitfallIDs;
+        value["FortuneID"] = metaDataStarterRow.FortuneIDs;
+        value["PitfallID"] = metaDataStarterRow.PitfallIDs;
 
         string csvString = string.Empty;
         if (metaDataStarterRow.Levels.Count > 0)
@@ -306,7 +306,7 @@ public class MetaDataStarterRow
             }
             csvString = csvString.Remove(csvString.Length - 1);
         }
-        value["Levels"] = (string)csvString;
+        value["Levels"] = csvString;
 
         return value;
     }
