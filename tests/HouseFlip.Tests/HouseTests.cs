@@ -303,4 +303,24 @@ public class HouseTests
         Assert.Equal("Collect", card.statusText.text);
         Assert.True(card.completeVFX.activeSelf);
     }
+
+    // A job sped up (House Rush's 2x) counts down twice as fast to its end, in its room's timer and on its card, which then
+    // shows Collect.
+    [Fact]
+    public void Checklist_ASpedUpJobCountsDownToItsEnd()
+    {
+        TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        m.ForceProblemAreas = new List<string> { "PAM01" };
+        TestGame.EnterOwnedHouse(3);
+        m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 4, -1, -1, false, -1, false);
+        (m.Renovations[0].Multiplier, m.EventIDs[0]) = (2, string.Empty);     // no fortune or pitfall on the way
+        TestGame.GotoRoom(1);
+        TimeHoverUIScript timer = GameManagerScript.S.HoveringTimers[0].GetComponent<TimeHoverUIScript>();
+        Assert.True(EngineHost.RunUntil(() => !CameraManagerScript.S.IsAutoMove && timer.gameObject.activeSelf));
+        ManagerUIScript.S.ToggleCheckList();
+        ChecklistCardScript card = ManagerUIScript.S.checklistMenuUIScript.problemAreaContentPanel.GetComponentInChildren<ChecklistCardScript>();
+        EngineHost.RunFor(6f);
+        Assert.Equal(("Collect", "0s"), (card.statusText.text, timer.progressTimer.text));
+    }
 }
