@@ -119,7 +119,9 @@ public class RenovationTests
         Assert.Empty(TestGame.Thrown);
     }
 
-    // A broken wall's job shows its timer in its room as any job does, and the timers after it show too.
+    // A broken wall's job shows its timer in its room as any job does, and the timers after it show too. Halfway (in a house
+    // with a pitfall for it, the pitfall table having one for its skill) its timer's tap shows the pitfall, and going on
+    // closes it.
     [Fact]
     public void FollowRenovation_ABrokenWallsJobShowsItsTimer()
     {
@@ -127,10 +129,20 @@ public class RenovationTests
         ManagerScript m = ManagerScript.S;
         TestGame.EnterOwnedHouse(3);
         TestGame.Thrown.Clear();
+        (m.SaveState.PitfallsSkillIDs, m.TablePitfall["P_SPE03"]) = (new List<string> { "SPE03" }, m.TablePitfall["P_PAM01"]);
         m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.breakable, -1, 0, 100, 10, 600, -1, -1, false, -1, false);
         m.RenovationManagerSetRenovation(2, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 600, -1, -1, false, -1, false);
+        m.EventIDs[1] = string.Empty;
         TestGame.GotoRoom(2);
         Assert.True(Timer(0).gameObject.activeInHierarchy && Timer(1).gameObject.activeInHierarchy);
+
+        Wait(m.RenovationTime[0] / 2000f + 1);
+        Timer(0).collectButton.Press();
+        ConfirmRenovationUIScript pitfall = GameUIScript.S.confirmRenovationUI;
+        Assert.True(EngineHost.RunUntil(() => pitfall.continuePitfallButton.gameObject.activeInHierarchy));
+        pitfall.continuePitfallButton.Press();
+        Assert.Equal(2ul, m.HadEvents[0]);
+        Assert.True(EngineHost.RunUntil(() => !pitfall.gameObject.activeSelf));
         Assert.Empty(TestGame.Thrown);
     }
 

@@ -210,6 +210,8 @@ public class ConfirmRenovationUIScript : MonoBehaviour {
 
             chosenMaterial = chosenMetaDataType.materialTypes[material];
             return new RenovationType() { requiredUnlockedID = metaData.requiredUnlockedID, size = metaData.size, RenoCapabilityString = metaData.renovationCapability };
+        } else if (type == CollectionToolUIScript.CollectionType.breakable) {
+            return new RenovationType() { requiredUnlockedID = "SPE03000" };
         } else {
             return null;
         }
