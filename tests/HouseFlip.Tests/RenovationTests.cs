@@ -1,6 +1,7 @@
 // Jobs 10 and 11: follow a renovation (its timer, the mid-renovation event, rush with hearts or an ad, collect, cancel) and
 // stage a room.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -144,6 +145,23 @@ public class RenovationTests
         Assert.Equal(2ul, m.HadEvents[0]);
         Assert.True(EngineHost.RunUntil(() => !pitfall.gameObject.activeSelf));
         Assert.Empty(TestGame.Thrown);
+    }
+
+    // A finished job's new paint glows in on its room's walls only: the bedroom's side of the walls it shares stays dark.
+    [Fact]
+    public void FollowRenovation_TheFinishedPaintGlowsOnItsRoomsWallsOnly()
+    {
+        TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        TestGame.EnterOwnedHouse(3);
+        m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 4, -1, -1, false, -1, false);
+        m.EventIDs[0] = string.Empty;
+        TestGame.GotoRoom(1);
+        float Glow(int room) => GameManagerScript.S.WallObjects.Select(x => x.GetComponent<Wall>())
+            .SelectMany(w => w.Wallpaper.Where((paper, i) => w.ConnectedRooms[i] == room)).Select(x => x.material.GetColor("_RimColor").a).Max();
+        float bedroom = 0f;
+        Assert.True(EngineHost.RunUntil(() => { bedroom = Mathf.Max(bedroom, Glow(2)); return Glow(1) == 1f; }));
+        Assert.Equal(0f, bedroom);
     }
 
     // The kitchen's paint under way for an hour; in the kitchen, its timer's tap opens the rush panel.

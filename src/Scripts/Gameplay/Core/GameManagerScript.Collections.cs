@@ -98,9 +98,9 @@ public partial class GameManagerScript :
                 MeshRenderer[] wallpaperHalf = wall.GetComponent<Wall>().wallpaperHalf;
                 for (int i = 0; i < wallpaper.Length; i++)
                 {
-                    foundRenderers.Add(wallpaper[i]);
                     if (wall.GetComponent<Wall>().ConnectedRooms[i] == renovation.Room)
                     {
+                        foundRenderers.Add(wallpaper[i]);
                         Transform transform = wallpaper[i].transform.Find("Wall_Dirt");
                         if (transform != null)
                         {
