@@ -179,6 +179,23 @@ public class HouseTests
         Assert.Empty(TestGame.Thrown);
     }
 
+    // Cabinets whose style comes in one material: the style's pick goes straight to its colours, whose confirm gives a worker
+    // the job.
+    [Fact]
+    public void RenovateRoom_AStyleOfOneMaterialGoesStraightToItsColours()
+    {
+        TestGame.StartToOverworld();
+        ManagerScript m = ManagerScript.S;
+        int skip = 0;
+        m.GetMetaDataType("PropCabinet", out MetaDataType cabinets, 0, RenovationType.Size.Medium, ref skip);
+        foreach (System.Collections.IList list in new System.Collections.IList[] { cabinets.requiredIDs, cabinets.materialTypes, cabinets.levels, cabinets.colorIDs, cabinets.materialIDs })
+            list.RemoveAt(1);
+        TestGame.Thrown.Clear();
+        TestGame.PickInKitchen(TestGame.KitchenCabinets).confirmRenoButton.Press();
+        Assert.Equal((1, (int)RenovationManager.RenovationType.Furniture), (m.Renovations[0].Room, m.Renovations[0].Type));
+        Assert.Empty(TestGame.Thrown);
+    }
+
     // A breakable wall (a skill the player has, in a house with a pitfall for it): tapping its marker offers the rooms it opens
     // into; the pick shows them, and once confirmed (the style panel's accept) and done, with no event, the worker is free
     // again (back in the kitchen, its problem areas, the walls with the open one and the cabinets, glow) and the kitchen and the

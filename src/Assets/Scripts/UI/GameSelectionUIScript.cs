@@ -377,7 +377,6 @@ public class GameSelectionUIScript : MonoBehaviour
 	public void SetupMaterials(int index, bool onCurrentRenovation)
 	{
 		this.renovationUILevel = GameSelectionUIScript.RenovationUILevel.Material;
-		this.confirmButtonIndex = -1;	// no card holds the confirm button yet on this level
 
 		// Setup the title of the page
 		this.UpdateTitle();
@@ -485,6 +484,7 @@ public class GameSelectionUIScript : MonoBehaviour
 		else
 		{
 			this.ClearButtons();
+			this.confirmButtonIndex = -1;	// no card holds the confirm button yet on this level
 			
 			this.confirmButton.transform.parent.SetAsLastSibling();
 
