@@ -151,7 +151,8 @@ public class ProgressTests
     }
 
     // Job 31: a story dialogue from the game's Dialog table types out line by line under its speaker's name and faces;
-    // Next shows the rest of a line at once, then goes on to the next line, then ends.
+    // Next shows the rest of a line at once, then goes on to the next line, then ends. A line of its speaker alone shows the
+    // name, and Next goes on.
     [Fact]
     public void Dialogue_TypesEachLineAndNextSkipsThenAdvances()
     {
@@ -182,6 +183,12 @@ public class ProgressTests
         Assert.False(more.activeSelf);
         DialogueSystem.S.Next();
         Assert.Equal(string.Empty, text.text);
+
+        DialogueSystem.S.Setup(sale.Characters + "\n" + welcome.Characters + " " + welcome.Copy);
+        Assert.Equal("Jo", name.text);
+        EngineHost.RunFor(1f);
+        DialogueSystem.S.Next();
+        Assert.Equal("Chip", name.text);
     }
 
     // Job 37: the operator's debug panel changes the balances on the server and shows them, and its skill cheat saves

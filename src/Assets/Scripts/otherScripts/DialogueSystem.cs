@@ -136,11 +136,11 @@ public class DialogueSystem : MonoBehaviour
 					rightChar.gameObject.SetActive(false);
 			}
 
-			ready = true;
+			ready = this.dialogue.Count > 1;
 
 			this.dialogue.RemoveAt(0);
 			currentDialogue = new List<string>(this.dialogue);
-			currentWord = this.dialogue[0].ToCharArray();
+			currentWord = ready ? this.dialogue[0].ToCharArray() : new char[0];
 			fullDialogue.RemoveAt(0);
 
 		}
@@ -204,11 +204,11 @@ public class DialogueSystem : MonoBehaviour
 					else
 						rightChar.gameObject.SetActive(false);
 				}
-				ready = true;
+				ready = dialogue.Count > 1;
 
 				dialogue.RemoveAt(0);
 				currentDialogue = new List<string>(dialogue);
-				currentWord = dialogue[0].ToCharArray();
+				currentWord = ready ? dialogue[0].ToCharArray() : new char[0];
 				fullDialogue.RemoveAt(0);
 				currentWordIndex = 0;
 				dialogueTimer = 0.0f;
