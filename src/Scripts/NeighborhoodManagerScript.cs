@@ -22,6 +22,7 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 	private Dictionary<int, int> friendHouse = new Dictionary<int, int>();
 	private List<int> unsellableHouses = new List<int>();
 	private List<GameObject> markers = new List<GameObject>();
+	private List<GameObject> openHouseBeams = new List<GameObject>();
 	private List<int> neighborhoodIDs = new List<int>();
 
 	public Canvas neighborhoodUICanvas;
@@ -913,6 +914,7 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 				GameObject FX_OpenHouse_BeamGlow =  (GameObject)(UnityEngine.Object.Instantiate (Resources.Load ("VFX/FX_OpenHouse_BeamGlow_1"), Vector3.zero, Quaternion.identity));
 				Transform marker_p = lot.transform.Find ("PriceTag_center");
 				FX_OpenHouse_BeamGlow.transform.position = new Vector3(marker_p.position.x, 0.0f, marker_p.position.z);
+				openHouseBeams.Add (FX_OpenHouse_BeamGlow);
 				
 				openHouseSigns [signCount].SetActive (true);
 				openHouseSigns [signCount].GetComponent<IconUIScript>().SetObj (marker_p.transform.position + new Vector3(0,2,0), false);
@@ -1366,10 +1368,18 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 			i--;
 		}
 		
-		//open house collector
+		//open house collector, in the place of the one shown before
+		foreach (GameObject beam in openHouseBeams) {
+			Destroy (beam);
+		}
+		openHouseBeams.Clear ();
+		Transform shownCollector = collectionIconManager.transform.GetChild (0);
+		shownCollector.SetParent (null);
+		Destroy (shownCollector.gameObject);
 		GameObject openHouseCollector = (GameObject)(UnityEngine.Object.Instantiate (Resources.Load ("UI/FriendOpenHouseIcon"), Vector3.zero, Quaternion.identity));
 		openHouseCollector.name = ManagerScript.S.CurrentCollection.ToString ();
 		openHouseCollector.transform.SetParent (collectionIconManager.transform, false);
+		openHouseCollector.transform.SetAsFirstSibling ();
 		
 		openHouseCollector.GetComponent<SoftCurrencyCollectIconScript>().SetObj (market);
 		
@@ -1426,6 +1436,7 @@ public class NeighborhoodManagerScript : MonoBehaviour {
 					GameObject FX_OpenHouse_BeamGlow =  (GameObject)(UnityEngine.Object.Instantiate (Resources.Load ("VFX/FX_OpenHouse_BeamGlow_1"), Vector3.zero, Quaternion.identity));
 					Transform marker_p2 = markers [i].transform.Find ("PriceTag_center");
 					FX_OpenHouse_BeamGlow.transform.position = new Vector3(marker_p2.position.x, 0.0f, marker_p2.position.z);
+					openHouseBeams.Add (FX_OpenHouse_BeamGlow);
 					openHouseSigns [signCount].SetActive (true);
 					openHouseSigns [signCount].GetComponent<IconUIScript>().SetObj (marker_p2.transform.position + new Vector3(0,2,0), false);
 					openHouseSigns [signCount].transform.Find ("Icon/Image/Text").GetComponent<HFTextUIHelper>().text = GameTextManager._instance.GetText(currentCity.Houses [i].HouseName.ToLower(), GameTextManager.GameTextType.game, currentCity.Houses [i].HouseName);

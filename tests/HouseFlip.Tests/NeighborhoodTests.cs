@@ -88,7 +88,8 @@ public class NeighborhoodTests
         Assert.Equal((after, before + hearts), (account.Sweat, account.Hearts));
     }
 
-    // Job 6: the neighborhood shows its open houses on lots; a tap on the market collects the elbow grease it gathered (an
+    // Job 6: the neighborhood shows its open houses on lots, with a beam each; refreshed (as a sale or a new worker does),
+    // they still have one each and the market one collector. A tap on the market collects the elbow grease it gathered (an
     // hour's worth here), on the server and in the game alike; a tap on the sponsor's landmark shows its card and saves it
     // as visited; a tap on an open house shows its card, whose View enters the house.
     [Fact]
@@ -98,6 +99,10 @@ public class NeighborhoodTests
         NeighborhoodManagerScript hood = NeighborhoodManagerScript.S;
         Assert.Equal(3, hood.CurrentOpenHousePos.Count);
         Assert.Equal(3, hood.openHouseSigns.FindAll(x => x.activeSelf).Count);
+        hood.RefreshAvailableHouses();
+        EngineHost.Step();
+        Assert.Equal(3, Object.FindObjectsOfType<Transform>().Count(x => x.name.StartsWith("FX_OpenHouse_BeamGlow")));
+        Assert.Equal(1, GameObject.Find("CollectionIconManager").transform.childCount);
 
         account.Sweat = ManagerScript.S.Sweat = 500;
         account.LastCollection = Game.Server.Now() - 3600000;
