@@ -1328,7 +1328,7 @@ public class ManagerUIScript : MonoBehaviour{
 
 	IEnumerator CheckPauseLoadingFinish()
 	{
-		if(!isMarketIndexLoaded || !isTimeLoaded)
+		while(!isMarketIndexLoaded || !isTimeLoaded)
 		{
 			yield return new WaitForEndOfFrame();
 		}     
