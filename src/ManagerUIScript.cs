@@ -511,12 +511,12 @@ public class ManagerUIScript : MonoBehaviour{
 
    public void HideRequestNotificationsMenu(bool hide){
       if(hide){
-         uiFlags |= FLAG_UI_REQUESTNOTIFICATION;
+         uiFlags &= ~FLAG_UI_REQUESTNOTIFICATION;
          notificationsPermissionRequest.GetComponent<HFAnimUIObjectScript>().PlayObjectDisappearAnim(()=>{
             notificationsPermissionRequest.SetActive(false);
          }, 0.5f);
       }else{
-         uiFlags &= ~FLAG_UI_REQUESTNOTIFICATION;
+         uiFlags |= FLAG_UI_REQUESTNOTIFICATION;
          notificationsPermissionRequest.SetActive(true);
          notificationsPermissionRequest.GetComponent<HFAnimUIObjectScript>().PlayObjectAppearAnim(()=>{
 
