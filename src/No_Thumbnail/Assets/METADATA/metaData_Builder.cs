@@ -93,11 +93,11 @@ public class MetaDataBuilderRow
         metaDataBuilderRow.RequiredIDs = new List<string>(csvString.Split(','));
 
         csvString = value.ToString("ColorIDs");
-        List<string> csvStringRows = new List<string>(csvString.Split('|'));
+        List<string> csvStringRows = csvString == string.Empty ? new List<string>() : new List<string>(csvString.Split('|'));
         for (int i = 0, length = csvStringRows.Count; i < length; i++)
         {
             List<string> colorIDs = new List<string>(csvStringRows[i].Split(','));
-            if (colorIDs.Count == 0)
+            if (csvStringRows[i] == string.Empty)
             {
                 metaDataBuilderRow.ColorIDs.Add(new List<string>());
             }
@@ -108,7 +108,7 @@ public class MetaDataBuilderRow
         }
 
         csvString = value.ToString("Levels");
-        csvStringRows = new List<string>(csvString.Split('|'));
+        csvStringRows = csvString == string.Empty ? new List<string>() : new List<string>(csvString.Split('|'));
         for (int i = 0, length = csvStringRows.Count; i < length; i++)
         {
             List<string> levels = new List<string>(csvStringRows[i].Split(','));
@@ -122,11 +122,11 @@ public class MetaDataBuilderRow
         }
 
         csvString = value.ToString("MaterialIDs");
-        csvStringRows = new List<string>(csvString.Split('|'));
+        csvStringRows = csvString == string.Empty ? new List<string>() : new List<string>(csvString.Split('|'));
         for (int i = 0, length = csvStringRows.Count; i < length; i++)
         {
             List<string> materialIDs = new List<string>(csvStringRows[i].Split(','));
-            if (materialIDs.Count == 0)
+            if (csvStringRows[i] == string.Empty)
             {
                 metaDataBuilderRow.MaterialIDs.Add(new List<string>());
             }
