@@ -483,6 +483,7 @@ public partial class GameManagerScript : MonoBehaviour
         {
             GameObject currentWall = wallObjects[wall];
 
+            if (currentWall.transform.childCount < 2) continue;
             Renderer[] wallColors = currentWall.transform.GetChild(0).GetComponentsInChildren<Renderer>();
             Renderer[] wallColors2 = currentWall.transform.GetChild(1).GetComponentsInChildren<Renderer>();
 
@@ -777,6 +778,7 @@ public partial class GameManagerScript : MonoBehaviour
                 wall.SetActive(false);
             }
 
+            if (wall.transform.childCount < 2) continue;
             Renderer[] wallColors = wall.transform.GetChild(0).GetComponentsInChildren<Renderer>();
             Renderer[] wallColors2 = wall.transform.GetChild(1).GetComponentsInChildren<Renderer>();
 
