@@ -147,18 +147,20 @@ public class RenovationTests
         Assert.Empty(TestGame.Thrown);
     }
 
-    // A finished job's new paint glows in on its room's walls only: the bedroom's side of the walls it shares stays dark.
+    // A finished job's new paint glows in (white) on its room's walls only: the bedroom's side of the walls it shares stays
+    // dark. (The house's problem area, its cabinets, glows red.)
     [Fact]
     public void FollowRenovation_TheFinishedPaintGlowsOnItsRoomsWallsOnly()
     {
         TestGame.StartToOverworld();
         ManagerScript m = ManagerScript.S;
+        m.ForceProblemAreas = new List<string> { "CAR01" };
         TestGame.EnterOwnedHouse(3);
         m.RenovationManagerSetRenovation(1, CollectionToolUIScript.CollectionType.walls, -1, 1, 100, 10, 4, -1, -1, false, -1, false);
         m.EventIDs[0] = string.Empty;
         TestGame.GotoRoom(1);
         float Glow(int room) => GameManagerScript.S.WallObjects.Select(x => x.GetComponent<Wall>())
-            .SelectMany(w => w.Wallpaper.Where((paper, i) => w.ConnectedRooms[i] == room)).Select(x => x.material.GetColor("_RimColor").a).Max();
+            .SelectMany(w => w.Wallpaper.Where((paper, i) => w.ConnectedRooms[i] == room)).Select(x => x.material.GetColor("_RimColor")).Max(c => c.g == 1f ? c.a : 0f);
         float bedroom = 0f;
         Assert.True(EngineHost.RunUntil(() => { bedroom = Mathf.Max(bedroom, Glow(2)); return Glow(1) == 1f; }));
         Assert.Equal(0f, bedroom);
